@@ -1,0 +1,151 @@
+using System;
+using System.Collections.Generic;
+using NetworkLayout;
+using CommLayer;
+using Utility;
+using CommLayerInterface;
+
+class Dali209Handler : LightingFeatureScript
+{
+    #region Constructor
+    /// <summary>
+    /// The communication manager is passed straight to the base class, and this type keeps no state
+    /// of its own.
+    /// </summary>
+    public Dali209Handler(ICommunicationManager commManager) : base(commManager) { }
+    #endregion
+
+    #region Property
+    private const ushort FEATURE_MB = 25621;
+    private const byte FIRST_ADDRESS = 4;
+    private const byte NUMBER_OF_BYTES = 41;
+    #endregion
+
+    #region Helper
+    /// <summary>
+    /// Only this one bank is reported, so no other bank is read or written here.
+    /// </summary>
+    public override List<ushort> UsedMemoryBanks()
+    {
+        return new List<ushort>() { FEATURE_MB };
+    }
+
+    protected override void doOperation(NetworkNode node)
+    {
+        // Reads NUMBER_OF_BYTES bytes starting at FIRST_ADDRESS, and the reply is handled by
+        // complete.
+        ReadMemoryBank(FEATURE_MB, FIRST_ADDRESS, NUMBER_OF_BYTES, complete, node);
+    }
+
+    protected override void ApplyNodeValues(byte[] values, NetworkNode node)
+    {
+        // The write sits between unlock and lock, so the bank is left locked again once the values
+        // are written.
+        UnlockMemoryBank(FEATURE_MB, node);
+        WriteMemoryBank(FEATURE_MB, FIRST_ADDRESS, values, node);
+        LockMemoryBank(FEATURE_MB, node);
+    }
+
+    /// <summary>
+    /// Each value is built from a pair of bytes: the first byte is shifted left by 3 and ORed with
+    /// the second. For example, bytes 1 and 2 give (1 &lt;&lt; 3) | 2 = 10. Every call adds one row
+    /// to its feature table, so a table gains one row per reply.
+    /// </summary>
+    void complete(CommunicationMessage message)
+    {
+        ushort Bank;
+
+        Bank = Convert.ToUInt16(message.Data[0] << (int)3 | message.Data[1]);
+        RecordCoolestValue(Bank);
+
+        Bank = Convert.ToUInt16(message.Data[4] << (int)3 | message.Data[5]);
+        SceneStep(Bank);
+
+        Bank = Convert.ToUInt16(message.Data[6] << (int)3 | message.Data[7]);
+        RecordFeatureData(Bank, FeatureSet.Dali209.PowerOnCCTDali209);
+
+        Bank = Convert.ToUInt16(message.Data[8] << (int)3 | message.Data[9]);
+        RecordFeatureData(Bank, FeatureSet.Dali209.SystemFailureCCT);
+
+        Bank = Convert.ToUInt16(message.Data[3] << (int)3 | message.Data[10]);
+        SceneStep(Bank, FeatureSet.Dali209.Scene0Dali209);
+
+        Bank = Convert.ToUInt16(message.Data[11] << (int)3 | message.Data[12]);
+        SceneStep(Bank, FeatureSet.Dali209.Scene1Dali209);
+
+        Bank = Convert.ToUInt16(message.Data[13] << (int)3 | message.Data[14]);
+        SceneStep(Bank, FeatureSet.Dali209.Scene2Dali209);
+
+        Bank = Convert.ToUInt16(message.Data[15] << (int)3 | message.Data[16]);
+        SceneStep(Bank, FeatureSet.Dali209.Scene3Dali209);
+
+        Bank = Convert.ToUInt16(message.Data[17] << (int)3 | message.Data[18]);
+        SceneStep(Bank, FeatureSet.Dali209.Scene4Dali209);
+
+        Bank = Convert.ToUInt16(message.Data[19] << (int)3 | message.Data[20]);
+        SceneStep(Bank, FeatureSet.Dali209.Scene5Dali209);
+
+        Bank = Convert.ToUInt16(message.Data[21] << (int)3 | message.Data[22]);
+        SceneStep(Bank, FeatureSet.Dali209.Scene6Dali209);
+
+        Bank = Convert.ToUInt16(message.Data[23] << (int)3 | message.Data[24]);
+        SceneStep(Bank, FeatureSet.Dali209.Scene7Dali209);
+
+        Bank = Convert.ToUInt16(message.Data[25] << (int)3 | message.Data[26]);
+        SceneStep(Bank, FeatureSet.Dali209.Scene8Dali209);
+
+        Bank = Convert.ToUInt16(message.Data[27] << (int)3 | message.Data[28]);
+        SceneStep(Bank, FeatureSet.Dali209.Scene9Dali209);
+
+        Bank = Convert.ToUInt16(message.Data[29] << (int)3 | message.Data[30]);
+        SceneStep(Bank, FeatureSet.Dali209.Scene10Dali209);
+
+        Bank = Convert.ToUInt16(message.Data[31] << (int)3 | message.Data[32]);
+        SceneStep(Bank, FeatureSet.Dali209.Scene11Dali209);
+
+        Bank = Convert.ToUInt16(message.Data[33] << (int)3 | message.Data[34]);
+        SceneStep(Bank, FeatureSet.Dali209.Scene12Dali209);
+
+        Bank = Convert.ToUInt16(message.Data[35] << (int)3 | message.Data[36]);
+        SceneStep(Bank, FeatureSet.Dali209.Scene13Dali209);
+
+        Bank = Convert.ToUInt16(message.Data[37] << (int)3 | message.Data[38]);
+        SceneStep(Bank, FeatureSet.Dali209.Scene14Dali209);
+
+        Bank = Convert.ToUInt16(message.Data[39] << (int)3 | message.Data[40]);
+        SceneStep(Bank, FeatureSet.Dali209.Scene15Dali209);
+
+        // The step count is a single byte, stored without the pair combining or the 0xFFFF check.
+        FeatureData[FeatureSet.Dali209.CCTStep].Rows.Add(message.Data[41]);
+    }
+
+    protected void RecordCoolestValue(ushort data)
+    {
+        // A value of 0xFFFF is stored as null rather than as a number, and any other value is
+        // stored unchanged.
+        ushort? var = ((data == 0xFFFF) ? (ushort?)null : data);
+        FeatureData[FeatureSet.Dali209.CCTCoolest].Rows.Add(var);
+    }
+
+    /// <summary>
+    /// This overload always writes to CCTWarmest, whatever its name suggests.
+    /// </summary>
+    protected void SceneStep(ushort data)
+    {
+        ushort? var = ((data == 0xFFFF) ? (ushort?)null : data);
+        FeatureData[FeatureSet.Dali209.CCTWarmest].Rows.Add(var);
+    }
+
+    protected void RecordFeatureData(ushort data, string featureProperty)
+    {
+        ushort? var = ((data == 0xFFFF) ? (ushort?)null : data);
+        FeatureData[featureProperty].Rows.Add(var);
+    }
+
+    protected void SceneStep(ushort data, string featureProperty)
+    {
+        ushort? var = ((data == 0xFFFF) ? (ushort?)null : data);
+        FeatureData[featureProperty].Rows.Add(var);
+    }
+    #endregion
+}

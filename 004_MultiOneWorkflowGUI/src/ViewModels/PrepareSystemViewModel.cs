@@ -1,0 +1,26 @@
+using WorkflowActivities.Storage;
+using WorkflowDataHandler;
+
+namespace MultiOneWorkflowGUI.ViewModels
+{
+    public class PrepareSystemViewModel : ViewModel
+    {
+        #region Constructors
+
+        /// <summary>
+        /// Protocol selection runs only when the view model is built while the workflow is already
+        /// at the PrepareSystem step.
+        /// </summary>
+        public PrepareSystemViewModel(WorkflowStorage storage) : base(storage)
+        {
+            if (storage.CurrentStep == Step.PrepareSystem)
+            {
+                var protocolSelectionService = new Services.ProtocolSelectionService();
+
+                protocolSelectionService.SetSelectedProtocol(storage);
+
+            }           
+        }
+        #endregion
+    }
+}
