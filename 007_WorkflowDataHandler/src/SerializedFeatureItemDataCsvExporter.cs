@@ -58,10 +58,9 @@ namespace WorkflowDataHandler
 
                     if (!string.IsNullOrEmpty(prefix))
                     {
-                        // With a prefix, the prefix and the name go into two separate cells, while
-                        // units and data get only one cell, so the header row shifts out of line
-                        // with them.
-                        _nameHeader.Append(prefix + SEPARATOR + serializedFeatureItemData.ItemName + SEPARATOR);
+                        // The prefix and the name share one cell, so the header row stays in line
+                        // with the unit and data rows.
+                        _nameHeader.Append(prefix + " " + serializedFeatureItemData.ItemName + SEPARATOR);
                     }
                     else
                     {

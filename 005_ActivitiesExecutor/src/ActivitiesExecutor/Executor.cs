@@ -295,11 +295,11 @@ namespace ActivitiesExecutor
                 // Trace entries use the current metadata, so it must already point at the activity
                 // being logged.
                 case LoggingPurpose.ActivityStarted: _activityTraceBuilder.LogActivity(CurrentActivity, _currentActivityMetaData.ActivityId); break;
-                case LoggingPurpose.ActivityEndedWithSuccess: _activityTraceBuilder.LogResult(CurrentActivity, ActivityLog.ActivityResult.EndedWithSuccessfulState, _currentActivityMetaData.ActivityId); break;
-                case LoggingPurpose.ActivityEndedWithFailure: _activityTraceBuilder.LogResult(CurrentActivity, ActivityLog.ActivityResult.EndedWithFailureState, _currentActivityMetaData.ActivityId); break;
-                case LoggingPurpose.ActivityEndedWithCancel: _activityTraceBuilder.LogResult(CurrentActivity, ActivityLog.ActivityResult.EndedWithCancel, _currentActivityMetaData.ActivityId); break;
-                case LoggingPurpose.ActivityEndedWithSkip: _activityTraceBuilder.LogResult(CurrentActivity, ActivityLog.ActivityResult.EndedWithSkip, _currentActivityMetaData.ActivityId); break;
-                case LoggingPurpose.ActivityEndedWithRetry: _activityTraceBuilder.LogResult(CurrentActivity, ActivityLog.ActivityResult.EndedWithRetry, _currentActivityMetaData.ActivityId); break;
+                case LoggingPurpose.ActivityEndedWithSuccess: _activityTraceBuilder.LogResult(CurrentActivity, ActivityLog.ActivityResult.Success, _currentActivityMetaData.ActivityId); break;
+                case LoggingPurpose.ActivityEndedWithFailure: _activityTraceBuilder.LogResult(CurrentActivity, ActivityLog.ActivityResult.Failure, _currentActivityMetaData.ActivityId); break;
+                case LoggingPurpose.ActivityEndedWithCancel: _activityTraceBuilder.LogResult(CurrentActivity, ActivityLog.ActivityResult.Cancel, _currentActivityMetaData.ActivityId); break;
+                case LoggingPurpose.ActivityEndedWithSkip: _activityTraceBuilder.LogResult(CurrentActivity, ActivityLog.ActivityResult.Skip, _currentActivityMetaData.ActivityId); break;
+                case LoggingPurpose.ActivityEndedWithRetry: _activityTraceBuilder.LogResult(CurrentActivity, ActivityLog.ActivityResult.Retry, _currentActivityMetaData.ActivityId); break;
                 case LoggingPurpose.ActivityTerminated: _activityTraceBuilder.LogResult(CurrentActivity, ActivityLog.ActivityResult.Terminated, _currentActivityMetaData.ActivityId); break;
 
                 default: throw new ArgumentException(Strings.GeneralMessage17);
