@@ -30,7 +30,7 @@ class Dali209Handler : LightingFeatureScript
         return new List<ushort>() { FEATURE_MB };
     }
 
-    protected override void doOperation(NetworkNode node)
+    protected override void ApplyNode(NetworkNode node)
     {
         // Reads NUMBER_OF_BYTES bytes starting at FIRST_ADDRESS, and the reply is handled by
         // complete.
@@ -47,83 +47,82 @@ class Dali209Handler : LightingFeatureScript
     }
 
     /// <summary>
-    /// Each value is built from a pair of bytes: the first byte is shifted left by 3 and ORed with
-    /// the second. For example, bytes 1 and 2 give (1 &lt;&lt; 3) | 2 = 10. Every call adds one row
-    /// to its feature table, so a table gains one row per reply.
+    /// Each value is built from a pair of bytes, high byte first. For example, bytes 0x10 and 0x68
+    /// give 0x1068 = 4200. Every call adds one row to its feature table, so a table gains one row
+    /// per reply.
     /// </summary>
     void complete(CommunicationMessage message)
     {
         ushort Bank;
 
-        Bank = Convert.ToUInt16(message.Data[0] << (int)3 | message.Data[1]);
+        Bank = Convert.ToUInt16(message.Data[0] << 8 | message.Data[1]);
         RecordCoolestValue(Bank);
 
-        Bank = Convert.ToUInt16(message.Data[4] << (int)3 | message.Data[5]);
+        Bank = Convert.ToUInt16(message.Data[2] << 8 | message.Data[3]);
         SceneStep(Bank);
 
-        Bank = Convert.ToUInt16(message.Data[6] << (int)3 | message.Data[7]);
+        Bank = Convert.ToUInt16(message.Data[4] << 8 | message.Data[5]);
         RecordFeatureData(Bank, FeatureSet.Dali209.PowerOnCCTDali209);
 
-        Bank = Convert.ToUInt16(message.Data[8] << (int)3 | message.Data[9]);
+        Bank = Convert.ToUInt16(message.Data[6] << 8 | message.Data[7]);
         RecordFeatureData(Bank, FeatureSet.Dali209.SystemFailureCCT);
 
-        Bank = Convert.ToUInt16(message.Data[3] << (int)3 | message.Data[10]);
+        Bank = Convert.ToUInt16(message.Data[8] << 8 | message.Data[9]);
         SceneStep(Bank, FeatureSet.Dali209.Scene0Dali209);
 
-        Bank = Convert.ToUInt16(message.Data[11] << (int)3 | message.Data[12]);
+        Bank = Convert.ToUInt16(message.Data[10] << 8 | message.Data[11]);
         SceneStep(Bank, FeatureSet.Dali209.Scene1Dali209);
 
-        Bank = Convert.ToUInt16(message.Data[13] << (int)3 | message.Data[14]);
+        Bank = Convert.ToUInt16(message.Data[12] << 8 | message.Data[13]);
         SceneStep(Bank, FeatureSet.Dali209.Scene2Dali209);
 
-        Bank = Convert.ToUInt16(message.Data[15] << (int)3 | message.Data[16]);
+        Bank = Convert.ToUInt16(message.Data[14] << 8 | message.Data[15]);
         SceneStep(Bank, FeatureSet.Dali209.Scene3Dali209);
 
-        Bank = Convert.ToUInt16(message.Data[17] << (int)3 | message.Data[18]);
+        Bank = Convert.ToUInt16(message.Data[16] << 8 | message.Data[17]);
         SceneStep(Bank, FeatureSet.Dali209.Scene4Dali209);
 
-        Bank = Convert.ToUInt16(message.Data[19] << (int)3 | message.Data[20]);
+        Bank = Convert.ToUInt16(message.Data[18] << 8 | message.Data[19]);
         SceneStep(Bank, FeatureSet.Dali209.Scene5Dali209);
 
-        Bank = Convert.ToUInt16(message.Data[21] << (int)3 | message.Data[22]);
+        Bank = Convert.ToUInt16(message.Data[20] << 8 | message.Data[21]);
         SceneStep(Bank, FeatureSet.Dali209.Scene6Dali209);
 
-        Bank = Convert.ToUInt16(message.Data[23] << (int)3 | message.Data[24]);
+        Bank = Convert.ToUInt16(message.Data[22] << 8 | message.Data[23]);
         SceneStep(Bank, FeatureSet.Dali209.Scene7Dali209);
 
-        Bank = Convert.ToUInt16(message.Data[25] << (int)3 | message.Data[26]);
+        Bank = Convert.ToUInt16(message.Data[24] << 8 | message.Data[25]);
         SceneStep(Bank, FeatureSet.Dali209.Scene8Dali209);
 
-        Bank = Convert.ToUInt16(message.Data[27] << (int)3 | message.Data[28]);
+        Bank = Convert.ToUInt16(message.Data[26] << 8 | message.Data[27]);
         SceneStep(Bank, FeatureSet.Dali209.Scene9Dali209);
 
-        Bank = Convert.ToUInt16(message.Data[29] << (int)3 | message.Data[30]);
+        Bank = Convert.ToUInt16(message.Data[28] << 8 | message.Data[29]);
         SceneStep(Bank, FeatureSet.Dali209.Scene10Dali209);
 
-        Bank = Convert.ToUInt16(message.Data[31] << (int)3 | message.Data[32]);
+        Bank = Convert.ToUInt16(message.Data[30] << 8 | message.Data[31]);
         SceneStep(Bank, FeatureSet.Dali209.Scene11Dali209);
 
-        Bank = Convert.ToUInt16(message.Data[33] << (int)3 | message.Data[34]);
+        Bank = Convert.ToUInt16(message.Data[32] << 8 | message.Data[33]);
         SceneStep(Bank, FeatureSet.Dali209.Scene12Dali209);
 
-        Bank = Convert.ToUInt16(message.Data[35] << (int)3 | message.Data[36]);
+        Bank = Convert.ToUInt16(message.Data[34] << 8 | message.Data[35]);
         SceneStep(Bank, FeatureSet.Dali209.Scene13Dali209);
 
-        Bank = Convert.ToUInt16(message.Data[37] << (int)3 | message.Data[38]);
+        Bank = Convert.ToUInt16(message.Data[36] << 8 | message.Data[37]);
         SceneStep(Bank, FeatureSet.Dali209.Scene14Dali209);
 
-        Bank = Convert.ToUInt16(message.Data[39] << (int)3 | message.Data[40]);
+        Bank = Convert.ToUInt16(message.Data[38] << 8 | message.Data[39]);
         SceneStep(Bank, FeatureSet.Dali209.Scene15Dali209);
 
         // The step count is a single byte, stored without the pair combining or the 0xFFFF check.
-        FeatureData[FeatureSet.Dali209.CCTStep].Rows.Add(message.Data[41]);
+        FeatureData[FeatureSet.Dali209.CCTStep].Rows.Add(message.Data[40]);
     }
 
     protected void RecordCoolestValue(ushort data)
     {
-        // A value of 0xFFFF is stored as null rather than as a number, and any other value is
-        // stored unchanged.
-        ushort? var = ((data == 0xFFFF) ? (ushort?)null : data);
+        // Every value, 0xFFFF ('not set') included, is stored unchanged.
+        int var = data;
         FeatureData[FeatureSet.Dali209.CCTCoolest].Rows.Add(var);
     }
 
@@ -132,19 +131,19 @@ class Dali209Handler : LightingFeatureScript
     /// </summary>
     protected void SceneStep(ushort data)
     {
-        ushort? var = ((data == 0xFFFF) ? (ushort?)null : data);
+        int var = data;
         FeatureData[FeatureSet.Dali209.CCTWarmest].Rows.Add(var);
     }
 
     protected void RecordFeatureData(ushort data, string featureProperty)
     {
-        ushort? var = ((data == 0xFFFF) ? (ushort?)null : data);
+        int var = data;
         FeatureData[featureProperty].Rows.Add(var);
     }
 
     protected void SceneStep(ushort data, string featureProperty)
     {
-        ushort? var = ((data == 0xFFFF) ? (ushort?)null : data);
+        int var = data;
         FeatureData[featureProperty].Rows.Add(var);
     }
     #endregion

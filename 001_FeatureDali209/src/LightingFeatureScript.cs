@@ -126,9 +126,9 @@ internal abstract class LightingFeatureScript : FeatureScript{
         // The Scene2 table is only cleared here, after all the other tables are empty.
         value.Clear();
         {
-            // The same Values array is queued for both reads and writes, so both cover the same
+            // The same Values name is queued for both reads and writes, so both cover the same
             // set of settings.
-            byte[] arrayForQueue = Utility.FeatureSet.Dali209.Values;
+            string arrayForQueue = Utility.FeatureSet.Dali209.Values;
             // The delegate captures node and runs later, when the queued read is executed, not
             // during this call.
             base.QueueAction(delegate { ApplyNode(node); }, arrayForQueue, CommLayerInterface.ReadWriteStatus.Read, node);
@@ -139,7 +139,7 @@ internal abstract class LightingFeatureScript : FeatureScript{
     /// validation has to happen before this is called.
     /// </summary>
     internal void QueueNodeValues(byte[] values, NetworkNode node){
-        {   byte[] arrayForQueue = Utility.FeatureSet.Dali209.Values;
+        {   string arrayForQueue = Utility.FeatureSet.Dali209.Values;
             // values is captured by reference, so changing the array before the queued write runs
             // changes what is written.
             base.QueueAction(delegate { ApplyNodeValues(values, node); }, arrayForQueue, CommLayerInterface.ReadWriteStatus.Write, node);

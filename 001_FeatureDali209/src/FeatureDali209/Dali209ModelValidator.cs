@@ -16,7 +16,7 @@ namespace FeatureDali209{
             if(!vw.IsValid)
                 return;
 
-            CctValidator.ValidateCctParameters(vw);
+            Dali209ValidationStrategy.Validate(vw);
         }
 
         public static void CorrectModel(FeatureViewModel viewModel){

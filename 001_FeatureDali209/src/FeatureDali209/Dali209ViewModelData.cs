@@ -5,7 +5,7 @@ namespace FeatureDali209
     using System.Linq;
     using FeatureGenerics.ViewModel;
     using FeatureGenerics.Validator.ViewModelValidator;
-    using Utility.FeatureSet;
+    using static Utility.FeatureSet;
 
     /// <summary>
     /// View model for the colour-temperature feature. It holds coolest, warmest and step limits,

@@ -2,7 +2,6 @@ using DeviceLayerInterface;
 using DeviceLayerInterface.FeatureProperties;
 using FeatureGenerics;
 using FeatureGenerics.ViewModel;
-using QuarkLightingEngine;
 using System;
 
 namespace FeatureDali209

@@ -37,7 +37,7 @@ namespace FeatureDali209
         {
             // The featureId, readableName and specialParametersObject arguments are ignored; the
             // id and short name always come from FeatureSet.Dali209.
-            return new Dali209ViewModel(FeatureSet.Dali209.FeatureId, FeatureSet.Dali209.ShortName, featureVersion, null);
+            return new Dali209ViewModelData(FeatureSet.Dali209.FeatureId, FeatureSet.Dali209.ShortName, featureVersion, null);
         }
 
         /// <summary>
@@ -62,9 +62,9 @@ namespace FeatureDali209
         /// <returns>Instance of a data handler, which contain all auto-generated methods.</returns>
         public FeatureDataHandlerBase GetDataHandler(FeatureViewModel viewModel, IFeatures featureSet = null, PrivilegesData privilegesData = null)
         {
-            // Any view model that is not a Dali209ViewModel is passed on as null, and featureSet
+            // Any view model that is not a Dali209ViewModelData is passed on as null, and featureSet
             // and privilegesData are not used.
-            return new Dali209DataHandler(viewModel as Dali209ViewModel);
+            return new Dali209DataHandler(viewModel as Dali209ViewModelData);
         }
 
         /// <summary>

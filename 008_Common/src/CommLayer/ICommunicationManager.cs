@@ -1,0 +1,14 @@
+using CommLayerInterface;
+
+namespace CommLayer
+{
+    /// <summary>
+    /// Holds the handler of each protocol and knows which protocol is in use.
+    /// </summary>
+    public interface ICommunicationManager
+    {
+        CommType CurrentCommType { get; }
+
+        ICommHandler GetCommunicationHandler(CommType commType);
+    }
+}

@@ -1,0 +1,37 @@
+using NetworkLayout;
+
+namespace CommLayerInterface
+{
+    /// <summary>
+    /// Talks one protocol to the drivers on the connected interface.
+    /// </summary>
+    public interface ICommHandler
+    {
+        CommunicationMessage ReadMemoryBank(ushort bank, byte first, byte count, NetworkNode node);
+
+        void WriteMemoryBank(ushort bank, byte first, byte[] data, NetworkNode node);
+
+        void UnlockMemoryBank(ushort bank, NetworkNode node);
+
+        void LockMemoryBank(ushort bank, NetworkNode node);
+    }
+
+    /// <summary>
+    /// A driver's answer.
+    /// </summary>
+    public class CommunicationMessage
+    {
+        public CommunicationMessage(byte[] data)
+        {
+            Data = data;
+        }
+
+        public byte[] Data { get; private set; }
+    }
+
+    public enum ReadWriteStatus
+    {
+        Read,
+        Write
+    }
+}
