@@ -8,6 +8,10 @@ using System.ComponentModel;
 namespace PrinterModule
 {
     /// <summary>Provides support for printing of image documents.</summary>
+    /// <remarks>
+    /// One instance handles one print at a time: the padded bitmap is held in a field between Print and
+    /// the page and end callbacks.
+    /// </remarks>
     internal class LabelPrinter : IPrinter
     {        
         /// <summary>
@@ -88,6 +92,7 @@ namespace PrinterModule
         private void PrintCompleted(object sender, EventArgs e)
         {
             _labelBitmap.Dispose();
+            // Runs after spooling ends, so the queue status reflects this job's submission.
             CheckQueue();
         }
 

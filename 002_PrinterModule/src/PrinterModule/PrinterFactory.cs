@@ -1,20 +1,16 @@
 namespace PrinterModule
 {
-	public static class PrinterFactory
-	{
-		public static IPrinter CreatePrinter(string printerName, PrinterType printerType)
-		{
-			// The default enum value and the kw(0) value pick the landscape variants; anything
-			// else gets the base printer.
-			if (printerType == default(PrinterType))
-			{
-				return new LandscapePrinter(printerName);
-			}
-			if ((int)printerType == ValueTable.kw(0))
-			{
-				return new LandscapePrinter2(printerName);
-			}
-			return new LabelPrinter(printerName);
-		}
-	}
+    public static class PrinterFactory
+    {
+        /// <summary>
+        /// Any unlisted type falls back to LabelPrinter with 40-pixel offsets on both axes.
+        /// </summary>
+        public static IPrinter CreatePrinter(string printerName, PrinterType printerType)
+            => printerType switch
+            {
+                PrinterType.Zebra => new LandscapePrinter(printerName),
+                PrinterType.ZebraLegacy => new AlternatePrinter(printerName),
+                _ => new LabelPrinter(printerName)
+            };
+    }
 }

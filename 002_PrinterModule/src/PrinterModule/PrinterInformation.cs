@@ -42,6 +42,9 @@ namespace PrinterModule
 		/// <param name="name">打印机名称</param>
 		/// <param name="type">打印机类型</param>
 		/// <param name="connected">是否连接</param>
+		/// <remarks>
+		/// Values are set only here; the private setters keep them read-only after construction.
+		/// </remarks>
 		internal PrinterInformation(string name, PrinterType type, bool connected)
 		{
 			// 赋值打印机名称
