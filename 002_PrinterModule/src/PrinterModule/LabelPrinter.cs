@@ -8,6 +8,10 @@ using System.ComponentModel;
 namespace PrinterModule
 {
     /// <summary>Provides support for printing of image documents.</summary>
+    /// <remarks>
+    /// One instance handles one print at a time: the padded bitmap is held in a field between Print and
+    /// the page and end callbacks.
+    /// </remarks>
     internal class LabelPrinter : IPrinter
     {        
         /// <summary>
@@ -88,6 +92,7 @@ namespace PrinterModule
         private void PrintCompleted(object sender, EventArgs e)
         {
             _labelBitmap.Dispose();
+            // Runs after spooling ends, so the queue status reflects this job's submission.
             CheckQueue();
         }
 
@@ -134,7 +139,7 @@ namespace PrinterModule
                 }
         }
 
-        private Bitmap PrepareImage(Bitmap bitmap)
+        internal Bitmap PrepareImage(Bitmap bitmap)
         {
             // For a 400x600 source with 40/40 offsets, this gives 440x640 with the source drawn at
             // (40,40).
