@@ -1,9 +1,11 @@
-// Stand-in for the device: the DALI interface hardware and the drivers on its bus. The program's
-// communication manager and handlers talk to it as they would to the real interface.
+// Stand-in for the device: the DALI interface hardware, the NFC reader and the drivers on the bus
+// or in the reader's field. The program's communication manager and handlers talk to it as they
+// would to the real hardware.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using CommLayerInterface;
+using NetworkLayout;
 
 namespace Stubs
 {
@@ -15,18 +17,62 @@ namespace Stubs
     {
         public List<SimulatedDaliDriver> Drivers { get; } = new List<SimulatedDaliDriver>();
 
+        public DeviceIdentity QueryIdentity(byte address) => Find(address)?.Identity;
+
+        public DeviceProperties QueryProperties(byte address) => Find(address)?.Properties;
+
+        public void AssignShortAddresses()
+        {
+            foreach (var driver in Drivers.Where(driver => driver.ShortAddress == NetworkNode.NoShortAddress))
+            {
+                driver.ShortAddress = (byte)Enumerable.Range(0, 64).First(address => Find((byte)address) == null);
+            }
+        }
+
+        public void SetShortAddress(byte address, byte newAddress)
+        {
+            var driver = Find(address);
+            if (driver != null)
+            {
+                driver.ShortAddress = newAddress;
+            }
+        }
+
+        public void SetAccessLevel(byte address, bool raised) => Find(address)?.SetAccessLevel(raised);
+
         public byte[] ReadMemory(byte address, ushort bank, byte first, byte count) => Find(address)?.Read(bank, first, count);
 
         public bool WriteMemory(byte address, ushort bank, byte first, byte[] data) => Find(address)?.Write(bank, first, data) ?? false;
 
         public void SetMemoryBankLock(byte address, ushort bank, bool locked) => Find(address)?.SetLock(bank, locked);
 
-        private SimulatedDaliDriver Find(byte address) => Drivers.FirstOrDefault(driver => driver.ShortAddress == address);
+        private SimulatedDaliDriver Find(byte address) =>
+            address == NetworkNode.NoShortAddress ? null : Drivers.FirstOrDefault(driver => driver.ShortAddress == address);
     }
 
     /// <summary>
-    /// A driver: its short address, its identity and its memory banks as bytes. Every bank starts
-    /// locked; a locked bank answers reads and refuses writes.
+    /// An NFC reader with at most one simulated driver in its field.
+    /// </summary>
+    public class SimulatedNfcReader : INfcReader
+    {
+        public SimulatedDaliDriver Driver { get; set; }
+
+        public DeviceIdentity QueryIdentity() => Driver?.Identity;
+
+        public DeviceProperties QueryProperties() => Driver?.Properties;
+
+        public void SetAccessLevel(bool raised) => Driver?.SetAccessLevel(raised);
+
+        public byte[] ReadMemory(ushort bank, byte first, byte count) => Driver?.Read(bank, first, count);
+
+        public bool WriteMemory(ushort bank, byte first, byte[] data) => Driver?.Write(bank, first, data) ?? false;
+
+        public void SetMemoryBankLock(ushort bank, bool locked) => Driver?.SetLock(bank, locked);
+    }
+
+    /// <summary>
+    /// A driver: its short address, its identity and properties, and its memory banks as bytes.
+    /// Every bank starts locked; a locked bank answers reads and refuses writes.
     /// </summary>
     public class SimulatedDaliDriver
     {
@@ -36,21 +82,34 @@ namespace Stubs
         public SimulatedDaliDriver(byte shortAddress, string identity)
         {
             ShortAddress = shortAddress;
-            Identity = identity;
+            Identity = new DeviceIdentity { DeviceIdentifier = identity };
         }
 
-        public byte ShortAddress { get; }
+        public byte ShortAddress { get; set; }
 
-        public string Identity { get; }
+        public DeviceIdentity Identity { get; set; }
+
+        public DeviceProperties Properties { get; set; } = new DeviceProperties();
+
+        /// <summary>
+        /// Raised by the program before it configures the driver, and lowered after.
+        /// </summary>
+        public bool AccessLevelRaised { get; private set; }
+
+        public IEnumerable<ushort> MemoryBanks => _memoryBanks.Keys;
 
         /// <summary>
         /// Gives the driver a bank of the given size, filled with 0xFF as an erased bank is.
         /// </summary>
         public void AddMemoryBank(ushort bank, int size) => _memoryBanks[bank] = Enumerable.Repeat((byte)0xFF, size).ToArray();
 
+        public void SetMemoryBank(ushort bank, byte[] bytes) => _memoryBanks[bank] = (byte[])bytes.Clone();
+
         public byte[] MemoryBank(ushort bank) => (byte[])_memoryBanks[bank].Clone();
 
         public bool IsLocked(ushort bank) => !_unlockedBanks.Contains(bank);
+
+        internal void SetAccessLevel(bool raised) => AccessLevelRaised = raised;
 
         internal byte[] Read(ushort bank, byte first, byte count)
         {

@@ -100,6 +100,8 @@ namespace Tests
             machine.FinalActivitiesIds = new List<string> { "Stop" };
             machine.ShutdownActivityId = "Stop";
             var executor = new SingleShotExecutor(machine);
+            var logged = new List<string>();
+            executor.LoggableEvent += (s, e) => { lock (logged) logged.Add(e.Message); };
 
             var reason = RunToDone(executor, () =>
             {
@@ -109,6 +111,8 @@ namespace Tests
 
             Assert.Equal(ExecutionDone.ShutdownByClient, reason);
             Assert.Equal(new[] { "Wait", "Stop" }, runs);
+            Assert.Contains("Activity 'Wait' (Wait) ended: ActivityTerminated.", logged);
+            Assert.Contains("Activity 'Stop' (Stop) ended: ActivityEndedWithSuccess.", logged);
         }
 
         [Fact]

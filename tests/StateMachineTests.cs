@@ -39,20 +39,21 @@ namespace Tests
         }
 
         [Fact]
-        public void StartFinalAndShutdownIdsMustNameAddedActivities()
+        public void StartFinalAndShutdownIdsAreCheckedWhenTheyAreRead()
         {
-            var machine = Machine("A", "Stop");
+            var machine = Machine("A");
             Assert.Null(machine.StartActivity);
             Assert.Null(machine.ShutdownActivity);
 
-            var unknown = Assert.Throws<ArgumentException>(() => machine.StartActivityId = "X");
+            machine.StartActivityId = "X";
+            var unknown = Assert.Throws<ArgumentException>(() => machine.StartActivity);
             Assert.Equal("Activity 'X' does not exist.", unknown.Message);
-            Assert.Throws<ArgumentException>(() => machine.FinalActivitiesIds = new List<string> { "Stop", "X" });
-            Assert.Throws<ArgumentException>(() => machine.ShutdownActivityId = "Stop");
+            machine.ShutdownActivityId = "Stop";
+            Assert.Throws<ArgumentException>(() => machine.ShutdownActivity);
 
             machine.StartActivityId = "A";
             machine.FinalActivitiesIds = new List<string> { "Stop" };
-            machine.ShutdownActivityId = "Stop";
+            machine.AddTransition("Stop", new Transition(new Step()));
             Assert.Equal("A", machine.StartActivity.ActivityId);
             Assert.False(machine.StartActivity.IsFinalActivity);
             Assert.True(machine.ShutdownActivity.IsFinalActivity);
@@ -84,7 +85,6 @@ namespace Tests
             Assert.Throws<ArgumentException>(() => machine.GetNextActivity("A", TransitionType.OnSuccess));
             Assert.Throws<ArgumentException>(() => machine.GetNextActivity("A", TransitionType.OnRetry));
             Assert.Throws<ArgumentException>(() => machine.RemoveActivity("B"));
-            Assert.Throws<ArgumentException>(() => machine.StartActivityId = "B");
         }
     }
 }

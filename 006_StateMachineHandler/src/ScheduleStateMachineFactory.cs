@@ -97,7 +97,7 @@ internal class ScheduleStateMachineFactory : IAbstractStateMachineFactory
     /// </summary>
     public void ModifyStateMachine(StateMachine stateMachine, WorkflowStorage workflowStorage, bool waitForUserInput)
     {
-        if (workflowStorage.DaliFactoryNew)
+        if (workflowStorage.WorkflowConfiguration.DaliFactoryNew)
         {
             const string daliFactoryNew = DALI_FACTORY_NEW;
 

@@ -168,6 +168,9 @@ namespace ActivitiesExecutor
                 InvokeExecutorFinished();
             }
             else {
+                // The terminated activity has been logged; the shutdown activity runs and ends
+                // normally.
+                _terminating = false;
                 _currentActivityMetaData = _stateMachine.ShutdownActivity;
                 InternalStartActivity();
             }

@@ -7,8 +7,8 @@ using ActivitiesInterface;
 namespace ActivitiesExecutor
 {
     /// <summary>
-    /// Activities are keyed by id. Start, final and shutdown ids must name activities already
-    /// added, so add every transition before setting them.
+    /// Activities are keyed by id. Start, final and shutdown ids may be set before or after their
+    /// activities are added; StartActivity and ShutdownActivity check them when they are read.
     /// </summary>
     public class StateMachine : IEquatable<StateMachine>
     {
@@ -34,12 +34,7 @@ namespace ActivitiesExecutor
         {
             set
             {
-                // A null value makes the dictionary lookup throw ArgumentNullException.
-                if (_transitions.ContainsKey(value) == false)
-                {
-                    throw new ArgumentException(string.Format(Strings.ActivityNotFoundMessage, value));
-                }
-
+                // The id may name an activity that is added later; StartActivity checks it.
                 _startActivityId = value;
             }
         }
@@ -69,16 +64,6 @@ namespace ActivitiesExecutor
                     throw new ArgumentNullException(nameof(value));
                 }
 
-                // Every id is checked before anything is stored, so a rejected list leaves the
-                // previous one in place.
-                foreach (var activity in value)
-                {
-                    if (_transitions.ContainsKey(activity) == false)
-                    {
-                        throw new ArgumentException(string.Format(Strings.ActivityNotFoundMessage, activity));
-                    }
-                }
-
                 // The caller's list reference is kept, so later changes to that list alter the
                 // final set.
                 _finalActivitiesIds = value;
@@ -94,12 +79,7 @@ namespace ActivitiesExecutor
                     throw new ArgumentNullException(nameof(value));
                 }
 
-                // Shutdown must already be in the final list, so set FinalActivitiesIds first.
-                if (_finalActivitiesIds.Contains(value) == false)
-                {
-                    throw new ArgumentException(Strings.ShutdownNotFinalMessage);
-                }
-
+                // Whether it is final is checked when ShutdownActivity is read.
                 _shutdownActivityId = value;
             }
         }
@@ -111,6 +91,12 @@ namespace ActivitiesExecutor
                 if (string.IsNullOrEmpty(_shutdownActivityId))
                 {
                     return null;
+                }
+
+                // Shutdown must be in the final list.
+                if (_finalActivitiesIds.Contains(_shutdownActivityId) == false)
+                {
+                    throw new ArgumentException(Strings.ShutdownNotFinalMessage);
                 }
 
                 var isFinalActivity = _finalActivitiesIds.Contains(_shutdownActivityId);

@@ -33,7 +33,7 @@ namespace StateMachineHandler {
                 // manager; both load the same resources, so either result works.
                 if (object.ReferenceEquals(resourceMan, null)) {
                     // The base name must match the embedded resource's namespace and file name, or
-                    // every lookup returns null.
+                    // every lookup throws MissingManifestResourceException.
                     global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("StateMachineHandler.Strings", typeof(Strings).Assembly);
                     resourceMan = temp;
                 }

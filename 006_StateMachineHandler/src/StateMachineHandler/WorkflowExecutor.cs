@@ -1,6 +1,3 @@
-using WorkflowActivities.StateMachine;
-using WorkflowActivities.Activities;
-using WorkflowActivities.PropertyBag;
 using WorkflowActivities.Storage;
 using WorkflowDataHandler;
 using WorkflowActivities;

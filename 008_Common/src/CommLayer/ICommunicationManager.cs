@@ -10,5 +10,12 @@ namespace CommLayer
         CommType CurrentCommType { get; }
 
         ICommHandler GetCommunicationHandler(CommType commType);
+
+        /// <summary>
+        /// Makes the protocol the one in use; fails when the program has no interface for it.
+        /// </summary>
+        void Connect(CommType commType);
+
+        void Disconnect();
     }
 }

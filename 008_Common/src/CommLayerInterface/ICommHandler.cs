@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using DeviceLayerInterface;
 using NetworkLayout;
 
 namespace CommLayerInterface
@@ -7,6 +9,24 @@ namespace CommLayerInterface
     /// </summary>
     public interface ICommHandler
     {
+        /// <summary>
+        /// The drivers that answer to a short address.
+        /// </summary>
+        IList<NetworkNode> FindDevices();
+
+        /// <summary>
+        /// Gives each driver without a short address one.
+        /// </summary>
+        void AssignShortAddresses();
+
+        DeviceIdentity Identify(NetworkNode node);
+
+        IDeviceProperties ReadDeviceProperties(NetworkNode node);
+
+        void SetShortAddress(NetworkNode node, byte shortAddress);
+
+        void SetAccessLevel(NetworkNode node, bool raised);
+
         CommunicationMessage ReadMemoryBank(ushort bank, byte first, byte count, NetworkNode node);
 
         void WriteMemoryBank(ushort bank, byte first, byte[] data, NetworkNode node);

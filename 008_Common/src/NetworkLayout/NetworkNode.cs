@@ -5,6 +5,11 @@ namespace NetworkLayout
     /// </summary>
     public class NetworkNode
     {
+        /// <summary>
+        /// The short address of a driver that has none.
+        /// </summary>
+        public const byte NoShortAddress = 255;
+
         public byte ShortAddress { get; set; }
     }
 }

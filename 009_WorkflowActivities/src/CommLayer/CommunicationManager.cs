@@ -6,16 +6,25 @@ namespace CommLayer
 {
     /// <summary>
     /// Gives each part of the program the handler of the protocol it asks for. DALI goes through
-    /// the DALI interface the program is connected to.
+    /// the DALI interface the program is connected to, NFC through the NFC reader.
     /// </summary>
     public class CommunicationManager : ICommunicationManager
     {
         private readonly Dictionary<CommType, ICommHandler> _handlers = new Dictionary<CommType, ICommHandler>();
 
-        public CommunicationManager(IDaliInterface daliInterface)
+        public CommunicationManager(IDaliInterface daliInterface, INfcReader nfcReader = null)
         {
-            _handlers.Add(CommType.CommTypeDali, new DaliCommHandler(daliInterface));
-            CurrentCommType = CommType.CommTypeDali;
+            if (daliInterface != null)
+            {
+                _handlers.Add(CommType.CommTypeDali, new DaliCommHandler(daliInterface));
+            }
+
+            if (nfcReader != null)
+            {
+                _handlers.Add(CommType.CommTypeNfcGs1, new NfcCommHandler(nfcReader));
+            }
+
+            CurrentCommType = daliInterface != null ? CommType.CommTypeDali : CommType.CommTypeNoCommunication;
         }
 
         public CommType CurrentCommType { get; private set; }
@@ -28,6 +37,17 @@ namespace CommLayer
             }
 
             return handler;
+        }
+
+        public void Connect(CommType commType)
+        {
+            GetCommunicationHandler(commType);
+            CurrentCommType = commType;
+        }
+
+        public void Disconnect()
+        {
+            CurrentCommType = CommType.CommTypeNoCommunication;
         }
     }
 }

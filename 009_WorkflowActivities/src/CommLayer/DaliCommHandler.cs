@@ -1,5 +1,7 @@
+using System.Collections.Generic;
 using System.IO;
 using CommLayerInterface;
+using DeviceLayerInterface;
 using NetworkLayout;
 
 namespace CommLayer
@@ -10,11 +12,48 @@ namespace CommLayer
     /// </summary>
     public class DaliCommHandler : ICommHandler
     {
+        private const byte SHORT_ADDRESSES = 64;
+
         private readonly IDaliInterface _daliInterface;
 
         public DaliCommHandler(IDaliInterface daliInterface)
         {
             _daliInterface = daliInterface;
+        }
+
+        public IList<NetworkNode> FindDevices()
+        {
+            var nodes = new List<NetworkNode>();
+            for (byte address = 0; address < SHORT_ADDRESSES; address++)
+            {
+                if (_daliInterface.QueryIdentity(address) != null)
+                {
+                    nodes.Add(new NetworkNode { ShortAddress = address });
+                }
+            }
+
+            return nodes;
+        }
+
+        public void AssignShortAddresses()
+        {
+            _daliInterface.AssignShortAddresses();
+        }
+
+        public DeviceIdentity Identify(NetworkNode node) =>
+            _daliInterface.QueryIdentity(node.ShortAddress) ?? throw NoAnswer(node);
+
+        public IDeviceProperties ReadDeviceProperties(NetworkNode node) =>
+            _daliInterface.QueryProperties(node.ShortAddress) ?? throw NoAnswer(node);
+
+        public void SetShortAddress(NetworkNode node, byte shortAddress)
+        {
+            _daliInterface.SetShortAddress(node.ShortAddress, shortAddress);
+        }
+
+        public void SetAccessLevel(NetworkNode node, bool raised)
+        {
+            _daliInterface.SetAccessLevel(node.ShortAddress, raised);
         }
 
         public CommunicationMessage ReadMemoryBank(ushort bank, byte first, byte count, NetworkNode node)
@@ -46,5 +85,8 @@ namespace CommLayer
         {
             _daliInterface.SetMemoryBankLock(node.ShortAddress, bank, true);
         }
+
+        private static IOException NoAnswer(NetworkNode node) =>
+            new IOException(string.Format("Device {0} did not answer.", node.ShortAddress));
     }
 }

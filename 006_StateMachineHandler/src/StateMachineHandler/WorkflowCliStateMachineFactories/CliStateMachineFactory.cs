@@ -11,7 +11,7 @@ namespace StateMachineHandler.WorkflowCliStateMachineFactories
 
         /// <summary>
         /// IdentifyOnly overrides the link type; an identify-only run gets the short sequence even
-        /// for BLE or NFC.
+        /// for DALI or NFC.
         /// </summary>
         public CliStateMachineFactory(WorkflowStorage workflowStorage)
         {
@@ -23,8 +23,8 @@ namespace StateMachineHandler.WorkflowCliStateMachineFactories
 
             switch(workflowStorage.CommunicationType)
             {
-                case CommType.BLEAndOnlyFixCommands:
-                    // BLE without a schedule file path (null or empty) uses the fixed-command
+                case CommType.CommTypeDali:
+                    // DALI without a schedule file path (null or empty) uses the fixed-command
                     // sequence; any path selects the schedule sequence.
                     if(string.IsNullOrEmpty(workflowStorage.SchedulerFileLocation))
                     {
@@ -36,13 +36,13 @@ namespace StateMachineHandler.WorkflowCliStateMachineFactories
                     }
                     break;
 
-                case CommType.NFC:
+                case CommType.CommTypeNfcGs1:
                     _currentStateMachineFactory = new NfcCliStateMachineFactory();
                     break;
 
                 // Other link types throw at construction, carrying the numeric enum value.
                 default:
-                    throw new InvalidEnumArgumentException(Strings.ResourceText,
+                    throw new InvalidEnumArgumentException(nameof(workflowStorage.CommunicationType),
                         (int)workflowStorage.CommunicationType,typeof(CommType));
             }
         }

@@ -5,5 +5,10 @@ namespace DevLayer.Activity
     /// </summary>
     public enum ConfigurationResult
     {
+        NotConfigured,
+        Succeeded,
+        Failed,
+        Canceled,
+        Skipped
     }
 }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using System.Xml;
 using FeatureGenerics.ViewModel;
 
 namespace FeatureGenerics.DataHandler
@@ -34,6 +35,17 @@ namespace FeatureGenerics.DataHandler
         /// </summary>
         public void Save(string path)
         {
+            using (var writer = XmlWriter.Create(path, new XmlWriterSettings { Indent = true }))
+            {
+                Save(writer);
+            }
+        }
+
+        /// <summary>
+        /// Writes the feature as one element, so that a file can hold several features.
+        /// </summary>
+        public void Save(XmlWriter writer)
+        {
             using (var dataSet = new DataSet(FeatureId))
             {
                 dataSet.ExtendedProperties[FEATURE_VERSION] = FeatureVersion.ToString();
@@ -43,15 +55,26 @@ namespace FeatureGenerics.DataHandler
                     dataSet.Tables.Add(item.FeatureData.Copy());
                 }
 
-                dataSet.WriteXml(path, XmlWriteMode.WriteSchema);
+                dataSet.WriteXml(writer, XmlWriteMode.WriteSchema);
             }
         }
 
         public static FeatureData Load(string path)
         {
+            using (var reader = XmlReader.Create(path))
+            {
+                return Load(reader);
+            }
+        }
+
+        /// <summary>
+        /// Reads the feature element the reader stands on, or the first one after it.
+        /// </summary>
+        public static FeatureData Load(XmlReader reader)
+        {
             using (var dataSet = new DataSet())
             {
-                dataSet.ReadXml(path, XmlReadMode.ReadSchema);
+                dataSet.ReadXml(reader, XmlReadMode.ReadSchema);
                 var extension = (string)dataSet.ExtendedProperties[FEATURE_ID_EXTENSION];
                 var data = new FeatureData(dataSet.DataSetName,
                     string.IsNullOrEmpty(extension) ? (int?)null : int.Parse(extension),

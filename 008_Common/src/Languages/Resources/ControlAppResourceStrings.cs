@@ -16,5 +16,7 @@ namespace Languages.Resources
         public static CultureInfo Culture { get; set; }
 
         public static string No_Text => ResourceManager.GetString(nameof(No_Text), Culture);
+
+        public static string Yes_Text => ResourceManager.GetString(nameof(Yes_Text), Culture);
     }
 }
