@@ -110,5 +110,59 @@ namespace Tests
             Assert.Equal(3, Run("--protocol", "dali", "--feature-file", InFolder("missing.xml")));
             Assert.Contains("exit code 3 (FeatureFileDoesnotExist)", _output.ToString());
         }
+
+        [Fact]
+        public void AWorkflowConfigurationTheProtocolRejectsStopsThePreparation()
+        {
+            File.WriteAllText(InFolder("conflict.txt"), "dalimultidevice=true\ndaliverify=true\n");
+
+            Assert.Equal(2, Run("--protocol", "dali", "--feature-file", InFolder("feature.xml"), "--workflow-file", InFolder("conflict.txt")));
+            Assert.Contains("'PrepareSystemActivity' (PrepareSystem) ended: ActivityEndedWithFailure", _output.ToString());
+
+            File.WriteAllText(InFolder("unknown.txt"), "daliverify=maybe\n");
+            Assert.Equal(2, Run("--protocol", "dali", "--workflow-file", InFolder("unknown.txt")));
+        }
+
+        [Fact]
+        public void AnOemWriteProtectedDriverIsNotWritten()
+        {
+            var devices = Devices();
+            var driver = devices.DaliInterface.Drivers.Single();
+            driver.Identity.OemWriteProtected = true;
+            var before = FeatureBytes(driver);
+            devices.Save(InFolder("devices.xml"));
+
+            Assert.Equal(11, Run("--protocol", "dali", "--feature-file", InFolder("feature.xml")));
+            Assert.Equal(before, FeatureBytes(Devices().DaliInterface.Drivers.Single()));
+        }
+
+        [Fact]
+        public void ADriverWithoutShortAddressGetsOneForTheRunUnlessAllAreCommissioned()
+        {
+            var devices = Devices();
+            devices.DaliInterface.Drivers.Single().ShortAddress = 255;
+            devices.Save(InFolder("devices.xml"));
+
+            Assert.Equal(0, Run("--protocol", "dali", "--feature-file", InFolder("feature.xml")));
+            Assert.Equal(Written, FeatureBytes(Devices().DaliInterface.Drivers.Single()));
+            Assert.Equal(255, Devices().DaliInterface.Drivers.Single().ShortAddress);
+
+            File.WriteAllText(InFolder("commission.txt"), "dalicommissionall=true\n");
+            Assert.Equal(0, Run("--protocol", "dali", "--feature-file", InFolder("feature.xml"), "--workflow-file", InFolder("commission.txt")));
+            Assert.Equal(0, Devices().DaliInterface.Drivers.Single().ShortAddress);
+
+            File.WriteAllText(InFolder("factorynew.txt"), "dalifactorynew=true\n");
+            Assert.Equal(0, Run("--protocol", "dali", "--feature-file", InFolder("feature.xml"), "--workflow-file", InFolder("factorynew.txt")));
+            Assert.Equal(255, Devices().DaliInterface.Drivers.Single().ShortAddress);
+        }
+
+        [Fact]
+        public void AScheduleLineThatIsNoCommandFailsTheCheckBeforeAnythingIsSent()
+        {
+            File.WriteAllText(InFolder("bad.txt"), "unlock 5 25621\nerase 5\n");
+
+            Assert.Equal(16, Run("--protocol", "dali", "--schedule", InFolder("bad.txt")));
+            Assert.DoesNotContain("unlock memory bank", _output.ToString());
+        }
     }
 }
