@@ -12,26 +12,11 @@ namespace Tests
     /// CliStateMachineFactory → executor → activities → communication manager → the simulated
     /// drivers of the README example's devices file.
     /// </summary>
-    public class WorkflowCliTests : IDisposable
+    public class WorkflowCliTests : ExampleFolder
     {
         private const ushort FEATURE_BANK = 25621;
 
-        private readonly string _folder = Path.Combine(Path.GetTempPath(), "cli-" + Guid.NewGuid().ToString("N"));
         private readonly StringWriter _output = new StringWriter();
-
-        public WorkflowCliTests()
-        {
-            var example = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "010_WorkflowCli", "example");
-            Directory.CreateDirectory(_folder);
-            foreach (var file in Directory.GetFiles(example))
-            {
-                File.Copy(file, Path.Combine(_folder, Path.GetFileName(file)));
-            }
-        }
-
-        public void Dispose() => Directory.Delete(_folder, true);
-
-        private string InFolder(string name) => Path.Combine(_folder, name);
 
         private int Run(params string[] args) => WorkflowCli.Program.Run(args, InFolder("devices.xml"), _output);
 

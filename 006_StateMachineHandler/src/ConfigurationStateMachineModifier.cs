@@ -2,7 +2,6 @@ using ActivitiesExecutor;
 using FeaturesHandler;
 using Utility;
 using WorkflowActivities;
-using WorkflowActivities.Device;
 using WorkflowActivities.Generic;
 using WorkflowActivities.Storage;
 

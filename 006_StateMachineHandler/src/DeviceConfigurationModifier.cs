@@ -37,9 +37,9 @@ internal class DeviceConfigurationModifier : WorkflowStateMachineFactory
 
                 // Each success transition is pointed at an activity that is still present, so no
                 // path leads into the removed activity.
-                stateMachine.ModifyTransition(ResourceStrings.LookupString(30724), TransitionType.Success, ResourceStrings.LookupString(30742));
-                stateMachine.ModifyTransition(ResourceStrings.LookupString(30827), TransitionType.Success, ResourceStrings.LookupString(30845));
-                stateMachine.ModifyTransition(ResourceStrings.LookupString(30773), TransitionType.Success, ResourceStrings.LookupString(31194));
+                stateMachine.ModifyTransition(ResourceStrings.LookupString(30724), TransitionType.OnSuccess, ResourceStrings.LookupString(30742));
+                stateMachine.ModifyTransition(ResourceStrings.LookupString(30827), TransitionType.OnSuccess, ResourceStrings.LookupString(30845));
+                stateMachine.ModifyTransition(ResourceStrings.LookupString(30773), TransitionType.OnSuccess, ResourceStrings.LookupString(31194));
 
                 break;
 
@@ -63,32 +63,32 @@ internal class DeviceConfigurationModifier : WorkflowStateMachineFactory
                 stateMachine.RemoveActivity(ResourceStrings.LookupString(31466));
                 stateMachine.RemoveActivity(ResourceStrings.LookupString(31366));
 
-                stateMachine.ModifyTransition(ResourceStrings.LookupString(30724), TransitionType.Success, ResourceStrings.LookupString(31088));
-                stateMachine.ModifyTransition(ResourceStrings.LookupString(30827), TransitionType.Success, ResourceStrings.LookupString(30845));
+                stateMachine.ModifyTransition(ResourceStrings.LookupString(30724), TransitionType.OnSuccess, ResourceStrings.LookupString(31088));
+                stateMachine.ModifyTransition(ResourceStrings.LookupString(30827), TransitionType.OnSuccess, ResourceStrings.LookupString(30845));
 
                 // All five outcomes of this activity are set explicitly, so none of them still
                 // points at a removed activity.
-                stateMachine.ModifyTransition(ResourceStrings.LookupString(30981), TransitionType.Success, ResourceStrings.LookupString(31391));
-                stateMachine.ModifyTransition(ResourceStrings.LookupString(30981), TransitionType.Failure, ResourceStrings.LookupString(31159));
+                stateMachine.ModifyTransition(ResourceStrings.LookupString(30981), TransitionType.OnSuccess, ResourceStrings.LookupString(31391));
+                stateMachine.ModifyTransition(ResourceStrings.LookupString(30981), TransitionType.OnFailure, ResourceStrings.LookupString(31159));
                 stateMachine.ModifyTransition(ResourceStrings.LookupString(30981), TransitionType.DoItExternally, ResourceStrings.LookupString(31322));
                 stateMachine.ModifyTransition(ResourceStrings.LookupString(30981), TransitionType.Timeout, ResourceStrings.LookupString(31194));
                 // An unrecoverable error sends this activity back to itself, which repeats it
                 // rather than leaving it.
                 stateMachine.ModifyTransition(ResourceStrings.LookupString(30981), TransitionType.UnrecoverableError, ResourceStrings.LookupString(30981));
 
-                stateMachine.ModifyTransition(ResourceStrings.LookupString(30997), TransitionType.Success, ResourceStrings.LookupString(30981));
+                stateMachine.ModifyTransition(ResourceStrings.LookupString(30997), TransitionType.OnSuccess, ResourceStrings.LookupString(30981));
 
-                stateMachine.ModifyTransition(ResourceStrings.LookupString(31391), TransitionType.Success, ResourceStrings.LookupString(31139));
-                stateMachine.ModifyTransition(ResourceStrings.LookupString(31391), TransitionType.Failure, ResourceStrings.LookupString(31159));
+                stateMachine.ModifyTransition(ResourceStrings.LookupString(31391), TransitionType.OnSuccess, ResourceStrings.LookupString(31139));
+                stateMachine.ModifyTransition(ResourceStrings.LookupString(31391), TransitionType.OnFailure, ResourceStrings.LookupString(31159));
                 // An unrecoverable error goes to the activity whose success transition leads back
                 // to 30981, so the flow returns through it.
                 stateMachine.ModifyTransition(ResourceStrings.LookupString(31391), TransitionType.UnrecoverableError, ResourceStrings.LookupString(30997));
 
-                stateMachine.ModifyTransition(ResourceStrings.LookupString(31139), TransitionType.Success, ResourceStrings.LookupString(30773));
-                stateMachine.ModifyTransition(ResourceStrings.LookupString(31139), TransitionType.Failure, ResourceStrings.LookupString(31159));
+                stateMachine.ModifyTransition(ResourceStrings.LookupString(31139), TransitionType.OnSuccess, ResourceStrings.LookupString(30773));
+                stateMachine.ModifyTransition(ResourceStrings.LookupString(31139), TransitionType.OnFailure, ResourceStrings.LookupString(31159));
                 stateMachine.ModifyTransition(ResourceStrings.LookupString(31139), TransitionType.UnrecoverableError, ResourceStrings.LookupString(31139));
 
-                stateMachine.ModifyTransition(ResourceStrings.LookupString(30773), TransitionType.Success, ResourceStrings.LookupString(31194));
+                stateMachine.ModifyTransition(ResourceStrings.LookupString(30773), TransitionType.OnSuccess, ResourceStrings.LookupString(31194));
 
                 break;
 

@@ -346,8 +346,11 @@ internal partial class ProductionStateMachineFactory : IAbstractStateMachineFact
             // Without a batch, the logging step for skipped states moves on to ECOFACTORYLINK
             // instead of waiting for the device to leave.
             stateMachine.ModifyTransition(DATA_LOGGING_WAIT_FOR_DEVICE_LEAVE, TransitionType.OnSuccess, ECOFACTORYLINK);
-            // These states have to be removed. The routes that point to them remain in the graph
-            // for OPEN_FILE, DATA_LOGGING and VALIDATE_DIRECT_PRINTER_AFTER_OPEN_FILE.
+            // These states have to be removed. The routes that point to them are redirected
+            // first: the printer check goes on to the device, the logging to its leave.
+            stateMachine.ModifyTransition(VALIDATE_DIRECT_PRINTER_AFTER_OPEN_FILE, TransitionType.OnSuccess, WAIT_FOR_DEVICE_PRESENT);
+            stateMachine.ModifyTransition(VALIDATE_DIRECT_PRINTER_AFTER_OPEN_FILE, TransitionType.OnSkip, WAIT_FOR_DEVICE_PRESENT);
+            stateMachine.ModifyTransition(DATA_LOGGING, TransitionType.OnSuccess, DONE_AND_WAIT_FOR_DEVICE_LEAVE);
             stateMachine.RemoveActivity(FINISH_BATCH);
             stateMachine.RemoveActivity(BATCH_COMPLETED_GUARD);
             stateMachine.RemoveActivity(ENTER_BATCH_SIZE);

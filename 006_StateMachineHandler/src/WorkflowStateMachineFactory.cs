@@ -10,26 +10,6 @@ using WorkflowActivities.Generic;
 using WorkflowActivities.Storage;
 using WorkflowActivities.Workflow;
 using System.Globalization;
-using Utility;
-using Utility.XmlManagement;
-using WorkflowActivities.TemplateOperations;
-using WorkflowActivities.ReadDataOperations;
-using WorkflowActivities.Common;
-using WorkflowActivities.WriteDataOperations;
-using DevLayer.DeviceIdentification;
-using WorkflowActivities.ConvertDataActvities;
-using DevLayer.DeviceDisplay;
-using DevLayer.DeviceLogging;
-using WorkflowActivities.DeviceDisplay;
-using WorkflowActivities.ConvertDataOperations;
-using WorkflowActivities.SolutionMacros;
-using WorkflowActivities.ConnectToDeviceOperations;
-using WorkflowActivities.Setup;
-using DevLayer.DPS;
-using WorkflowActivities.DPS;
-using WorkflowActivities.TpDataLogging;
-using WorkflowActivities.CleanUpOperations;
-using FeaturesHandler.Operations;
 using Scheduler.Activity;
 using Security.Activity;
 using Traceability.Activity;
@@ -473,14 +453,14 @@ partial class WorkflowStateMachineFactory : IAbstractStateMachineFactory
         {
             stateMachine.AddTransition(ADD_SPECIFIC_LABEL_DATA, new Transition(new AddSpecificLabelDataActivity(workflowStorage, waitForUserInput))
             {
-                OnSuccess = workflowStorage.ConfigurationMode == ConfigurationMode.SingleConfigurationMode ?
+                OnSuccess = workflowStorage.ConfigurationMode == DeviceConfigurationMode.SingleShot ?
                     VERIFY_FEATURE_DATA : DATA_LOGGING,
                 OnCancel = CancelActivityId
             });
 
             stateMachine.ModifyTransition(CONVERT_FEATURE_DATA, TransitionType.OnSuccess, ADD_SPECIFIC_LABEL_DATA);
         }
-        else if (workflowStorage.ConfigurationMode != ConfigurationMode.SingleConfigurationMode)
+        else if (workflowStorage.ConfigurationMode != DeviceConfigurationMode.SingleShot)
         {
             stateMachine.ModifyTransition(CONVERT_FEATURE_DATA, TransitionType.OnSuccess, DATA_LOGGING);
         }
@@ -488,13 +468,14 @@ partial class WorkflowStateMachineFactory : IAbstractStateMachineFactory
         // In multi-configuration mode, verification and label generation are removed.
         // IDENTICAL_DEVICE_COMPARISON then skips straight to the batch guard, so the file match
         // check, conversion, write and verify are not reached from it.
-        if (workflowStorage.ConfigurationMode != ConfigurationMode.SingleConfigurationMode)
+        if (workflowStorage.ConfigurationMode != DeviceConfigurationMode.SingleShot)
         {
             stateMachine.ModifyTransition(IDENTICAL_DEVICE_COMPARISON, TransitionType.OnSuccess, BATCH_COMPLETED_GUARD);
 
-            // RemoveActivity is called after the success targets that pointed to these states were
-            // redirected above. If that redirect were dropped, READ_FEATURE_DATA-era paths would
-            // refer to missing states.
+            // RemoveActivity is called after the success targets that pointed to these states are
+            // redirected: the write goes on to the read, the finalization to the result.
+            stateMachine.ModifyTransition(WRITE_FEATURE_DATA, TransitionType.OnSuccess, READ_FEATURE_DATA);
+            stateMachine.ModifyTransition(FINALIZE_COMMUNICATION, TransitionType.OnSuccess, ASSIGN_CONFIG_RESULT);
             stateMachine.RemoveActivity(VERIFY_FEATURE_DATA);
             stateMachine.RemoveActivity(GENERATE_AND_EXPORT_LABEL_DATA);
             stateMachine.RemoveActivity(GENERATE_LABEL_IMAGE);
@@ -518,7 +499,9 @@ partial class WorkflowStateMachineFactory : IAbstractStateMachineFactory
         {
             if (workflowStorage.WorkflowConfiguration.CheckDevicePresent)
             {
-                stateMachine.RemoveActivity(CHECK_DEVICE_PRESENT);
+                // The presence check exists only without write-and-verify (see above).
+                if (!workflowStorage.WorkflowConfiguration.WriteAndVerify)
+                    stateMachine.RemoveActivity(CHECK_DEVICE_PRESENT);
                 stateMachine.ModifyTransition(BATCH_COMPLETED_GUARD, TransitionType.OnSuccess, READ_FEATURE_DATA);
             }
             else

@@ -42,7 +42,6 @@ namespace WorkflowActivities
 
         public void Run()
         {
-            _terminated.Reset();
             IMessagePurpose purpose;
             try
             {
@@ -83,6 +82,13 @@ namespace WorkflowActivities
         /// Shows the step and waits for the person; Terminate ends the wait as a cancel.
         /// </summary>
         protected UserAction AskUser(Step step, string message) => Storage.AskUser(step, message, _terminated);
+
+        /// <summary>
+        /// Asks the person to set things right and try again: a cancel cancels, any other answer
+        /// retries.
+        /// </summary>
+        protected IMessagePurpose AskToRetry(Step step, string message) =>
+            AskUser(step, message) == UserAction.Cancel ? PurposeOf(UserAction.Cancel) : new RetryPurpose();
 
         /// <summary>
         /// The purpose that goes with the person's answer.

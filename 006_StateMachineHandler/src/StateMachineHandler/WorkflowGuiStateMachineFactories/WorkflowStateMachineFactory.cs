@@ -32,21 +32,21 @@ namespace StateMachineHandler.WorkflowGuiStateMachineFactories
             // general case; the guarded case must stay first or it would never be reached.
             switch (commType)
             {
-                case CommType.BLEAndOnlyFixCommands when deviceConfigurationMode == DeviceConfigurationMode.None:
+                case CommType.CommTypeDali when deviceConfigurationMode == DeviceConfigurationMode.None:
                     _currentStateMachineFactory = new DeviceConfigurationModifier();
                     break;
 
-                case CommType.BLEAndOnlyFixCommands:
+                case CommType.CommTypeDali:
                     // The global prefix picks the type in the global namespace, not this class of
                     // the same name; dropping it would recurse into this constructor.
                     _currentStateMachineFactory = new global::WorkflowStateMachineFactory();
                     break;
 
-                case CommType.NFC when deviceConfigurationMode == DeviceConfigurationMode.None:
+                case CommType.CommTypeNfcGs1 when deviceConfigurationMode == DeviceConfigurationMode.None:
                     _currentStateMachineFactory = new ConfigurationStateMachineModifier();
                     break;
 
-                case CommType.NFC:
+                case CommType.CommTypeNfcGs1:
                     _currentStateMachineFactory = new ProductionStateMachineFactory();
                     break;
 

@@ -19,6 +19,14 @@ namespace DevLayer.Activity
     }
 
     /// <summary>
+    /// The application profile this program identifies devices for.
+    /// </summary>
+    public static class TargetApplicationProfile
+    {
+        public static ApplicationProfile Profile => ApplicationProfile.Workflow;
+    }
+
+    /// <summary>
     /// An activity that talks to the device through the protocol in use.
     /// </summary>
     public abstract class DeviceActivity : WorkflowActivity
@@ -29,7 +37,7 @@ namespace DevLayer.Activity
 
         protected override ExitCode FailureExitCode => ExitCode.CommunicationFailed;
 
-        protected ICommHandler Handler => Storage.CommunicationManager.GetCommunicationHandler(Storage.CommunicationManager.CurrentCommType);
+        protected ICommHandler Handler => Storage.CommunicationManager.GetCommunicationHandler(Storage.CommunicationType);
     }
 
     /// <summary>
@@ -121,8 +129,7 @@ namespace DevLayer.Activity
 
             if (nodes.Count == 0)
             {
-                return WaitForUserInput ? PurposeOf(AskUser(Step.IdentifyDevice, "Connect a device.") == UserAction.Cancel ? UserAction.Cancel : UserAction.Retry)
-                    : Fail(ExitCode.DeviceNotFound, "No device answers.");
+                return WaitForUserInput ? AskToRetry(Step.IdentifyDevice, "Connect a device.") : Fail(ExitCode.DeviceNotFound, "No device answers.");
             }
 
             if (nodes.Count > 1 && !_ignoreWarnings)
@@ -196,12 +203,12 @@ namespace DevLayer.Activity
 
         protected override IMessagePurpose Execute()
         {
-            if (Storage.ReadDevice.DeviceIdentifier != Storage.LastConfiguredDeviceIdentifier)
+            if (Storage.ReadDevice.DeviceIdentifier != Storage.ConfiguredDeviceIdentifiers.LastOrDefault())
             {
                 return new SuccessPurpose();
             }
 
-            return WaitForUserInput ? PurposeOf(AskUser(Step.IdentifyDevice, "This device has been configured already; connect the next one.") == UserAction.Cancel ? UserAction.Cancel : UserAction.Retry)
+            return WaitForUserInput ? AskToRetry(Step.IdentifyDevice, "This device has been configured already; connect the next one.")
                 : Fail(ExitCode.DeviceAlreadyConfigured, "Device {0} has been configured already.", Storage.ReadDevice.DeviceIdentifier);
         }
     }
@@ -269,7 +276,7 @@ namespace DevLayer.Activity
         protected override IMessagePurpose Execute()
         {
             Storage.ConfigurationResult = ConfigurationResult.Succeeded;
-            Storage.LastConfiguredDeviceIdentifier = Storage.ReadDevice?.DeviceIdentifier;
+            Storage.ConfiguredDeviceIdentifiers.Add(Storage.ReadDevice?.DeviceIdentifier);
             Log("Configuration result: {0}.", Storage.ConfigurationResult);
             return new SuccessPurpose();
         }

@@ -31,7 +31,7 @@ namespace FeaturesHandler.Activity
         {
             if (WaitForUserInput)
             {
-                var action = AskUser(Step.OpenFileSelection, string.Empty);
+                var action = AskUser(Step.Welcome, string.Empty);
                 if (action != UserAction.Continue)
                 {
                     return PurposeOf(action);
@@ -194,6 +194,7 @@ namespace FeaturesHandler.Activity
 
         protected override IMessagePurpose Execute()
         {
+            Storage.SetCurrentStep(nameof(Step.ConfigureDevice));
             foreach (var feature in Storage.Features.Where(feature => feature.WriteEnabled))
             {
                 feature.DataHandler.WriteConfiguration();

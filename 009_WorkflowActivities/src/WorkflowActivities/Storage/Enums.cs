@@ -38,15 +38,29 @@ namespace WorkflowActivities.Storage
         Welcome,
         PrepareSystem,
         OpenFileSelection,
+        EnterBatchSize,
+        DiscoverDevices,
         IdentifyDevice,
         Identify,
+        Readsettings,
+        TechnicalRead,
+        WriteApplicationProgram,
+        WriteLogicalId,
         ConfigureDevice,
-        Finished
+        ScanDaliDevices,
+        CalibrateOrChangeDrillCycle,
+        FilenameWithBarcodeParsingFailed,
+        FindProductComponent,
+        SpecificLabelData,
+        ValidatePrinter,
+        DeviceDone,
+        BatchFinished
     }
 
     public enum DeviceConfigurationMode
     {
         None,
+        Normal,
         Unlimited,
         Batch,
         SingleShot
@@ -56,7 +70,9 @@ namespace WorkflowActivities.Storage
     {
         None,
         FeatureFile,
-        SingleShotScheduler
+        SingleShotScheduler,
+        PublicViewer,
+        Scanner
     }
 
     public enum DataLoggingFileGenerationFrequency

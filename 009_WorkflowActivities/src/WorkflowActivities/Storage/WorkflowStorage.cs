@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Threading;
 using ActivitiesInterface;
 using CommLayer;
@@ -9,6 +10,7 @@ using DevLayer.Activity;
 using FeatureGenerics.ViewModel;
 using FeaturesHandler;
 using NetworkLayout;
+using PrinterModule;
 using Scheduler.Activity;
 using WorkflowDataHandler;
 
@@ -79,6 +81,34 @@ namespace WorkflowActivities.Storage
 
         public DeviceConfigurationMode ConfigurationMode { get; set; }
 
+        /// <summary>
+        /// The number of devices of a batch; 0: no limit.
+        /// </summary>
+        public uint BatchSize { get; set; } = 1;
+
+        /// <summary>
+        /// Whether a device whose unique id was configured before in this session is refused.
+        /// </summary>
+        public bool CheckUniqueId { get; set; }
+
+        /// <summary>
+        /// Whether the person enters two values of specific data for each device, for its label
+        /// and data log.
+        /// </summary>
+        public bool DataLoggingSpecificData { get; set; }
+
+        public string SpecificLabelDataValue1 { get; set; } = string.Empty;
+
+        public string SpecificLabelDataValue2 { get; set; } = string.Empty;
+
+        public bool LabelDataPrinterEnable { get; set; }
+
+        public string LabelDataPrinter { get; set; } = string.Empty;
+
+        public PrinterType LabelDataPrinterType { get; set; }
+
+        public ApplicationProfile Profile { get; set; }
+
         public DeviceConfigurationType ConfigurationType { get; set; }
 
         public string SelectedLanguage { get; set; } = string.Empty;
@@ -134,9 +164,23 @@ namespace WorkflowActivities.Storage
         public bool ShortAddressAssigned { get; set; }
 
         /// <summary>
-        /// The unique id of the device configured last.
+        /// The unique ids of the devices configured, the last one last.
         /// </summary>
-        public string LastConfiguredDeviceIdentifier { get; set; }
+        public List<string> ConfiguredDeviceIdentifiers { get; set; } = new List<string>();
+
+        public uint BatchProgress { get; set; }
+
+        /// <summary>
+        /// Set until the first device of a batch is done, and again when the person cancels.
+        /// </summary>
+        public bool FirstTimeOrBatchCanceled { get; set; } = true;
+
+        /// <summary>
+        /// Set by the person when the device is connected.
+        /// </summary>
+        public bool DeviceConnected { get; set; }
+
+        public Bitmap LabelImage { get; set; }
 
         public List<string> ScheduleLines { get; set; } = new List<string>();
 

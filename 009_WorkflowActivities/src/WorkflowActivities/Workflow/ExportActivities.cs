@@ -43,7 +43,21 @@ namespace WorkflowActivities.Workflow
                 });
             }
 
-            return new[] { identity }.Concat(storage.Features.Select(feature => feature.Serialize())).ToList();
+            var items = new[] { identity }.Concat(storage.Features.Select(feature => feature.Serialize())).ToList();
+            if (storage.DataLoggingSpecificData)
+            {
+                items.Add(new SerializedFeatureItemData
+                {
+                    ItemName = "SpecificLabelData",
+                    ItemValues =
+                    {
+                        new SerializedFeatureItemData { ItemName = "Value1", ItemValue = storage.SpecificLabelDataValue1, ItemUnit = string.Empty },
+                        new SerializedFeatureItemData { ItemName = "Value2", ItemValue = storage.SpecificLabelDataValue2, ItemUnit = string.Empty }
+                    }
+                });
+            }
+
+            return items;
         }
 
         protected override IMessagePurpose Execute()
@@ -202,6 +216,10 @@ namespace WorkflowActivities.Workflow
                 FeatureFileLocation = Storage.FileLocation,
                 ConfigurationResult = Storage.ConfigurationResult,
                 Protocol = Storage.CommunicationType,
+                BatchInfo = Storage.ConfigurationMode == DeviceConfigurationMode.Batch
+                    ? new DataloggingBatchInfo { BatchSize = Storage.BatchSize, BatchProgress = Storage.BatchProgress } : null,
+                CustomFields = Storage.DataLoggingSpecificData
+                    ? new DataloggingCustomFields { CustomField1 = Storage.SpecificLabelDataValue1, CustomField2 = Storage.SpecificLabelDataValue2 } : null,
                 WorkflowConfiguration = new DataloggingWorkflowConfiguration
                 {
                     FileLocation = Storage.UseWorkflowConfigFile ? Storage.WorkflowConfigurationFileLocation : string.Empty,

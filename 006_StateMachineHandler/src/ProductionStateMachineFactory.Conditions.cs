@@ -1,0 +1,10 @@
+using WorkflowActivities.Storage;
+
+internal partial class ProductionStateMachineFactory
+{
+    /// <summary>
+    /// The label takes the specific data the person enters for each device when the data log
+    /// takes it.
+    /// </summary>
+    protected static bool IsLanguageGroupSelected(WorkflowStorage workflowStorage) => workflowStorage.DataLoggingSpecificData;
+}
