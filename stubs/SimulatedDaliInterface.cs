@@ -13,8 +13,12 @@ namespace Stubs
     /// A DALI interface with simulated drivers on its bus, found by their short address. A
     /// driver that is not on the bus does not answer.
     /// </summary>
-    public class SimulatedDaliInterface : IDaliInterface
+    public class SimulatedDaliInterface : SimulatedInterfaceHardware, IDaliInterface
     {
+        public SimulatedDaliInterface() : base("DALI USB interface", "DALI USB")
+        {
+        }
+
         public List<SimulatedDaliDriver> Drivers { get; } = new List<SimulatedDaliDriver>();
 
         public DeviceIdentity QueryIdentity(byte address) => Find(address)?.Identity;
@@ -53,8 +57,12 @@ namespace Stubs
     /// <summary>
     /// An NFC reader with at most one simulated driver in its field.
     /// </summary>
-    public class SimulatedNfcReader : INfcReader
+    public class SimulatedNfcReader : SimulatedInterfaceHardware, INfcReader
     {
+        public SimulatedNfcReader() : base("NFC reader", "NFC USB")
+        {
+        }
+
         public SimulatedDaliDriver Driver { get; set; }
 
         public DeviceIdentity QueryIdentity() => Driver?.Identity;
@@ -68,6 +76,32 @@ namespace Stubs
         public bool WriteMemory(ushort bank, byte first, byte[] data) => Driver?.Write(bank, first, data) ?? false;
 
         public void SetMemoryBankLock(ushort bank, bool locked) => Driver?.SetLock(bank, locked);
+    }
+
+    /// <summary>
+    /// The interface hardware itself, on the one port it is plugged in. Its application has no
+    /// unique id: the stand-in holds no hardware key.
+    /// </summary>
+    public abstract class SimulatedInterfaceHardware : IInterfaceHardware
+    {
+        protected SimulatedInterfaceHardware(string port, string name)
+        {
+            Name = name;
+            Ports = new List<string> { port };
+            ConnectedPort = port;
+        }
+
+        public string Name { get; }
+
+        public string ApplicationUniqueId => string.Empty;
+
+        public string FirmwareVersion => "1.0";
+
+        public string HardwareVersion => "1";
+
+        public IList<string> Ports { get; }
+
+        public string ConnectedPort { get; }
     }
 
     /// <summary>

@@ -3,6 +3,7 @@ using System.Threading;
 using System.Windows.Forms;
 using System.Windows.Input;
 using MultiOneWorkflowGUI.Resources;
+using PrivilegesWrapper;
 using WpfUtility.Commands;
 
 namespace MultiOneWorkflowGUI.ViewModels
@@ -57,6 +58,41 @@ namespace MultiOneWorkflowGUI.ViewModels
 
         public ICommand RefreshStatusCommand => new RelayCommand(parameter => RefreshStatus());
 
+        /// <summary>
+        /// Whether the licence lets the program run its workflows.
+        /// </summary>
+        public bool Activated => new PrivilegesAdapter().OperationAllowedOnFeature(Feature.Workflow, FeatureOperation.Write);
+
+        public string KeyStatus => Activated ? "Activated" : "Not activated";
+
+        public string Profile => DevLayer.Activity.TargetApplicationProfile.Profile.ToString();
+
+        /// <summary>
+        /// The software key and the 12NC it is for; both empty while no key is activated.
+        /// </summary>
+        public string Key => string.Empty;
+
+        public string TwelveNc => string.Empty;
+
+        public bool RefreshStatusVisible => true;
+
+        public string ActivationButtonContent => Activated ? "Deactivate" : "Activate";
+
+        /// <summary>
+        /// Deactivates the key, or offers the debug activation when there is none.
+        /// </summary>
+        public ICommand ActivationCommand => new RelayCommand(parameter =>
+        {
+            if (Activated)
+            {
+                Deactivate();
+                return;
+            }
+
+            new Views.ActivationDebugView { DataContext = new ActivationDebugViewModel(new PrivilegesAdapter()) }.ShowDialog();
+            ActivateUsingDebugActivation();
+        });
+
         private void Deactivate()
         {
             // The handler shows a yes or no box and passes the answer back to
@@ -108,6 +144,7 @@ namespace MultiOneWorkflowGUI.ViewModels
             // The cursor is set through the creating dispatcher because Mouse must be touched on
             // the UI thread.
             CreatorDispatcher.Invoke(() => Mouse.OverrideCursor = System.Windows.Input.Cursors.Wait);
+            CreatorDispatcher.Invoke(UpdateView);
             CreatorDispatcher.Invoke(() => Mouse.OverrideCursor = null);
         }
     }

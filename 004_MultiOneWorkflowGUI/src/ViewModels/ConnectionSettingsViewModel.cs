@@ -68,8 +68,8 @@ namespace MultiOneWorkflowGUI.ViewModels
 
             _protocols.Add(
                 new Protocol(
-                    GuiUtility.GetDisplayableProtocolString(CommType.CommTypeOneJtag),
-                    CommType.CommTypeOneJtag,
+                    GuiUtility.GetDisplayableProtocolString(CommType.CommTypeNfcGs1),
+                    CommType.CommTypeNfcGs1,
                     WorkflowStrings.ConnectionSettingsViewModel_SelectedPortNfc));
 
             // Restores the stored protocol; the setter then fills the interfaces and ports for it.

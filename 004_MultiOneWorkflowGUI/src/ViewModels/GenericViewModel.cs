@@ -96,8 +96,8 @@ namespace MultiOneWorkflowGUI.ViewModels
         {
             get
             {
-                // Returns null outside copy mode, so a bound button gets no command.
-                return Storage.FeatureFileSelectionMode == FeatureFileSelectionMode.Copy ?
+                // Returns null outside manual selection, so a bound button gets no command.
+                return Storage.FeatureFileSelectionMode == FeatureFileSelectionMode.ManualSelection ?
                     new RelayCommand(parameter => ShowOpenFileWindow()) : null;
             }
         }

@@ -26,6 +26,7 @@ using File = System.IO.File;
 using Path = System.IO.Path;
 using Process = System.Diagnostics.Process;
 using Properties = MultiOneWorkflowGUI.Properties;
+using String = System.String;
 
 namespace MultiOneWorkflowGUI.ViewModels
 {
@@ -283,7 +284,7 @@ namespace MultiOneWorkflowGUI.ViewModels
 
     internal bool IsBarCodeFeatureSelectionMode()
     {
-      return Storage.FeatureFileSelectionMode == FeatureFileSelectionMode.Automatic;
+      return Storage.FeatureFileSelectionMode == FeatureFileSelectionMode.BarcodeReading;
     }
 
     /// <summary>
@@ -327,7 +328,7 @@ namespace MultiOneWorkflowGUI.ViewModels
       if (Storage.CommunicationManager != null)
       {
         Storage.CommunicationManager.CommunicationTypeChanged -= CommunicationManagerOnCommunicationTypeChanged;
-        if (_currentCommType != CommType.Undefined)
+        if (_currentCommType != CommType.CommTypeNoCommunication)
         {
           Storage.CommunicationManager.GetCommunicationHandler(_currentCommType).ConnectionStatusChanged -= OnConnectionStatusChanged;
         }
@@ -415,7 +416,7 @@ namespace MultiOneWorkflowGUI.ViewModels
     /// </summary>
     private void CommunicationManagerOnCommunicationTypeChanged(object sender, EventArgs eventArgs)
     {
-      if (_currentCommType != CommType.Undefined)
+      if (_currentCommType != CommType.CommTypeNoCommunication)
       {
         Storage.CommunicationManager.GetCommunicationHandler(_currentCommType).ConnectionStatusChanged -= OnConnectionStatusChanged;
       }
@@ -497,7 +498,7 @@ namespace MultiOneWorkflowGUI.ViewModels
     private void UpdateConnectionStatus()
     {
       if (Storage.CommunicationManager == null ||
-        Storage.CommunicationType == CommType.Undefined)
+        Storage.CommunicationType == CommType.CommTypeNoCommunication)
       {
         return;
       }

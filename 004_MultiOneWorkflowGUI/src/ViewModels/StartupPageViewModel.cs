@@ -41,7 +41,7 @@ namespace MultiOneWorkflowGUI.ViewModels
       {
         String returnValue = String.Format(WorkflowStrings.StartupPageViewModel_UsingCheckDeviceModel,
           Storage.WorkflowConfiguration.CheckDeviceModel ? WorkflowStrings.StartupPageViewModel_Yes : WorkflowStrings.StartupPageViewModel_No);
-        if (_workflowStorage.CommunicationType == CommType.DALI)
+        if (_workflowStorage.CommunicationType == CommType.CommTypeDali)
         {
           returnValue += Environment.NewLine;
           returnValue += String.Format(WorkflowStrings.StartupPageViewModel_UsingWriteAndVerify,
@@ -75,7 +75,7 @@ namespace MultiOneWorkflowGUI.ViewModels
     {
       get
       {
-        if (_workflowStorage.FeatureFileSelectionMode == FeatureFileSelectionMode.Manual)
+        if (_workflowStorage.FeatureFileSelectionMode == FeatureFileSelectionMode.ManualSelection)
         {
           return Visibility.Visible;
         }
@@ -91,7 +91,7 @@ namespace MultiOneWorkflowGUI.ViewModels
     {
       get
       {
-        if (_workflowStorage.FeatureFileSelectionMode != FeatureFileSelectionMode.Automatic)
+        if (_workflowStorage.FeatureFileSelectionMode != FeatureFileSelectionMode.BarcodeReading)
         {
           return Visibility.Hidden;
         }
@@ -107,7 +107,7 @@ namespace MultiOneWorkflowGUI.ViewModels
     {
       get
       {
-        if (_workflowStorage.FeatureFileSelectionMode == FeatureFileSelectionMode.Manual)
+        if (_workflowStorage.FeatureFileSelectionMode == FeatureFileSelectionMode.ManualSelection)
         {
           return new RelayCommand(parameter =>
           {

@@ -89,7 +89,7 @@ namespace MultiOneWorkflowGUI.ViewModels
                     // Only single-shot mode on a non-DALI bus can use a scheduler file; every
                     // other combination takes the scanned name as a feature file whatever its
                     // extension.
-                    if (Storage.ConfigurationMode != DeviceConfigurationMode.SingleShot || Storage.CommunicationType == CommType.DALI)
+                    if (Storage.ConfigurationMode != DeviceConfigurationMode.SingleShot || Storage.CommunicationType == CommType.CommTypeDali)
                     {
                         Storage.FileLocation = filePath;
 	                    Storage.ConfigurationType = DeviceConfigurationType.FeatureFile;
@@ -107,7 +107,7 @@ namespace MultiOneWorkflowGUI.ViewModels
                     // gives "<folder>\ABC.xml".
                     filePath = Path.Combine(Storage.BarcodeReadingFeaturesFilesLocation, barcodeScannedEventArgs.Result + ".xml");
 
-                    if (Storage.ConfigurationMode != DeviceConfigurationMode.SingleShot || Storage.CommunicationType == CommType.DALI)
+                    if (Storage.ConfigurationMode != DeviceConfigurationMode.SingleShot || Storage.CommunicationType == CommType.CommTypeDali)
                     {
                         Storage.FileLocation = filePath;
                         Storage.ConfigurationType = DeviceConfigurationType.FeatureFile;

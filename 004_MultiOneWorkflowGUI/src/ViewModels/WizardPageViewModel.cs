@@ -15,6 +15,7 @@ using Utility;
 using WorkflowActivities.Storage;
 using WorkflowDataHandler;
 using WpfUtility.Commands;
+using String = System.String;
 
 namespace MultiOneWorkflowGUI.ViewModels
 {
@@ -138,6 +139,10 @@ namespace MultiOneWorkflowGUI.ViewModels
                 return WorkflowStrings.WizardPage_NotIncludedInFeatureFile;
             }
         }
+
+        public uint BatchProgress => Storage.BatchProgress;
+
+        public uint BatchSize => Storage.BatchSize;
 
         public string ProgressCounter
         {

@@ -1,3 +1,4 @@
+using System;
 using CommLayerInterface;
 
 namespace CommLayer
@@ -7,6 +8,11 @@ namespace CommLayer
     /// </summary>
     public interface ICommunicationManager
     {
+        /// <summary>
+        /// Raised when another protocol is put in use.
+        /// </summary>
+        event EventHandler CommunicationTypeChanged;
+
         CommType CurrentCommType { get; }
 
         ICommHandler GetCommunicationHandler(CommType commType);

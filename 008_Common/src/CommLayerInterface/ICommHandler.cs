@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using DeviceLayerInterface;
 using NetworkLayout;
@@ -9,6 +10,22 @@ namespace CommLayerInterface
     /// </summary>
     public interface ICommHandler
     {
+        event EventHandler<ConnectionEventArgs> ConnectionStatusChanged;
+
+        CommunicationSetting Settings { get; }
+
+        string GetApplication();
+
+        string GetApplicationUniqueId();
+
+        string GetVersion();
+
+        object GetHardwareVersion();
+
+        ConnectionStatus GetConnectionStatus();
+
+        void Disconnect();
+
         /// <summary>
         /// The drivers that answer to a short address.
         /// </summary>

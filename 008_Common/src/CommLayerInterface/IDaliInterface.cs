@@ -5,7 +5,7 @@ namespace CommLayerInterface
     /// none); a query or read it does not answer gives null, a write it does not accept gives
     /// false, and a command nobody takes is lost, as on the bus.
     /// </summary>
-    public interface IDaliInterface
+    public interface IDaliInterface : IInterfaceHardware
     {
         DeviceIdentity QueryIdentity(byte address);
 
@@ -31,7 +31,7 @@ namespace CommLayerInterface
     /// The NFC reader; it talks to the one driver in its field, and answers like IDaliInterface
     /// when there is none.
     /// </summary>
-    public interface INfcReader
+    public interface INfcReader : IInterfaceHardware
     {
         DeviceIdentity QueryIdentity();
 

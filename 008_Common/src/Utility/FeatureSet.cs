@@ -10,6 +10,11 @@ namespace Utility
     {
         public static readonly Dali209Features Dali209 = new Dali209Features();
 
+        /// <summary>
+        /// The short name of the feature with the id; an unknown id stands for itself.
+        /// </summary>
+        public static string GetShortNameByFeatureId(string featureId) => featureId == Dali209.FeatureId ? Dali209.ShortName : featureId;
+
         public class Dali209Features : IFeatures
         {
             public string FeatureId => "Dali209";

@@ -27,6 +27,8 @@ namespace CommLayer
             CurrentCommType = daliInterface != null ? CommType.CommTypeDali : CommType.CommTypeNoCommunication;
         }
 
+        public event EventHandler CommunicationTypeChanged;
+
         public CommType CurrentCommType { get; private set; }
 
         public ICommHandler GetCommunicationHandler(CommType commType)
@@ -41,13 +43,23 @@ namespace CommLayer
 
         public void Connect(CommType commType)
         {
-            GetCommunicationHandler(commType);
-            CurrentCommType = commType;
+            ((InterfaceCommHandler)GetCommunicationHandler(commType)).Reconnect();
+            if (commType != CurrentCommType)
+            {
+                CurrentCommType = commType;
+                CommunicationTypeChanged?.Invoke(this, EventArgs.Empty);
+            }
         }
 
+        /// <summary>
+        /// Disconnects the interface of the protocol in use, which stays the one in use.
+        /// </summary>
         public void Disconnect()
         {
-            CurrentCommType = CommType.CommTypeNoCommunication;
+            if (_handlers.TryGetValue(CurrentCommType, out var handler))
+            {
+                handler.Disconnect();
+            }
         }
     }
 }

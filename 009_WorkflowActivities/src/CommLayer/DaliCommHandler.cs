@@ -10,13 +10,13 @@ namespace CommLayer
     /// Reads and writes the memory banks of the drivers on the DALI bus by their short address.
     /// A driver that does not answer in full, or refuses a write, fails the operation.
     /// </summary>
-    public class DaliCommHandler : ICommHandler
+    public class DaliCommHandler : InterfaceCommHandler, ICommHandler
     {
         private const byte SHORT_ADDRESSES = 64;
 
         private readonly IDaliInterface _daliInterface;
 
-        public DaliCommHandler(IDaliInterface daliInterface)
+        public DaliCommHandler(IDaliInterface daliInterface) : base(daliInterface)
         {
             _daliInterface = daliInterface;
         }

@@ -11,11 +11,11 @@ namespace CommLayer
     /// Reads and writes the memory banks of the driver in the NFC reader's field. There is one
     /// driver at most, so the node is not used to address it; NFC has no short addresses.
     /// </summary>
-    public class NfcCommHandler : ICommHandler
+    public class NfcCommHandler : InterfaceCommHandler, ICommHandler
     {
         private readonly INfcReader _reader;
 
-        public NfcCommHandler(INfcReader reader)
+        public NfcCommHandler(INfcReader reader) : base(reader)
         {
             _reader = reader;
         }

@@ -22,9 +22,9 @@ namespace MultiOneWorkflowGUI.ViewModels.Preferences
             : base(storage)
         {
             this.SupportedDevicesFileLocation = this.Storage.SupportedDevicesFileLocation;
-            // Scheduler files apply only to the MO communication type; this flag is fixed when the
+            // Scheduler files apply only to DALI, whose workflows run schedules; this flag is fixed when the
             // page is built.
-            this.SchedulerFileCanBeLoaded = Storage.CommunicationType == CommType.MO;
+            this.SchedulerFileCanBeLoaded = Storage.CommunicationType == CommType.CommTypeDali;
             this.SchedulerFileLocation = Storage.SchedulerFileLocation;
         }
 

@@ -75,6 +75,15 @@ namespace WorkflowActivities.Storage
         Scanner
     }
 
+    /// <summary>
+    /// How the feature file is chosen: by the person, or by a scanned barcode naming it.
+    /// </summary>
+    public enum FeatureFileSelectionMode
+    {
+        ManualSelection,
+        BarcodeReading
+    }
+
     public enum DataLoggingFileGenerationFrequency
     {
         PerDevice,

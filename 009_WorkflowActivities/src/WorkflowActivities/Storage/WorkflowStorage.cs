@@ -27,17 +27,63 @@ namespace WorkflowActivities.Storage
         private UserAction _userAction;
         private Step _currentStep;
         private string _guiMessage = string.Empty;
+        private ICommunicationManager _communicationManager;
 
         /// <summary>
         /// Raised when the step or its message changes.
         /// </summary>
         public event EventHandler StorageChangedEvent;
 
+        /// <summary>
+        /// Raised when the communication manager is set.
+        /// </summary>
+        public event EventHandler CommunicationManagerChangedEvent;
+
         #region Settings of the run
 
         public CommType CommunicationType { get; set; }
 
-        public ICommunicationManager CommunicationManager { get; set; }
+        public ICommunicationManager CommunicationManager
+        {
+            get => _communicationManager;
+            set
+            {
+                _communicationManager = value;
+                CommunicationManagerChangedEvent?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        /// <summary>
+        /// The interface and port chosen in the connection settings.
+        /// </summary>
+        public string SelectedInterface { get; set; } = string.Empty;
+
+        public string SelectedPort { get; set; } = string.Empty;
+
+        /// <summary>
+        /// Set when the settings could not be loaded, so that they are not saved over until the
+        /// preferences are.
+        /// </summary>
+        public bool UserPreferencesLoadFailure { get; set; }
+
+        public FeatureFileSelectionMode FeatureFileSelectionMode { get; set; }
+
+        /// <summary>
+        /// The folder the feature files named by scanned barcodes are taken from.
+        /// </summary>
+        public string BarcodeReadingFeaturesFilesLocation { get; set; } = string.Empty;
+
+        public string SupportedDevicesFileLocation { get; set; } = string.Empty;
+
+        /// <summary>
+        /// Whether the pages show the features written to the device.
+        /// </summary>
+        public bool DisplayFeatures { get; set; }
+
+        /// <summary>
+        /// Whether the workflow configuration comes from the preferences rather than a file.
+        /// </summary>
+        public bool UseLocalPreferences { get; set; }
 
         public bool IdentifyOnly { get; set; }
 
@@ -107,6 +153,8 @@ namespace WorkflowActivities.Storage
 
         public PrinterType LabelDataPrinterType { get; set; }
 
+        public LabelLayout LabelLayout { get; set; } = new LabelLayout();
+
         public ApplicationProfile Profile { get; set; }
 
         public DeviceConfigurationType ConfigurationType { get; set; }
@@ -147,6 +195,8 @@ namespace WorkflowActivities.Storage
         #region What the activities found and did
 
         public FeatureConfigFile FeatureConfigFileData { get; set; }
+
+        public bool DeviceInfoInFile => FeatureConfigFileData != null && !string.IsNullOrEmpty(FeatureConfigFileData.DeviceInfo.DeviceName);
 
         public List<ConfiguredFeature> Features { get; set; } = new List<ConfiguredFeature>();
 

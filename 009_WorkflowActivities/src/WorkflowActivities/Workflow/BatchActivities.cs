@@ -1,5 +1,4 @@
 using System;
-using System.Drawing;
 using System.Globalization;
 using System.Linq;
 using ActivitiesInterface;
@@ -120,13 +119,10 @@ namespace WorkflowActivities.Workflow
     }
 
     /// <summary>
-    /// Draws the label data as the label image to print, when labels are printed.
+    /// Draws the device's label in the label layout, when labels are printed.
     /// </summary>
     public class WorkflowGenerateLabelImageActivity : WorkflowActivity
     {
-        private const int WIDTH = 400;
-        private const int LINE_HEIGHT = 16;
-
         public WorkflowGenerateLabelImageActivity(WorkflowStorage storage, bool waitForUserInput) : base(storage, waitForUserInput)
         {
         }
@@ -140,20 +136,8 @@ namespace WorkflowActivities.Workflow
                 return new SuccessPurpose();
             }
 
-            var lines = Storage.LabelData.SelectMany(item => new[] { item.ItemName }
-                .Concat(item.ItemValues.Select(value => "  " + value.ItemName + ": " + value.ItemValue))).ToList();
-            var image = new Bitmap(WIDTH, LINE_HEIGHT * (lines.Count + 1));
-            using (var graphics = Graphics.FromImage(image))
-            using (var font = new Font(FontFamily.GenericSansSerif, 9))
-            {
-                graphics.Clear(Color.White);
-                for (var i = 0; i < lines.Count; i++)
-                {
-                    graphics.DrawString(lines[i], font, Brushes.Black, 0, i * LINE_HEIGHT);
-                }
-            }
-
-            Storage.LabelImage = image;
+            var lines = Storage.LabelLayout.Lines(Storage);
+            Storage.LabelImage = Storage.LabelLayout.Draw(lines, Storage.ReadDevice.DeviceIdentifier);
             Log("Label image of {0} line(s) generated.", lines.Count);
             return new SuccessPurpose();
         }
