@@ -75,6 +75,12 @@ namespace WorkflowCli
                 return (int)ExitCode.WorkflowFileInvalid;
             }
 
+            if (!File.Exists(devicesFile))
+            {
+                output.WriteLine("The devices file '{0}' does not exist.", devicesFile);
+                return (int)ExitCode.CommunicationFailed;
+            }
+
             var devices = SimulatedDevices.Load(devicesFile);
             storage.CommunicationManager = new CommunicationManager(devices.DaliInterface, devices.NfcReader);
             var exitCode = Run(storage, output);
