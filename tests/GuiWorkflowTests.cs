@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading;
 using System.Xml.Linq;
 using ActivitiesExecutor;
+using ActivitiesInterface;
 using CommLayer;
 using CommLayerInterface;
 using StateMachineHandler;
@@ -28,6 +29,7 @@ namespace Tests
         private readonly SimulatedDevices _devices;
         private readonly WorkflowStorage _storage;
         private readonly List<string> _log = new List<string>();
+        private readonly List<string> _shown = new List<string>();
 
         public GuiWorkflowTests()
         {
@@ -46,15 +48,26 @@ namespace Tests
 
         /// <summary>
         /// Runs the workflow until it ends, or until the activity named starts, then shuts it
-        /// down; onStart sees each activity that starts.
+        /// down; onStart sees each activity that starts. With a person, the workflow waits for
+        /// user input, as the GUI runs it: the person sees each step shown and may answer it, as
+        /// the button of its page would.
         /// </summary>
-        private ExecutionDone Run(CommType commType, string shutdownAt, Action<string> onStart = null)
+        private ExecutionDone Run(CommType commType, string shutdownAt, Action<string> onStart = null, Action<Step> person = null)
         {
             _storage.CommunicationType = commType;
             _storage.LoadWorkflowConfiguration();
+            if (person != null)
+            {
+                _storage.StorageChangedEvent += (sender, e) =>
+                {
+                    lock (_shown) _shown.Add(_storage.CurrentStep + ": " + _storage.GuiMessage);
+                    person(_storage.CurrentStep);
+                };
+            }
+
             var factory = new GuiDispatcher(commType, ExecutionDone.None, _storage.ConfigurationMode);
-            var stateMachine = factory.GetStateMachine(_storage, false, false);
-            factory.ModifyStateMachine(stateMachine, _storage, false);
+            var stateMachine = factory.GetStateMachine(_storage, person != null, false);
+            factory.ModifyStateMachine(stateMachine, _storage, person != null);
             var executor = new WorkflowExecutor(stateMachine);
             var done = new ManualResetEventSlim();
             var reason = ExecutionDone.None;
@@ -79,14 +92,100 @@ namespace Tests
         private IEnumerable<XElement> LoggedRecords() =>
             Directory.GetFiles(InFolder("logs")).SelectMany(file => XDocument.Load(file).Root.Elements("Datalogging"));
 
+        /// <summary>
+        /// The person opens the file; the device on the bus is found without a button.
+        /// </summary>
         [Fact]
-        public void TheDaliWorkflowInSingleModeConfiguresTheDriverAndLogsIt()
+        public void TheDaliWorkflowInSingleModeFindsTheDriverConfiguresItAndLogsIt()
         {
-            Assert.Equal(ExecutionDone.ShutdownByClient, Run(CommType.CommTypeDali, "FinishBatchActivity"));
+            Assert.Equal(ExecutionDone.ShutdownByClient, Run(CommType.CommTypeDali, "FinishBatchActivity", person: step =>
+            {
+                if (step == Step.Welcome) _storage.UserAction = UserAction.Continue;
+            }));
 
+            Assert.Contains("DiscoverDevices: Connect the device.", _shown);
             Assert.Equal(Written, FeatureBytes(_devices.DaliInterface.Drivers.Single()));
             Assert.Equal("Succeeded", LoggedRecords().Single().Descendants("ConfigurationResult").Single().Value);
             Assert.Contains("Activity 'StopActivity' (Stop) ended: ActivityEndedWithSuccess.", _log);
+        }
+
+        [Fact]
+        public void ADaliBatchWritesEachDriverThePersonConnectsAndEndsAfterTheLast()
+        {
+            var second = SimulatedDevices.Load(InFolder("devices.xml")).DaliInterface.Drivers.Single();
+            second.Identity.DeviceIdentifier = "D-0002";
+            _storage.ConfigurationMode = DeviceConfigurationMode.Batch;
+            _storage.BatchSize = 2;
+
+            Run(CommType.CommTypeDali, "FinishBatchActivity", person: step =>
+            {
+                if (step == Step.DeviceDone) _devices.DaliInterface.Drivers[0] = second;
+                if (step == Step.Welcome || step == Step.EnterBatchSize || step == Step.DeviceDone) _storage.UserAction = UserAction.Continue;
+            });
+
+            Assert.Single(_shown, shown => shown.StartsWith("DeviceDone"));
+            Assert.Equal(Written, FeatureBytes(second));
+            Assert.Equal(new[] { "D-0001", "D-0002" }, LoggedRecords().Select(record => record.Descendants("DeviceIdentifier").Single().Value));
+            Assert.Contains("The batch of 2 device(s) is finished.", _log);
+        }
+
+        [Fact]
+        public void AScheduleFileChosenInPlaceOfTheFeatureFileRunsOnTheDriver()
+        {
+            File.Copy(InFolder("schedule.txt"), InFolder("schedule.mos"));
+
+            Run(CommType.CommTypeDali, "FinishBatchActivity", person: step =>
+            {
+                if (step != Step.Welcome) return;
+                _storage.ConfigurationType = DeviceConfigurationType.SingleShotScheduler;
+                _storage.SingleShotSchedulerFileLocation = InFolder("schedule.mos");
+                _storage.FileLocation = string.Empty;
+                _storage.UserAction = UserAction.Continue;
+            });
+
+            Assert.Equal(Written, FeatureBytes(_devices.DaliInterface.Drivers.Single()));
+            Assert.Empty(_storage.FeaturesWrittenToDevice);
+            Assert.Equal(ExitCode.Success, _storage.LastExitCode);
+        }
+
+        /// <summary>
+        /// A scan whose file is missing shows the open-file page with its error; the person's
+        /// retry shows the start page again, where the next scan goes on.
+        /// </summary>
+        [Fact]
+        public void AfterAFailedScanThePersonScansAgainAndTheRunGoesOn()
+        {
+            var welcomes = 0;
+            Run(CommType.CommTypeDali, "FinishBatchActivity", person: step =>
+            {
+                if (step == Step.Welcome && welcomes++ == 0)
+                {
+                    _storage.LastExitCode = ExitCode.FeatureFileDoesnotExist;
+                    _storage.StepAndGuiMessage = Tuple.Create(Step.OpenFileSelection.ToString(), "The scanned file does not exist.");
+                }
+                else if (step == Step.OpenFileSelection) _storage.UserAction = UserAction.Retry;
+                else if (step == Step.Welcome) _storage.UserAction = UserAction.Continue;
+            });
+
+            Assert.Equal(2, welcomes);
+            Assert.Equal(Written, FeatureBytes(_devices.DaliInterface.Drivers.Single()));
+            Assert.DoesNotContain(_shown, shown => shown.StartsWith("Failed"));
+        }
+
+        [Fact]
+        public void SkippingThePrinterCheckWritesNoDataLogRecordWithoutADevice()
+        {
+            _storage.LabelDataPrinterEnable = true;
+            _storage.LabelDataPrinter = "No such printer";
+
+            Run(CommType.CommTypeDali, "WaitForConnectedDeviceActivity", person: step =>
+            {
+                if (step == Step.Welcome) _storage.UserAction = UserAction.Continue;
+                if (step == Step.ValidatePrinter) _storage.UserAction = UserAction.Skip;
+            });
+
+            Assert.Contains("Activity 'DataLoggingActivity' (DataLoggingWaitForDevice) ended: ActivityEndedWithSuccess.", _log);
+            Assert.False(Directory.Exists(InFolder("logs")));
         }
 
         [Fact]
@@ -125,17 +224,19 @@ namespace Tests
         }
 
         [Fact]
-        public void ADeviceOtherThanTheFileNamesTakesTheFailureRoute()
+        public void AFailureIsShownToThePersonWithItsMessageUntilTheyAnswer()
         {
             _devices.DaliInterface.Drivers.Single().Identity.DeviceName = "Other driver";
             _storage.WorkflowConfiguration.CheckDeviceModel = true;
-            var before = FeatureBytes(_devices.DaliInterface.Drivers.Single());
 
-            Assert.Equal(ExecutionDone.None, Run(CommType.CommTypeDali, "FinishBatchActivity"));
+            Assert.Equal(ExecutionDone.None, Run(CommType.CommTypeDali, "FinishBatchActivity", person: step =>
+            {
+                if (step == Step.Welcome || step == Step.Failed) _storage.UserAction = UserAction.Continue;
+            }));
 
             Assert.Equal(ExitCode.DeviceDoesNotMatchFile, _storage.LastExitCode);
-            Assert.Contains("Activity 'CheckIfDeviceMatchesFileActivity' (CheckIfFeaturesMatchFile) ended: ActivityEndedWithFailure.", _log);
-            Assert.Equal(before, FeatureBytes(_devices.DaliInterface.Drivers.Single()));
+            Assert.Contains(_shown, shown => shown.StartsWith("Failed: The feature configuration file is meant for LED driver 40W 2.1"));
+            Assert.Contains("Activity 'StopActivity' (Stop) ended: ActivityEndedWithSuccess.", _log);
         }
 
         [Fact]

@@ -30,6 +30,7 @@ namespace MultiOneWorkflowGUI
         private SimulatedDevices _devices;
         private string _devicesFile;
         private WorkflowExecutor _executor;
+        private CommLayerInterface.CommType _runCommunicationType;
 
         private void OnStartup(object sender, StartupEventArgs e)
         {
@@ -64,13 +65,15 @@ namespace MultiOneWorkflowGUI
                 _storage.WorkflowConfiguration.ErrorMessage = exception.Message;
             }
 
+            var fileSystemService = new FileSystemService();
+            var viewFactory = new MainPageViewFactory(_storage, new WizardPageViewFactory(_storage));
+            var mainViewModel = new MainViewModel(_storage, fileSystemService, viewFactory);
+
+            // Set after the main view model exists, which shows the connection from then on.
             _devicesFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, settings.SimulatedDevicesFile);
             _devices = File.Exists(_devicesFile) ? SimulatedDevices.Load(_devicesFile) : new SimulatedDevices();
             _storage.CommunicationManager = new CommunicationManager(_devices.DaliInterface, _devices.NfcReader);
-
-            var fileSystemService = new FileSystemService();
-            var viewFactory = new MainPageViewFactory(_storage, new WizardPageViewFactory(_storage, fileSystemService));
-            var mainViewModel = new MainViewModel(_storage, fileSystemService, viewFactory);
+            _storage.CommunicationManager.CommunicationTypeChanged += OnCommunicationTypeChanged;
             var mainView = new MainView { DataContext = mainViewModel, MainViewModel = mainViewModel };
             mainView.WindowState = mainViewModel.DesiredWindowState;
             mainViewModel.FileExceptionHappened += mainView.ShowMessageBox;
@@ -99,6 +102,7 @@ namespace MultiOneWorkflowGUI
         /// </summary>
         private void RunWorkflow(ExecutionDone lastRun)
         {
+            _runCommunicationType = _storage.CommunicationType;
             var factory = new GuiStateMachineFactory(_storage.CommunicationType, lastRun, _storage.ConfigurationMode);
             var stateMachine = factory.GetStateMachine(_storage, true, _storage.WorkflowConfiguration.IgnoreWarnings);
             factory.ModifyStateMachine(stateMachine, _storage, true);
@@ -113,8 +117,28 @@ namespace MultiOneWorkflowGUI
             _executor.Start();
         }
 
+        /// <summary>
+        /// A protocol chosen in the connection settings, and put in use, restarts the workflow
+        /// for it.
+        /// </summary>
+        private void OnCommunicationTypeChanged(object sender, EventArgs e)
+        {
+            if (_storage.CommunicationType != _runCommunicationType)
+            {
+                _executor?.Restart();
+            }
+        }
+
+        /// <summary>
+        /// The run ends with the program, so its end shows no failure to wait on.
+        /// </summary>
         private void OnExit(object sender, ExitEventArgs e)
         {
+            if (_storage != null)
+            {
+                _storage.LastExitCode = ExitCode.Success;
+            }
+
             _executor?.Shutdown();
             _devices?.Save(_devicesFile);
         }

@@ -385,8 +385,9 @@ partial class WorkflowStateMachineFactory : IAbstractStateMachineFactory
         #region Workflow Configuration Based
         // Either the regular or the single-shot schedule location enables the schedule step. It is
         // inserted between VALIDATE_FEATURE_COMPLETENESS and TRACEABILITY by redirecting the
-        // success target below.
-        if (!string.IsNullOrEmpty(workflowStorage.SchedulerFileLocation) || !string.IsNullOrEmpty(workflowStorage.SingleShotSchedulerFileLocation))
+        // success target below. With user input the person may pick a scheduler file at the
+        // open-file step, after the machine is built, so the step is there as well.
+        if (!string.IsNullOrEmpty(workflowStorage.SchedulerFileLocation) || !string.IsNullOrEmpty(workflowStorage.SingleShotSchedulerFileLocation) || waitForUserInput)
         {
             stateMachine.AddTransition(EXECUTE_SCHEDULE,
                 new Transition(new ExecuteScheduleActivity(workflowStorage, waitForUserInput))
@@ -401,7 +402,7 @@ partial class WorkflowStateMachineFactory : IAbstractStateMachineFactory
             stateMachine.ModifyTransition(VALIDATE_FEATURE_COMPLETENESS, TransitionType.OnSuccess, EXECUTE_SCHEDULE);
         }
 
-        // When identification is not repeated for every device, later devices skip
+        // When identification is not repeated for every device, a retry of the finalization skips
         // IDENTIFY_DEVICE. A separate initialization state goes straight to GET_DEVICE_PROPERTIES.
         // This applies only when device presence is not checked; that case is handled below.
         if (!workflowStorage.WorkflowConfiguration.IdentifyAlways)
@@ -416,9 +417,7 @@ partial class WorkflowStateMachineFactory : IAbstractStateMachineFactory
                         OnFailure = STOP
                     });
 
-                // Both the next-device path and the finalize retry must use the shortened entry.
                 // Otherwise a retry would identify the device again.
-                stateMachine.ModifyTransition(BATCH_COMPLETED_GUARD, TransitionType.OnSuccess, INITIALIZE_FIRST_TIME_COMMUNICATION);
                 stateMachine.ModifyTransition(FINALIZE_COMMUNICATION, TransitionType.OnRetry, INITIALIZE_FIRST_TIME_COMMUNICATION);
             }
         }
@@ -460,18 +459,10 @@ partial class WorkflowStateMachineFactory : IAbstractStateMachineFactory
 
             stateMachine.ModifyTransition(CONVERT_FEATURE_DATA, TransitionType.OnSuccess, ADD_SPECIFIC_LABEL_DATA);
         }
-        else if (workflowStorage.ConfigurationMode != DeviceConfigurationMode.SingleShot)
-        {
-            stateMachine.ModifyTransition(CONVERT_FEATURE_DATA, TransitionType.OnSuccess, DATA_LOGGING);
-        }
 
         // In multi-configuration mode, verification and label generation are removed.
-        // IDENTICAL_DEVICE_COMPARISON then skips straight to the batch guard, so the file match
-        // check, conversion, write and verify are not reached from it.
         if (workflowStorage.ConfigurationMode != DeviceConfigurationMode.SingleShot)
         {
-            stateMachine.ModifyTransition(IDENTICAL_DEVICE_COMPARISON, TransitionType.OnSuccess, BATCH_COMPLETED_GUARD);
-
             // RemoveActivity is called after the success targets that pointed to these states are
             // redirected: the write goes on to the read, the finalization to the result.
             stateMachine.ModifyTransition(WRITE_FEATURE_DATA, TransitionType.OnSuccess, READ_FEATURE_DATA);

@@ -1,15 +1,15 @@
-using System.IO;
 using ActivitiesInterface;
 using MultiOneWorkflowGUI.Services;
+using MultiOneWorkflowGUI.ViewModels;
 using WorkflowActivities.Storage;
 
 namespace MultiOneWorkflowGUI.Commands
 {
     /// <summary>
     /// Lets the person pick a feature file or a scheduler file and lets the waiting workflow go
-    /// on with it.
+    /// on with it; a file of another kind is not taken.
     /// </summary>
-    public class ShowOpenFileWindowCommand
+    public class ShowOpenFileWindowCommand : ViewModel
     {
         private const string FILTER = "Feature file (*.xml)|*.xml|Scheduler file (*.mos)|*.mos";
 
@@ -21,20 +21,12 @@ namespace MultiOneWorkflowGUI.Commands
                 return;
             }
 
-            if (Path.GetExtension(path) == ".mos")
+            Storage = storage;
+            SetConfigurationTypeAndFilePath(path);
+            if (storage.ConfigurationType != DeviceConfigurationType.None)
             {
-                storage.ConfigurationType = DeviceConfigurationType.SingleShotScheduler;
-                storage.SingleShotSchedulerFileLocation = path;
-                storage.FileLocation = string.Empty;
+                storage.UserAction = UserAction.Continue;
             }
-            else
-            {
-                storage.ConfigurationType = DeviceConfigurationType.FeatureFile;
-                storage.FileLocation = path;
-                storage.SingleShotSchedulerFileLocation = string.Empty;
-            }
-
-            storage.UserAction = UserAction.Continue;
         }
     }
 }

@@ -389,6 +389,7 @@ namespace MultiOneWorkflowGUI.ViewModels
       var view = new ConnectionSettingsView();
 
       viewModel.SaveExceptionHappened += view.ShowMessageBox;
+      viewModel.ProtocolChanged += (s, e) => new ProtocolSelectionService().SetSelectedProtocol(Storage);
 
       ConnectionSettingsViewModel.RequestClose += (s, e) =>
       {

@@ -73,15 +73,17 @@ namespace WorkflowActivities
         protected IMessagePurpose Fail(ExitCode exitCode, string message, params object[] arguments)
         {
             Storage.LastExitCode = exitCode;
+            Storage.LastErrorMessage = string.Format(message, arguments);
             Storage.ConfigurationResult = ConfigurationResult.Failed;
             Log(message, arguments);
             return new FailurePurpose();
         }
 
         /// <summary>
-        /// Shows the step and waits for the person; Terminate ends the wait as a cancel.
+        /// Shows the step and waits for the person, or until done holds; Terminate ends the wait
+        /// as a cancel.
         /// </summary>
-        protected UserAction AskUser(Step step, string message) => Storage.AskUser(step, message, _terminated);
+        protected UserAction AskUser(Step step, string message, Func<bool> done = null) => Storage.AskUser(step, message, _terminated, done);
 
         /// <summary>
         /// Asks the person to set things right and try again: a cancel cancels, any other answer

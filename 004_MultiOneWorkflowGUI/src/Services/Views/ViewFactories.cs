@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
+using System.Windows.Data;
 using MultiOneWorkflowGUI.ViewModels;
 using MultiOneWorkflowGUI.Views;
 using WorkflowActivities.Storage;
@@ -59,17 +60,16 @@ namespace MultiOneWorkflowGUI.Services.Views
     /// <summary>
     /// Makes the activity view of a step: the batch size entry, the specific data entry, or the
     /// template view with the step's message, which is good news when a device is done and bad
-    /// news when the run has an error.
+    /// news when the run has an error. After a failed scan, the person scans again (retry, back
+    /// to the start page) or goes on with the file chosen before.
     /// </summary>
     public class WizardPageViewFactory
     {
         private readonly WorkflowStorage _storage;
-        private readonly IFileSystemService _fileSystemService;
 
-        public WizardPageViewFactory(WorkflowStorage storage, IFileSystemService fileSystemService)
+        public WizardPageViewFactory(WorkflowStorage storage)
         {
             _storage = storage;
-            _fileSystemService = fileSystemService;
         }
 
         public WizardPageBaseView GetView(Step step, string guiMessage)
@@ -99,7 +99,9 @@ namespace MultiOneWorkflowGUI.Services.Views
                     view.UserControl = new SpecificLabelDataView { DataContext = new SpecificLabelDataViewModel(_storage) };
                     break;
                 case Step.OpenFileSelection:
-                    view.UserControl = Template(new GenericViewModel(_storage, _fileSystemService), "_Open", nameof(GenericViewModel.ShowOpenFileCommand));
+                    var openFile = Template(generic, "_Retry", nameof(GenericViewModel.RetryCommand));
+                    Show(openFile.BtnLeft, "_OK", nameof(GenericViewModel.OkCommand));
+                    view.UserControl = openFile;
                     break;
                 case Step.DiscoverDevices:
                     view.UserControl = Template(generic, "_Connected", nameof(GenericViewModel.DeviceConnectedCommand));
@@ -121,11 +123,17 @@ namespace MultiOneWorkflowGUI.Services.Views
         }
 
         /// <summary>
-        /// The template view with its right button showing the text and running the command.
+        /// The template view with its right button showing the text and running the command; its
+        /// batch size field is bound only for the view model that has one.
         /// </summary>
         private static TemplateView Template(GenericViewModel viewModel, string text, string command)
         {
             var view = new TemplateView { DataContext = viewModel };
+            if (!(viewModel is EnterBatchSizeViewModel))
+            {
+                BindingOperations.ClearBinding(view.TbInputField, TextBox.TextProperty);
+            }
+
             Show(view.BtnRight, text, command);
             return view;
         }

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using System.Globalization;
-using System.Linq;
 using MultiOneWorkflowGUI.Models;
 using WorkflowActivities.Storage;
 
@@ -12,21 +10,21 @@ namespace MultiOneWorkflowGUI.ViewModels.Preferences
     /// </summary>
     internal class GeneralPreferencesViewModel : PreferencesTabItemGenericViewModel
     {
+        private readonly string _openedLanguage;
         private string _selectedLanguage;
 
         public GeneralPreferencesViewModel(WorkflowStorage storage) : base(storage)
         {
             DisplayFeatures = Storage.DisplayFeatures;
-            _selectedLanguage = WorkflowSettingsManager.Settings.SelectedLanguage;
+            _selectedLanguage = _openedLanguage = WorkflowSettingsManager.Settings.SelectedLanguage;
         }
 
         public bool DisplayFeatures { get; set; }
 
         /// <summary>
-        /// The culture names to choose from; the empty name is the system's language.
+        /// The culture names the program holds texts for; the empty name is the system's language.
         /// </summary>
-        public IEnumerable<string> Languages =>
-            new[] { string.Empty }.Concat(new[] { "en-US", "de-DE", "fr-FR", "nl-NL" }.Where(name => CultureInfo.GetCultures(CultureTypes.SpecificCultures).Any(culture => culture.Name == name)));
+        public IEnumerable<string> Languages => new[] { string.Empty, "en-US" };
 
         public string SelectedLanguage
         {
@@ -39,7 +37,10 @@ namespace MultiOneWorkflowGUI.ViewModels.Preferences
             }
         }
 
-        public override bool RestartRequired => _selectedLanguage != WorkflowSettingsManager.Settings.SelectedLanguage;
+        /// <summary>
+        /// Whether the language differs from the one the tab opened with.
+        /// </summary>
+        public override bool RestartRequired => _selectedLanguage != _openedLanguage;
 
         internal override void StorePreferences()
         {

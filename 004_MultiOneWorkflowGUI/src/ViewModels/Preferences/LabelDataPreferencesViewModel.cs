@@ -8,6 +8,8 @@ using System.Windows.Input;
 using System.Windows.Interop;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
+using CommLayerInterface;
+using FeatureGenerics.ViewModel;
 using MultiOneWorkflowGUI.Models;
 using PrinterModule;
 using Utility;
@@ -99,14 +101,24 @@ namespace MultiOneWorkflowGUI.ViewModels.Preferences
         public int FontSize { get => _layout.FontSize; set => SetLayout(() => _layout.FontSize = value); }
 
         /// <summary>
-        /// The label as it is laid out, with example values.
+        /// The label as it is laid out, with the lines it prints for an example device.
         /// </summary>
         public ImageSource LabelPreview
         {
             get
             {
-                var lines = new[] { "Device 1.0", PREVIEW_UNIQUE_ID, DateTime.Today.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) };
-                using (var label = _layout.Draw(lines, PREVIEW_UNIQUE_ID))
+                var example = new WorkflowStorage
+                {
+                    ReadDevice = new DeviceIdentity { DeviceName = "Device", DeviceVersion = "1.0", DeviceIdentifier = PREVIEW_UNIQUE_ID },
+                    ConfigurationDateTime = DateTime.Today,
+                    SpecificLabelDataValue1 = "Value 1",
+                    SpecificLabelDataValue2 = "Value 2"
+                };
+                example.LabelData.Add(new SerializedFeatureItemData
+                {
+                    ItemValues = FeatureItems.Select(name => new SerializedFeatureItemData { ItemName = name, ItemValue = "1" }).ToList()
+                });
+                using (var label = _layout.Draw(_layout.Lines(example), PREVIEW_UNIQUE_ID))
                 {
                     return Imaging.CreateBitmapSourceFromHBitmap(label.GetHbitmap(), IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
                 }

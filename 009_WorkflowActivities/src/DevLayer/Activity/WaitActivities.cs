@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using ActivitiesInterface;
 using WorkflowActivities.Storage;
@@ -5,8 +6,8 @@ using WorkflowActivities.Storage;
 namespace DevLayer.Activity
 {
     /// <summary>
-    /// Shows a step and, with user input, waits until the person says to go on; a cancel cancels.
-    /// Without user input it goes on at once.
+    /// Shows a step and, with user input, waits until the person says to go on, or until the step
+    /// is done by itself; a cancel cancels. Without user input it goes on at once.
     /// </summary>
     public abstract class PersonStepActivity : DeviceActivity
     {
@@ -27,9 +28,14 @@ namespace DevLayer.Activity
                 return new SuccessPurpose();
             }
 
-            Storage.DeviceConnected = false;
-            return PurposeOf(AskUser(_step, _message));
+            return PurposeOf(AskUser(_step, _message, Done));
         }
+
+        /// <summary>
+        /// Whether the step is done without the person's answer: the discovery of devices is, as
+        /// soon as the communication manager finds one.
+        /// </summary>
+        private Func<bool> Done => _step == Step.DiscoverDevices ? () => Handler.FindDevices().Count > 0 : (Func<bool>)null;
     }
 
     /// <summary>

@@ -17,7 +17,9 @@ namespace FeaturesHandler.Activity
     }
 
     /// <summary>
-    /// Loads the feature configuration file; with user input it first lets the person pick it.
+    /// Loads the feature configuration file; with user input it first lets the person pick it,
+    /// again each time they retry after a failed scan. A scheduler file picked in its place is
+    /// loaded and run by the schedule steps, with no features.
     /// </summary>
     public class OpenFileActivity : WorkflowActivity
     {
@@ -31,11 +33,24 @@ namespace FeaturesHandler.Activity
         {
             if (WaitForUserInput)
             {
-                var action = AskUser(Step.Welcome, string.Empty);
+                UserAction action;
+                while ((action = AskUser(Step.Welcome, string.Empty)) == UserAction.Retry)
+                {
+                }
+
                 if (action != UserAction.Continue)
                 {
                     return PurposeOf(action);
                 }
+
+                Storage.LastExitCode = ExitCode.Success;
+            }
+
+            if (Storage.ConfigurationType == DeviceConfigurationType.SingleShotScheduler)
+            {
+                Storage.FeatureConfigFileData = new FeatureConfigFile();
+                Log("Scheduler file '{0}' chosen.", Storage.SingleShotSchedulerFileLocation);
+                return new SuccessPurpose();
             }
 
             if (!File.Exists(Storage.FileLocation))
@@ -127,7 +142,8 @@ namespace FeaturesHandler.Activity
     }
 
     /// <summary>
-    /// Checks that the file holds features and that each one's values are valid.
+    /// Checks that the file holds features, unless a scheduler file takes its place, and that
+    /// each one's values are valid.
     /// </summary>
     public class FeatureCompletenessValidationActivity : WorkflowActivity
     {
@@ -137,7 +153,7 @@ namespace FeaturesHandler.Activity
 
         protected override IMessagePurpose Execute()
         {
-            if (Storage.Features.Count == 0)
+            if (Storage.Features.Count == 0 && Storage.ConfigurationType != DeviceConfigurationType.SingleShotScheduler)
             {
                 return Fail(ExitCode.FeatureFileInvalid, "The feature configuration file holds no features.");
             }

@@ -38,7 +38,8 @@ namespace WorkflowActivities.Generic
     }
 
     /// <summary>
-    /// Ends a run and reports how it ended.
+    /// Ends a run and reports how it ended; with user input, a failure is shown to the person
+    /// with its message until they answer.
     /// </summary>
     public class StopActivity : WorkflowActivity
     {
@@ -49,6 +50,11 @@ namespace WorkflowActivities.Generic
         protected override IMessagePurpose Execute()
         {
             Log("The workflow ended with exit code {0}.", Storage.PrintableLastExitCode);
+            if (WaitForUserInput && Storage.LastExitCode != ExitCode.Success)
+            {
+                AskUser(Step.Failed, Storage.LastErrorMessage);
+            }
+
             return new SuccessPurpose();
         }
     }

@@ -54,7 +54,8 @@ namespace WorkflowActivities.Storage
         SpecificLabelData,
         ValidatePrinter,
         DeviceDone,
-        BatchFinished
+        BatchFinished,
+        Failed
     }
 
     public enum DeviceConfigurationMode

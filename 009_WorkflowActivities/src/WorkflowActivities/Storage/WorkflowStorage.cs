@@ -23,6 +23,8 @@ namespace WorkflowActivities.Storage
     /// </summary>
     public class WorkflowStorage
     {
+        private const int POLL_INTERVAL = 200;
+
         private readonly ManualResetEvent _userActionGiven = new ManualResetEvent(false);
         private UserAction _userAction;
         private Step _currentStep;
@@ -244,6 +246,11 @@ namespace WorkflowActivities.Storage
 
         public ExitCode LastExitCode { get; set; }
 
+        /// <summary>
+        /// The message of the error the run's exit code was set for.
+        /// </summary>
+        public string LastErrorMessage { get; set; } = string.Empty;
+
         public string PrintableLastExitCode => string.Format("{0} ({1})", (int)LastExitCode, LastExitCode);
 
         #endregion
@@ -291,13 +298,23 @@ namespace WorkflowActivities.Storage
 
         /// <summary>
         /// Shows the step with its message and waits for the person's answer; a terminated wait
-        /// answers Cancel.
+        /// answers Cancel. When done is given, it is asked every poll interval and answers
+        /// Continue once it holds.
         /// </summary>
-        public UserAction AskUser(Step step, string message, WaitHandle terminated)
+        public UserAction AskUser(Step step, string message, WaitHandle terminated, Func<bool> done = null)
         {
             _userActionGiven.Reset();
             StepAndGuiMessage = Tuple.Create(step.ToString(), message);
-            return WaitHandle.WaitAny(new[] { _userActionGiven, terminated }) == 0 ? _userAction : UserAction.Cancel;
+            int answer;
+            while ((answer = WaitHandle.WaitAny(new[] { _userActionGiven, terminated }, done == null ? Timeout.Infinite : POLL_INTERVAL)) == WaitHandle.WaitTimeout)
+            {
+                if (done())
+                {
+                    return UserAction.Continue;
+                }
+            }
+
+            return answer == 0 ? _userAction : UserAction.Cancel;
         }
 
         #endregion

@@ -133,7 +133,8 @@ namespace WorkflowActivities.Workflow
 
     /// <summary>
     /// Adds a record of the device's configuration, with its result, to the data log, when data
-    /// logging is on. The log file is made per device, batch, day, week or month.
+    /// logging is on and a device was read. The log file is made per device, batch, day, week or
+    /// month.
     /// </summary>
     public class DataLoggingActivity : WorkflowActivity
     {
@@ -147,7 +148,7 @@ namespace WorkflowActivities.Workflow
 
         protected override IMessagePurpose Execute()
         {
-            if (!Storage.DataLoggingEnabled)
+            if (!Storage.DataLoggingEnabled || Storage.ReadDevice == null)
             {
                 return new SuccessPurpose();
             }
