@@ -132,11 +132,6 @@ namespace Stubs
 
         public IEnumerable<ushort> MemoryBanks => _memoryBanks.Keys;
 
-        /// <summary>
-        /// Gives the driver a bank of the given size, filled with 0xFF as an erased bank is.
-        /// </summary>
-        public void AddMemoryBank(ushort bank, int size) => _memoryBanks[bank] = Enumerable.Repeat((byte)0xFF, size).ToArray();
-
         public void SetMemoryBank(ushort bank, byte[] bytes) => _memoryBanks[bank] = (byte[])bytes.Clone();
 
         public byte[] MemoryBank(ushort bank) => (byte[])_memoryBanks[bank].Clone();

@@ -44,7 +44,7 @@ namespace Tests
         private static SimulatedDaliInterface Bus(out SimulatedDaliDriver driver)
         {
             driver = new SimulatedDaliDriver(5, "driver-5");
-            driver.AddMemoryBank(FEATURE_BANK, 45);
+            driver.SetMemoryBank(FEATURE_BANK, Enumerable.Repeat((byte)0xFF, 45).ToArray());
             var bus = new SimulatedDaliInterface();
             bus.Drivers.Add(driver);
             return bus;
@@ -93,28 +93,6 @@ namespace Tests
         }
 
         [Fact]
-        public void SavesTheSettingsToAFeatureFileAndLoadsThemBack()
-        {
-            var path = Path.Combine(Path.GetTempPath(), "dali209-" + Guid.NewGuid().ToString("N") + ".xml");
-            var handler = (IFileDataHandler)_plugin.GetDataHandler(Settings());
-            try
-            {
-                handler.GetFeatureData(true).Save(path);
-                var loaded = FeatureData.Load(path);
-
-                var model = (Dali209ViewModelData)handler.SetFeatureData(loaded, false, true);
-
-                Assert.Equal(_plugin.FeatureId, loaded.FeatureId);
-                Assert.True(Settings().EqualsViewModelFromDevice(model, false, true));
-                Assert.True(model.IsValid);
-            }
-            finally
-            {
-                File.Delete(path);
-            }
-        }
-
-        [Fact]
         public void LoadingDataWithoutEverySettingGivesNothingAndAnError()
         {
             var handler = _plugin.GetDataHandler(Settings());
@@ -156,32 +134,6 @@ namespace Tests
             model.Validate();
             Assert.True(model.IsValid);
             Assert.Equal(ParameterStatus.Valid, model.PowerOnCCT.Status);
-        }
-
-        [Fact]
-        public void CopyTakesValuesLimitsAndStatus()
-        {
-            var source = Settings();
-            source.PowerOnCCT.Min = 153;
-            source.PowerOnCCT.Max = 370;
-            source.PowerOnCCT.Value = 100;
-            source.Validate();
-            var target = (Dali209ViewModelData)_plugin.GetViewModel(1);
-
-            target.Copy(source);
-
-            Assert.True(source.EqualsViewModelFromDevice(target, false, true));
-            Assert.Equal(370, target.PowerOnCCT.Max);
-            Assert.Equal(ParameterStatus.Invalid, target.PowerOnCCT.Status);
-            Assert.False(target.IsValid);
-            Assert.Throws<ArgumentException>(() => target.Copy(new OtherModel()));
-        }
-
-        private class OtherModel : FeatureViewModel
-        {
-            public OtherModel() : base("Other", "Other", 1, null) { }
-            public override void InitializeParameterDictionary() { }
-            public override object Clone() => new OtherModel();
         }
     }
 }

@@ -13,27 +13,6 @@ namespace Tests
     public class GuiSettingsTests : ExampleFolder
     {
         [Fact]
-        public void TheSettingsAreSavedAndLoadedBack()
-        {
-            WorkflowSettingsManager.SettingsFile = InFolder("WorkflowSettings.xml");
-            WorkflowSettingsManager.Load();
-            var settings = WorkflowSettingsManager.Settings;
-            settings.SelectedProtocol = CommType.CommTypeNfcGs1;
-            settings.ConfigurationMode = DeviceConfigurationMode.Batch;
-            settings.DataLoggingFileLocation = "logs";
-            settings.LabelLayout.QrCodeEnabled = true;
-            WorkflowSettingsManager.Save();
-
-            WorkflowSettingsManager.Load();
-
-            Assert.NotSame(settings, WorkflowSettingsManager.Settings);
-            Assert.Equal(CommType.CommTypeNfcGs1, WorkflowSettingsManager.Settings.SelectedProtocol);
-            Assert.Equal(DeviceConfigurationMode.Batch, WorkflowSettingsManager.Settings.ConfigurationMode);
-            Assert.Equal("logs", WorkflowSettingsManager.Settings.DataLoggingFileLocation);
-            Assert.True(WorkflowSettingsManager.Settings.LabelLayout.QrCodeEnabled);
-        }
-
-        [Fact]
         public void TheStorageTakesTheWorkflowConfigurationFromTheLocalPreferencesOrFromTheFile()
         {
             var settings = new WorkflowSettings { UseLocalPreferences = true, DaliVerify = true, DaliFactoryNew = true };

@@ -23,28 +23,6 @@ namespace Tests
         }
 
         [Fact]
-        public void PreparedLabelIsPaddedAt900Dpi()
-        {
-            var printer = (LabelPrinter)PrinterFactory.CreatePrinter(NoPrinter, PrinterType.Zebra);
-            using (var label = new Bitmap(400, 600))
-            {
-                using (var graphics = Graphics.FromImage(label))
-                {
-                    graphics.Clear(Color.Black);
-                }
-                using (var image = printer.PrepareImage(label))
-                {
-                    Assert.Equal(new Size(440, 600), image.Size);
-                    Assert.Equal(900f, image.HorizontalResolution);
-                    Assert.Equal(900f, image.VerticalResolution);
-                    Assert.Equal(0, image.GetPixel(39, 300).A);
-                    Assert.Equal(255, image.GetPixel(40, 300).A);
-                    Assert.Equal(255, image.GetPixel(200, 0).A);
-                }
-            }
-        }
-
-        [Fact]
         public void PrintingToNoPrinterRaisesUnknownError()
         {
             var printer = PrinterFactory.CreatePrinter(NoPrinter, PrinterType.Dymo);

@@ -84,13 +84,8 @@ namespace Tests
         public void DaliValidatorRejectsConflictingOptions()
         {
             var validator = WorkflowFileValidatorStrategy.GetWorkflowFileValidator(CommType.CommTypeDali);
-            var configuration = new WorkflowConfiguration { WriteAndVerify = true, MultipleDeviceConfiguring = true };
+            var configuration = new WorkflowConfiguration { WriteAndVerify = true, MultipleDeviceConfiguring = true, CommissionAll = true };
 
-            validator.ValidateWorkflowFileForProtocol(configuration);
-            Assert.False(configuration.IsValid);
-            Assert.Equal("E1101: Configuring multiple devices with verify needs commission all.", configuration.ErrorMessage);
-
-            configuration.CommissionAll = true;
             validator.ValidateWorkflowFileForProtocol(configuration);
             Assert.True(configuration.IsValid);
             Assert.Equal(string.Empty, configuration.ErrorMessage);

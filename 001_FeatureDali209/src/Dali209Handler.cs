@@ -115,7 +115,7 @@ class Dali209Handler : LightingFeatureScript
         Bank = Convert.ToUInt16(message.Data[38] << 8 | message.Data[39]);
         SceneStep(Bank, FeatureSet.Dali209.Scene15Dali209);
 
-        // The step count is a single byte, stored without the pair combining or the 0xFFFF check.
+        // The step count is a single byte, stored without the pair combining.
         FeatureData[FeatureSet.Dali209.CCTStep].Rows.Add(message.Data[40]);
     }
 

@@ -139,7 +139,7 @@ namespace PrinterModule
                 }
         }
 
-        internal Bitmap PrepareImage(Bitmap bitmap)
+        private Bitmap PrepareImage(Bitmap bitmap)
         {
             // For a 400x600 source with 40/40 offsets, this gives 440x640 with the source drawn at
             // (40,40).

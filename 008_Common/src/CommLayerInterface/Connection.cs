@@ -56,7 +56,6 @@ namespace CommLayerInterface
 
     public enum SettingsType
     {
-        SettingsValue,
         SettingsSelectInterface
     }
 

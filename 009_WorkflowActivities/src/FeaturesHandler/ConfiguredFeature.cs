@@ -14,8 +14,6 @@ namespace FeaturesHandler
     public interface IFeatureInfo
     {
         string FeatureId { get; }
-
-        string ReadableName { get; }
     }
 
     /// <summary>
@@ -38,8 +36,6 @@ namespace FeaturesHandler
         }
 
         public string FeatureId => Data.FeatureId;
-
-        public string ReadableName => DataHandler?.Model.ReadableName ?? FeatureId;
 
         public IFeaturePlugin Plugin { get; }
 

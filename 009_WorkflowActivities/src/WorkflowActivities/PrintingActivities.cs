@@ -48,7 +48,7 @@ namespace WorkflowActivities
             }
 
             PrinterEventArgs error = null;
-            var printer = PrinterFactory.CreatePrinter(Storage.LabelDataPrinter, Storage.LabelDataPrinterType);
+            var printer = PrinterFactory.CreatePrinter(Storage.LabelDataPrinter, PrinterUtility.GetPrinterType(Storage.LabelDataPrinter));
             printer.PrintCommandIssued += (sender, e) => error = System.Enum.IsDefined(typeof(PrintExitCode), e.ExitCode) ? e : error;
             printer.Print(Storage.LabelImage);
             if (error != null)

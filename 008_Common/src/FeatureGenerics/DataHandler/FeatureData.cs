@@ -31,17 +31,6 @@ namespace FeatureGenerics.DataHandler
         public IDictionary<string, FeatureItemData> ItemData { get; private set; }
 
         /// <summary>
-        /// Writes the feature file: the tables with their schema, so the values keep their types.
-        /// </summary>
-        public void Save(string path)
-        {
-            using (var writer = XmlWriter.Create(path, new XmlWriterSettings { Indent = true }))
-            {
-                Save(writer);
-            }
-        }
-
-        /// <summary>
         /// Writes the feature as one element, so that a file can hold several features.
         /// </summary>
         public void Save(XmlWriter writer)
@@ -56,14 +45,6 @@ namespace FeatureGenerics.DataHandler
                 }
 
                 dataSet.WriteXml(writer, XmlWriteMode.WriteSchema);
-            }
-        }
-
-        public static FeatureData Load(string path)
-        {
-            using (var reader = XmlReader.Create(path))
-            {
-                return Load(reader);
             }
         }
 

@@ -10,7 +10,6 @@ using DevLayer.Activity;
 using FeatureGenerics.ViewModel;
 using FeaturesHandler;
 using NetworkLayout;
-using PrinterModule;
 using Scheduler.Activity;
 using WorkflowDataHandler;
 
@@ -98,11 +97,6 @@ namespace WorkflowActivities.Storage
 
         public string SingleShotSchedulerFileLocation { get; set; } = string.Empty;
 
-        /// <summary>
-        /// Set for a schedule run, whose drivers are made factory new before the schedule runs.
-        /// </summary>
-        public bool DaliFactoryNew { get; set; }
-
         public bool UseWorkflowConfigFile { get; set; }
 
         public string WorkflowConfigurationFileLocation { get; set; } = string.Empty;
@@ -152,8 +146,6 @@ namespace WorkflowActivities.Storage
         public bool LabelDataPrinterEnable { get; set; }
 
         public string LabelDataPrinter { get; set; } = string.Empty;
-
-        public PrinterType LabelDataPrinterType { get; set; }
 
         public LabelLayout LabelLayout { get; set; } = new LabelLayout();
 
