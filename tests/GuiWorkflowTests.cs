@@ -116,6 +116,7 @@ namespace Tests
             second.Identity.DeviceIdentifier = "D-0002";
             _storage.ConfigurationMode = DeviceConfigurationMode.Batch;
             _storage.BatchSize = 2;
+            _storage.DataLoggingFileGenerationFrequency = DataLoggingFileGenerationFrequency.PerBatch;
 
             Run(CommType.CommTypeDali, "FinishBatchActivity", person: step =>
             {
