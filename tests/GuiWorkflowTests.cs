@@ -8,6 +8,7 @@ using ActivitiesExecutor;
 using ActivitiesInterface;
 using CommLayer;
 using CommLayerInterface;
+using MultiOneWorkflowGUI.Models;
 using StateMachineHandler;
 using Stubs;
 using WorkflowActivities.Storage;
@@ -130,10 +131,80 @@ namespace Tests
             Assert.Contains("The batch of 2 device(s) is finished.", _log);
         }
 
+        /// <summary>
+        /// Each preference that changes the route to the next driver, turned on in the settings
+        /// the GUI's start applies: the person is asked for the next driver, and each is written.
+        /// </summary>
+        [Theory]
+        [InlineData(nameof(WorkflowSettings.DaliIdentifyAlways))]
+        [InlineData(nameof(WorkflowSettings.DataLoggingReadDevicePropertiesEnabled))]
+        [InlineData(nameof(WorkflowSettings.DaliCheckDevicePresent))]
+        public void UnderEachPreferenceADaliBatchAsksForTheNextDriverAndWritesIt(string preference)
+        {
+            var second = SimulatedDevices.Load(InFolder("devices.xml")).DaliInterface.Drivers.Single();
+            second.Identity.DeviceIdentifier = "D-0002";
+            var settings = new WorkflowSettings
+            {
+                ConfigurationMode = DeviceConfigurationMode.Batch,
+                DataLoggingEnabled = true,
+                DataLoggingFileLocation = InFolder("logs"),
+                DataLoggingFileGenerationFrequency = DataLoggingFileGenerationFrequency.PerBatch
+            };
+            typeof(WorkflowSettings).GetProperty(preference).SetValue(settings, true);
+            settings.ApplyTo(_storage);
+            _storage.BatchSize = 2;
+
+            Run(CommType.CommTypeDali, "FinishBatchActivity", person: step =>
+            {
+                if (step == Step.DeviceDone) _devices.DaliInterface.Drivers[0] = second;
+                if (step == Step.Welcome || step == Step.EnterBatchSize || step == Step.DeviceDone) _storage.UserAction = UserAction.Continue;
+            });
+
+            Assert.Single(_shown, shown => shown.StartsWith("DeviceDone"));
+            Assert.Equal(Written, FeatureBytes(second));
+            Assert.Equal(2, LoggedRecords().Count());
+            Assert.Contains("The batch of 2 device(s) is finished.", _log);
+        }
+
+        /// <summary>
+        /// The person's own data is asked for once the device is written and read back, and is
+        /// logged with it: a DALI driver in single shot, two NFC devices in a batch.
+        /// </summary>
+        [Theory]
+        [InlineData(CommType.CommTypeDali, DeviceConfigurationMode.SingleShot, 1)]
+        [InlineData(CommType.CommTypeNfcGs1, DeviceConfigurationMode.Batch, 2)]
+        public void ThePersonsOwnDataIsAskedForAfterTheWriteAndLoggedWithTheDevice(CommType commType, DeviceConfigurationMode mode, uint devices)
+        {
+            var second = SimulatedDevices.Load(InFolder("devices.xml")).NfcReader.Driver;
+            second.Identity.DeviceIdentifier = "N-0002";
+            _storage.ConfigurationMode = mode;
+            _storage.BatchSize = devices;
+            _storage.DataLoggingSpecificData = true;
+
+            Run(commType, "FinishBatchActivity", person: step =>
+            {
+                if (step == Step.SpecificLabelData)
+                {
+                    _storage.SpecificLabelDataValue1 = "Line 3";
+                    _storage.SpecificLabelDataValue2 = "Lot 42";
+                }
+
+                if (step == Step.DeviceDone) _devices.NfcReader.Driver = second;
+                if (step == Step.Welcome || step == Step.EnterBatchSize || step == Step.SpecificLabelData || step == Step.DeviceDone) _storage.UserAction = UserAction.Continue;
+            });
+
+            Assert.Equal(ExitCode.Success, _storage.LastExitCode);
+            Assert.Equal(Written, FeatureBytes(commType == CommType.CommTypeDali ? _devices.DaliInterface.Drivers.Single() : second));
+            var records = LoggedRecords().ToList();
+            Assert.Equal((int)devices, records.Count);
+            Assert.All(records, record => Assert.Equal(new[] { "Line 3", "Lot 42" }, record.Descendants("CustomFields").Single().Elements().Select(field => field.Value)));
+        }
+
         [Fact]
         public void AScheduleFileChosenInPlaceOfTheFeatureFileRunsOnTheDriver()
         {
             File.Copy(InFolder("schedule.txt"), InFolder("schedule.mos"));
+            _storage.WorkflowConfiguration.CheckDeviceModel = true;
 
             Run(CommType.CommTypeDali, "FinishBatchActivity", person: step =>
             {

@@ -326,7 +326,7 @@ internal partial class ProductionStateMachineFactory : IAbstractStateMachineFact
             // Inject new state AddSpecificLabelData into the state machine
             stateMachine.AddTransition(ADD_SPECIFIC_LABEL_DATA, new Transition(new AddSpecificLabelDataActivity(workflowStorage, waitForUserInput))
             {
-                OnSuccess = workflowStorage.ConfigurationMode == DeviceConfigurationMode.Batch ? FINISH_BATCH : RESET_ACCESS_LEVEL,
+                OnSuccess = RESET_ACCESS_LEVEL,
                 OnCancel = CancelActivityId
             });
 

@@ -425,8 +425,8 @@ partial class WorkflowStateMachineFactory : IAbstractStateMachineFactory
         if (workflowStorage.WorkflowConfiguration.CheckDevicePresent)
         {
             // The presence check is used only when neither identification nor write-and-verify is
-            // repeated. Its success jumps directly to HANDLE_OWP, reusing the earlier device's
-            // identification and conversion.
+            // repeated. It follows the person's connecting the next device, and its success jumps
+            // directly to HANDLE_OWP, reusing the earlier device's identification and conversion.
             if (!workflowStorage.WorkflowConfiguration.IdentifyAlways && !workflowStorage.WorkflowConfiguration.WriteAndVerify)
             {
                 stateMachine.AddTransition(CHECK_DEVICE_PRESENT,
@@ -438,26 +438,23 @@ partial class WorkflowStateMachineFactory : IAbstractStateMachineFactory
                         OnRetry = CHECK_DEVICE_PRESENT
                     });
 
-                stateMachine.ModifyTransition(BATCH_COMPLETED_GUARD, TransitionType.OnSuccess, CHECK_DEVICE_PRESENT);
+                stateMachine.ModifyTransition(DONE_AND_CONNECT_NEXT_DEVICE, TransitionType.OnSuccess, CHECK_DEVICE_PRESENT);
             }
         }
 
         #endregion
 
         #region SolutionBuilder Configuration Based
-        // The OnSuccess target depends on the configuration mode. Single mode continues to
-        // VERIFY_FEATURE_DATA, so the added state replaces the completeness, protection, access
-        // and write steps that normally follow conversion. Other modes go to DATA_LOGGING.
+        // The person's own data is asked for once the device is written and read back.
         if (ConfigurationActivityRequired(workflowStorage))
         {
             stateMachine.AddTransition(ADD_SPECIFIC_LABEL_DATA, new Transition(new AddSpecificLabelDataActivity(workflowStorage, waitForUserInput))
             {
-                OnSuccess = workflowStorage.ConfigurationMode == DeviceConfigurationMode.SingleShot ?
-                    VERIFY_FEATURE_DATA : DATA_LOGGING,
+                OnSuccess = RESET_SHORTADDRESS,
                 OnCancel = CancelActivityId
             });
 
-            stateMachine.ModifyTransition(CONVERT_FEATURE_DATA, TransitionType.OnSuccess, ADD_SPECIFIC_LABEL_DATA);
+            stateMachine.ModifyTransition(READ_FEATURE_DATA, TransitionType.OnSuccess, ADD_SPECIFIC_LABEL_DATA);
         }
 
         // In multi-configuration mode, verification and label generation are removed.
@@ -470,35 +467,20 @@ partial class WorkflowStateMachineFactory : IAbstractStateMachineFactory
             stateMachine.RemoveActivity(VERIFY_FEATURE_DATA);
             stateMachine.RemoveActivity(GENERATE_AND_EXPORT_LABEL_DATA);
             stateMachine.RemoveActivity(GENERATE_LABEL_IMAGE);
-
-            // With IdentifyAlways in multi-configuration mode, each further device re-enters at
-            // READ_FEATURE_DATA instead of WAIT_FOR_CONNECTED_DEVICE.
-            if (workflowStorage.WorkflowConfiguration.IdentifyAlways)
-            {
-                stateMachine.ModifyTransition(BATCH_COMPLETED_GUARD, TransitionType.OnSuccess, READ_FEATURE_DATA);
-            }
         }
         #endregion WorkflowDataHandler Configuration based
 
         #region Data logging based
         // Only applies when both data logging and reading device properties are on and
-        // identification is not forced. The next device then starts at READ_FEATURE_DATA, so the
-        // device-present check or first-time initialization is removed. This overrides the
-        // BATCH_COMPLETED_GUARD targets set earlier in this method.
+        // identification is not forced. A retry of the finalization then starts at
+        // READ_FEATURE_DATA, so the first-time initialization is removed; the device-present
+        // check stays.
         if (workflowStorage.DataLoggingEnabled &&
             (workflowStorage.DataLoggingReadDevicePropertiesEnabled && !workflowStorage.WorkflowConfiguration.IdentifyAlways))
         {
-            if (workflowStorage.WorkflowConfiguration.CheckDevicePresent)
-            {
-                // The presence check exists only without write-and-verify (see above).
-                if (!workflowStorage.WorkflowConfiguration.WriteAndVerify)
-                    stateMachine.RemoveActivity(CHECK_DEVICE_PRESENT);
-                stateMachine.ModifyTransition(BATCH_COMPLETED_GUARD, TransitionType.OnSuccess, READ_FEATURE_DATA);
-            }
-            else
+            if (!workflowStorage.WorkflowConfiguration.CheckDevicePresent)
             {
                 stateMachine.RemoveActivity(INITIALIZE_FIRST_TIME_COMMUNICATION);
-                stateMachine.ModifyTransition(BATCH_COMPLETED_GUARD, TransitionType.OnSuccess, READ_FEATURE_DATA);
                 stateMachine.ModifyTransition(FINALIZE_COMMUNICATION, TransitionType.OnRetry, READ_FEATURE_DATA);
             }
         }

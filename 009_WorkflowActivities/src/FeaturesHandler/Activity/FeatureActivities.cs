@@ -68,7 +68,8 @@ namespace FeaturesHandler.Activity
 
     /// <summary>
     /// Checks that the program has a plug-in for every feature of the file and, when the
-    /// workflow checks the device model, that the file is meant for the identified device.
+    /// workflow checks the device model, that the file is meant for the identified device (a
+    /// scheduler file names no device).
     /// </summary>
     public class CheckIfDeviceMatchesFileActivity : WorkflowActivity
     {
@@ -86,7 +87,7 @@ namespace FeaturesHandler.Activity
             }
 
             var device = Storage.ReadDevice;
-            if (Storage.WorkflowConfiguration.CheckDeviceModel &&
+            if (Storage.WorkflowConfiguration.CheckDeviceModel && Storage.ConfigurationType != DeviceConfigurationType.SingleShotScheduler &&
                 (file.DeviceInfo.DeviceName != device.DeviceName || file.DeviceInfo.DeviceVersion != device.DeviceVersion ||
                  (file.DeviceInfo.DeviceTwelveNc.Length > 0 && file.DeviceInfo.DeviceTwelveNc != device.TwelveNc)))
             {
