@@ -116,6 +116,31 @@ namespace Tests
         }
 
         [Fact]
+        public void StartAfterARestartedRunRunsTheMachineAgainToItsOwnReason()
+        {
+            var runs = new List<string>();
+            var waiting = new TestActivity("Wait", runs);
+            var machine = new StateMachine();
+            machine.AddTransition("Wait", new Transition(waiting) { OnCancel = "Next" });
+            machine.AddTransition("Next", new Transition(new TestActivity("Next", runs, new SuccessPurpose())) { OnSuccess = "Stop" });
+            machine.AddTransition("Stop", new Transition(new TestActivity("Stop", runs, new SuccessPurpose())));
+            machine.StartActivityId = "Wait";
+            machine.FinalActivitiesIds = new List<string> { "Stop" };
+            machine.ShutdownActivityId = "Stop";
+            var executor = new SingleShotExecutor(machine);
+
+            Assert.Equal(ExecutionDone.Restart, RunToDone(executor, () =>
+            {
+                Assert.True(waiting.Started.Wait(TimeSpan.FromSeconds(10)));
+                executor.Restart();
+            }));
+            // The waiting activity has been terminated once, so this run goes on by its cancel.
+            Assert.Equal(ExecutionDone.SingleShot, RunToDone(executor));
+
+            Assert.Equal(new[] { "Wait", "Stop", "Wait", "Next", "Stop" }, runs);
+        }
+
+        [Fact]
         public void AMachineWithoutStartActivityIsRejected()
         {
             var machine = new StateMachine();

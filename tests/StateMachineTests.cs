@@ -79,12 +79,27 @@ namespace Tests
             var machine = Machine("A", "B");
             machine.ModifyTransition("A", TransitionType.OnSuccess, "B");
             machine.ModifyTransition("A", TransitionType.OnRetry, "B");
+            machine.StartActivityId = "B";
+            machine.FinalActivitiesIds = new List<string> { "B" };
+            machine.ShutdownActivityId = "B";
 
             machine.RemoveActivity("B");
+
+            Assert.Null(machine.StartActivity);
+            Assert.Null(machine.ShutdownActivity);
 
             Assert.Throws<ArgumentException>(() => machine.GetNextActivity("A", TransitionType.OnSuccess));
             Assert.Throws<ArgumentException>(() => machine.GetNextActivity("A", TransitionType.OnRetry));
             Assert.Throws<ArgumentException>(() => machine.RemoveActivity("B"));
+        }
+
+        [Fact]
+        public void TransitionsWithTheSameTargetsAreEqualWhateverOrderTheyWereSetIn()
+        {
+            var transition = new Transition(new Step()) { OnSkip = "B", OnSuccess = "C" };
+
+            Assert.True(transition.Equals((Transition)transition.Clone()));
+            Assert.False(transition.Equals(new Transition(new Step()) { OnSkip = "B" }));
         }
     }
 }

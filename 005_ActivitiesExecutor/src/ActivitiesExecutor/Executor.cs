@@ -52,7 +52,7 @@ namespace ActivitiesExecutor
 
             // Each activity gets a fresh thread. The next activity is started from OnDone, on
             // whichever thread raised Done.
-            var executionThread = new Thread(StartActivityExecution) {
+            var executionThread = new Thread(() => StartActivityExecution(tobeExecutedActivity)) {
                 Name = CurrentActivity.Name,
                 CurrentCulture = _stateMachine.CurrentCultureInfo ?? System.Globalization.CultureInfo.InvariantCulture,
                 CurrentUICulture = _stateMachine.CurrentCultureInfo ?? System.Globalization.CultureInfo.InvariantCulture
@@ -250,7 +250,11 @@ namespace ActivitiesExecutor
         //////////////////////////////////////////////////////////////////////
         public void Start()
         {
-            // Clear the trace so ActivityTrace covers only this run.
+            // Each run begins at the start activity, with no shutdown or reason left from the last
+            // one, and the trace cleared so ActivityTrace covers only this run.
+            _currentActivityMetaData = _stateMachine.StartActivity;
+            _terminating = false;
+            this.ExecutionDone = ExecutionDone.None;
             _activityTraceBuilder.Reset();
             InternalStartActivity();
         }
@@ -309,11 +313,12 @@ namespace ActivitiesExecutor
             }
         }
 
-        private void StartActivityExecution()
+        private void StartActivityExecution(IActivity activity)
         {
-            // Runs on the activity's own thread. Completion is reported only through the
-            // activity's Done event.
-            CurrentActivity.Run();
+            // Runs on the activity's own thread, the activity it was started for even if the
+            // current one has changed since. Completion is reported only through the activity's
+            // Done event.
+            activity.Run();
         }
     }
 }

@@ -177,8 +177,19 @@ namespace ActivitiesExecutor
 
             // The entry is removed first, then every reference to it is cleared. No remaining
             // transition names the removed id, so GetNextActivity reports an invalid transition
-            // rather than a missing activity.
+            // rather than a missing activity; a removed start or shutdown reads as unset.
             _transitions.Remove(activityId);
+            _finalActivitiesIds.Remove(activityId);
+
+            if (_startActivityId == activityId)
+            {
+                _startActivityId = string.Empty;
+            }
+
+            if (_shutdownActivityId == activityId)
+            {
+                _shutdownActivityId = string.Empty;
+            }
 
             foreach (var transition in _transitions.Values)
             {

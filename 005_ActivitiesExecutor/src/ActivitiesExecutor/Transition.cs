@@ -111,8 +111,8 @@ namespace ActivitiesExecutor
                 return false;
             }
 
-            // Only targets are compared, in enumeration order. Activity is ignored.
-            return _activityIds.SequenceEqual(other._activityIds);
+            // Only targets are compared, in any order. Activity is ignored.
+            return _activityIds.Count == other._activityIds.Count && !_activityIds.Except(other._activityIds).Any();
         }
     }
 }
