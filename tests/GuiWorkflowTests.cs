@@ -218,6 +218,7 @@ namespace Tests
             Assert.Equal(Written, FeatureBytes(_devices.DaliInterface.Drivers.Single()));
             Assert.Empty(_storage.FeaturesWrittenToDevice);
             Assert.Equal(ExitCode.Success, _storage.LastExitCode);
+            Assert.Contains(_log, message => message.EndsWith("(SetAccessLevel) ended: ActivityEndedWithSuccess."));
         }
 
         /// <summary>

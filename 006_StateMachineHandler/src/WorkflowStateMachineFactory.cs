@@ -384,8 +384,8 @@ partial class WorkflowStateMachineFactory : IAbstractStateMachineFactory
     {
         #region Workflow Configuration Based
         // Either the regular or the single-shot schedule location enables the schedule step. It is
-        // inserted between VALIDATE_FEATURE_COMPLETENESS and TRACEABILITY by redirecting the
-        // success target below. With user input the person may pick a scheduler file at the
+        // inserted between SET_ACCESS_LEVEL and TRACEABILITY, after the OEM write protection is
+        // handled, by redirecting the success target below. With user input the person may pick a scheduler file at the
         // open-file step, after the machine is built, so the step is there as well.
         if (!string.IsNullOrEmpty(workflowStorage.SchedulerFileLocation) || !string.IsNullOrEmpty(workflowStorage.SingleShotSchedulerFileLocation) || waitForUserInput)
         {
@@ -399,7 +399,7 @@ partial class WorkflowStateMachineFactory : IAbstractStateMachineFactory
                     OnRetry = EXECUTE_SCHEDULE
                 });
 
-            stateMachine.ModifyTransition(VALIDATE_FEATURE_COMPLETENESS, TransitionType.OnSuccess, EXECUTE_SCHEDULE);
+            stateMachine.ModifyTransition(SET_ACCESS_LEVEL, TransitionType.OnSuccess, EXECUTE_SCHEDULE);
         }
 
         // When identification is not repeated for every device, a retry of the finalization skips

@@ -50,11 +50,12 @@ namespace StateMachineHandler.MultiOneBasicStateMachineFactories
             stateMachine.AddTransition(STOP,
                 new Transition(new StopActivity(workflowStorage, waitForUserInput)));
 
-            // STOP is the shutdown and only final state; FAIL_STOP is not in the final list.
+            // STOP is the shutdown state; FAIL_STOP, which has no transition, is final as well.
             stateMachine.ShutdownActivityId = STOP; //Set the ended activity Id here
             stateMachine.FinalActivitiesIds = new List<string>
             {
-                STOP
+                STOP,
+                FAIL_STOP
             }; //Set the final activities Ids list here
 
             return stateMachine;

@@ -37,9 +37,8 @@ namespace StateMachineHandler.MultiOneExpressStateMachineFactories
                 new PrepareBasicSystemActivity(workflowStorage, waitForUserInput))
                 { OnSuccess = CHOOSE_ACTION, OnFailure = FAIL_STOP, OnRetry = PREPARE_SYSTEM });
 
-            // Only Stop is listed as final, so ending in FailStop is not treated as a final state
-            // of this machine.
-            stateMachine.FinalActivitiesIds = new System.Collections.Generic.List<string>() { STOP };
+            // FailStop has no transitions, so it is final as well as Stop.
+            stateMachine.FinalActivitiesIds = new System.Collections.Generic.List<string>() { STOP, FAIL_STOP };
 
             return stateMachine;
         }
