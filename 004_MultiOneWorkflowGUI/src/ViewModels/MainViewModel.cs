@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -391,16 +392,22 @@ namespace MultiOneWorkflowGUI.ViewModels
       viewModel.SaveExceptionHappened += view.ShowMessageBox;
       viewModel.ProtocolChanged += (s, e) => new ProtocolSelectionService().SetSelectedProtocol(Storage);
 
-      ConnectionSettingsViewModel.RequestClose += (s, e) =>
+      // The close event is the type's own, so this view's handler is removed once it has closed.
+      EventHandler closeView = (s, e) =>
       {
         view.Close();
       };
+      ConnectionSettingsViewModel.RequestClose += closeView;
 
       view.Owner = Application.Current.MainWindow;
       view.DataContext = viewModel;
 
       view.ShowDialog();
+      ConnectionSettingsViewModel.RequestClose -= closeView;
     }
+
+    [DllImport("gdi32.dll")]
+    private static extern bool DeleteObject(IntPtr hObject);
 
     private void OnCommunicationManagerChangedEvent(object sender, EventArgs eventArgs)
     {
@@ -512,23 +519,28 @@ namespace MultiOneWorkflowGUI.ViewModels
 
       BitmapSource connectionIcon;
       String connectionToolTip;
+      IntPtr hBitmap;
       switch (connectionStatus.InterfaceConnectionStatus)
       {
         case InterfaceConnectionStatus.Connected:
         case InterfaceConnectionStatus.Identified:
 
-          connectionIcon = Imaging.CreateBitmapSourceFromHBitmap(Properties.Resources.connectionOk.GetHbitmap(),
+          hBitmap = Properties.Resources.connectionOk.GetHbitmap();
+          connectionIcon = Imaging.CreateBitmapSourceFromHBitmap(hBitmap,
           IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
 
           connectionToolTip = WorkflowStrings.MainViewModel_Connected;
           break;
         default:
-          connectionIcon = Imaging.CreateBitmapSourceFromHBitmap(Properties.Resources.connectionError.GetHbitmap(),
+          hBitmap = Properties.Resources.connectionError.GetHbitmap();
+          connectionIcon = Imaging.CreateBitmapSourceFromHBitmap(hBitmap,
           IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
 
           connectionToolTip = WorkflowStrings.MainViewModel_NotConnected;
           break;
       }
+      // The bitmap source holds its own copy, so the GDI bitmap is deleted at once.
+      DeleteObject(hBitmap);
 
       // Tooltip is the status text, then the interface and then the port when present, e.g.
       // "Connected: USB (COM3)".
