@@ -70,12 +70,15 @@ namespace PrinterModule
             }
             catch (InvalidPrinterException ex)
             {
+                // The print never started, so PrintCompleted will not dispose the bitmap.
+                _labelBitmap.Dispose();
                 // No native code is available on this path, so Win32ErrorCode is null.
                 PrintCommandIssued?.Invoke(this,
                     new PrinterEventArgs(PrintExitCode.UnknownError, null, ex.Message));                
             }
             catch (Win32Exception ex)
             {
+                _labelBitmap.Dispose();
                 PrintCommandIssued?.Invoke(this,
                     new PrinterEventArgs(PrintExitCode.Win32Error, ex.NativeErrorCode, ex.Message));
             }
@@ -98,8 +101,8 @@ namespace PrinterModule
 
         private void CheckQueue()
         {
-            var printServer = new LocalPrintServer();
-            var printQueue = GetPrintQueue(printServer, ActiveSettings.PrinterName);
+            using var printServer = new LocalPrintServer();
+            using var printQueue = GetPrintQueue(printServer, ActiveSettings.PrinterName);
 
             // A null queue means GetPrintQueue has already raised its error event, so no second
             // event is sent.
@@ -153,7 +156,8 @@ namespace PrinterModule
                 graphics.PixelOffsetMode = PixelOffsetMode.HighQuality;
                 graphics.TextRenderingHint = System.Drawing.Text.TextRenderingHint.ClearTypeGridFit;
                 graphics.InterpolationMode = InterpolationMode.HighQualityBicubic;
-                graphics.DrawImage(bitmap, OffsetX, OffsetY);
+                // Drawn pixel for pixel, whatever the source's resolution.
+                graphics.DrawImage(bitmap, OffsetX, OffsetY, bitmap.Width, bitmap.Height);
                 graphics.Flush();
             }
             return image;
