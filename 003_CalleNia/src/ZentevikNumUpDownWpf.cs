@@ -8,7 +8,7 @@ namespace CalleNia
 {
     /// <summary>
     /// Templates should supply these named parts. Each is fetched with an as-cast and skipped when
-    /// absent, so any of them may be missing.
+    /// absent, so any of them may be missing; the buttons step only a text box that is there.
     /// </summary>
     [TemplatePart(Name = TextBox, Type = typeof(TextBox))]
     [TemplatePart(Name = IncrementButton, Type = typeof(RepeatButton))]
@@ -96,14 +96,14 @@ namespace CalleNia
 
             incrementButton = GetTemplateChild(IncrementButton) as RepeatButton;
 
-            if (incrementButton != null)
+            if (incrementButton != null && textBox != null)
             {
                 incrementButton.Click += IncrementButton_Click;
             }
 
             decrementButton = GetTemplateChild(DecrementButton) as RepeatButton;
 
-            if (decrementButton != null)
+            if (decrementButton != null && textBox != null)
             {
                 decrementButton.Click += DecrementButton_Click;
             }

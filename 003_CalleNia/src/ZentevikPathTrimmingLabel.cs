@@ -110,9 +110,9 @@ namespace CalleNia
                     return "..." + fileName;
                 }
             }
-            // Text that fit on the first measurement is returned as the original path, not the
-            // rebuilt one.
-            if (!hasReplace)
+            // Text that fit on the first measurement, or a path not on disk with no parts to trim,
+            // is returned as the original path, not the rebuilt one.
+            if (!hasReplace || string.IsNullOrEmpty(directoryName + fileName))
             {
                 return FilePath;
             }

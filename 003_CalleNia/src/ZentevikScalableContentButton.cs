@@ -23,8 +23,12 @@ namespace CalleNia
 
         private void OnLoaded(object sender, RoutedEventArgs e)
         {
-            // Captured before the first sizing, because CheckSize rejects any size not below it.
-            _maxFontSize = FontSize;
+            // Captured before the first sizing, because CheckSize rejects any size not below it;
+            // a later load finds the font already sized, so the first capture stays.
+            if (_maxFontSize == 0d)
+            {
+                _maxFontSize = FontSize;
+            }
             FontSize = GetFontSizeFromSize(ActualWidth, ActualHeight);
             // Hooked only after the max is captured.
             SizeChanged += OnSizeChanged;

@@ -48,8 +48,12 @@ namespace CalleNia
 
         private void OnLoaded(object sender, RoutedEventArgs e)
         {
-            // Captured before the first sizing; CheckSize accepts only sizes below it.
-            _maxFontSize = FontSize;
+            // Captured before the first sizing; CheckSize accepts only sizes below it. A later
+            // load finds the font already sized, so the first capture stays.
+            if (_maxFontSize == 0d)
+            {
+                _maxFontSize = FontSize;
+            }
             FontSize = GetFontSizeFromSize(ActualWidth, ActualHeight);
             SizeChanged += OnSizeChanged;
         }
