@@ -87,11 +87,9 @@ namespace Tests
             Assert.EndsWith("ended with failure.", trace[3]);
         }
 
-        [Fact]
-        public void ShutdownWhileAnActivityRunsEndsInTheShutdownActivity()
+        /// <summary>Wait, ended by its cancel, goes on to Next and then to Stop, the shutdown activity.</summary>
+        private static StateMachine WaitNextStop(TestActivity waiting, List<string> runs)
         {
-            var runs = new List<string>();
-            var waiting = new TestActivity("Wait", runs);
             var machine = new StateMachine();
             machine.AddTransition("Wait", new Transition(waiting) { OnSuccess = "Next", OnCancel = "Next" });
             machine.AddTransition("Next", new Transition(new TestActivity("Next", runs, new SuccessPurpose())) { OnSuccess = "Stop" });
@@ -99,7 +97,15 @@ namespace Tests
             machine.StartActivityId = "Wait";
             machine.FinalActivitiesIds = new List<string> { "Stop" };
             machine.ShutdownActivityId = "Stop";
-            var executor = new SingleShotExecutor(machine);
+            return machine;
+        }
+
+        [Fact]
+        public void ShutdownWhileAnActivityRunsEndsInTheShutdownActivity()
+        {
+            var runs = new List<string>();
+            var waiting = new TestActivity("Wait", runs);
+            var executor = new SingleShotExecutor(WaitNextStop(waiting, runs));
             var logged = new List<string>();
             executor.LoggableEvent += (s, e) => { lock (logged) logged.Add(e.Message); };
 
@@ -120,14 +126,7 @@ namespace Tests
         {
             var runs = new List<string>();
             var waiting = new TestActivity("Wait", runs);
-            var machine = new StateMachine();
-            machine.AddTransition("Wait", new Transition(waiting) { OnCancel = "Next" });
-            machine.AddTransition("Next", new Transition(new TestActivity("Next", runs, new SuccessPurpose())) { OnSuccess = "Stop" });
-            machine.AddTransition("Stop", new Transition(new TestActivity("Stop", runs, new SuccessPurpose())));
-            machine.StartActivityId = "Wait";
-            machine.FinalActivitiesIds = new List<string> { "Stop" };
-            machine.ShutdownActivityId = "Stop";
-            var executor = new SingleShotExecutor(machine);
+            var executor = new SingleShotExecutor(WaitNextStop(waiting, runs));
 
             Assert.Equal(ExecutionDone.Restart, RunToDone(executor, () =>
             {

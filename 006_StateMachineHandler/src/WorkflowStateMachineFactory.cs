@@ -385,8 +385,9 @@ partial class WorkflowStateMachineFactory : IAbstractStateMachineFactory
         #region Workflow Configuration Based
         // Either the regular or the single-shot schedule location enables the schedule step. It is
         // inserted between SET_ACCESS_LEVEL and TRACEABILITY, after the OEM write protection is
-        // handled, by redirecting the success target below. With user input the person may pick a scheduler file at the
-        // open-file step, after the machine is built, so the step is there as well.
+        // handled, by redirecting the success target below. With user input the person may pick
+        // a scheduler file at the open-file step, after the machine is built, so the step is
+        // there as well.
         if (!string.IsNullOrEmpty(workflowStorage.SchedulerFileLocation) || !string.IsNullOrEmpty(workflowStorage.SingleShotSchedulerFileLocation) || waitForUserInput)
         {
             stateMachine.AddTransition(EXECUTE_SCHEDULE,

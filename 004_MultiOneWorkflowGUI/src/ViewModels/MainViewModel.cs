@@ -406,9 +406,6 @@ namespace MultiOneWorkflowGUI.ViewModels
       ConnectionSettingsViewModel.RequestClose -= closeView;
     }
 
-    [DllImport("gdi32.dll")]
-    private static extern bool DeleteObject(IntPtr hObject);
-
     private void OnCommunicationManagerChangedEvent(object sender, EventArgs eventArgs)
     {
       if (Storage.CommunicationManager != null)
@@ -499,6 +496,9 @@ namespace MultiOneWorkflowGUI.ViewModels
 
       view.ShowDialog();
     }
+
+    [DllImport("gdi32.dll")]
+    private static extern bool DeleteObject(IntPtr hObject);
 
     /// <summary>
     /// Returns early without changing the icon or tooltip when there is no manager or no comm type.
