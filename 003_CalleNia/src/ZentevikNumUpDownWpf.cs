@@ -10,9 +10,9 @@ namespace CalleNia
     /// Templates should supply these named parts. Each is fetched with an as-cast and skipped when
     /// absent, so any of them may be missing; the buttons step only a text box that is there.
     /// </summary>
-    [TemplatePart(Name = TextBox, Type = typeof(TextBox))]
-    [TemplatePart(Name = IncrementButton, Type = typeof(RepeatButton))]
-    [TemplatePart(Name = DecrementButton, Type = typeof(RepeatButton))]
+    [TemplatePart(Name = TextBoxPartName, Type = typeof(TextBox))]
+    [TemplatePart(Name = IncrementButtonPartName, Type = typeof(RepeatButton))]
+    [TemplatePart(Name = DecrementButtonPartName, Type = typeof(RepeatButton))]
     public class ZentevikNumUpDownWpf : TextBox
     {
         /// <summary>
@@ -25,13 +25,9 @@ namespace CalleNia
         public static readonly DependencyProperty MinimumProperty =
             DependencyProperty.Register("Minimum", typeof(int), typeof(ZentevikNumUpDownWpf), new UIPropertyMetadata(0));
 
-        /// <summary>
-        /// This constant has the same name as the TextBox type. In an expression it resolves to the
-        /// part-name string.
-        /// </summary>
-        private const string TextBox = "PART_TextBox";
-        private const string IncrementButton = "PART_IncrementButton";
-        private const string DecrementButton = "PART_DecrementButton";
+        private const string TextBoxPartName = "PART_TextBox";
+        private const string IncrementButtonPartName = "PART_IncrementButton";
+        private const string DecrementButtonPartName = "PART_DecrementButton";
         private static DependencyPropertyKey hasTextPropertyKey;
         private static DependencyProperty hasTextProperty;
         private TextBox textBox;
@@ -80,7 +76,7 @@ namespace CalleNia
         {
             base.OnApplyTemplate();
 
-            textBox = GetTemplateChild(TextBox) as TextBox;
+            textBox = GetTemplateChild(TextBoxPartName) as TextBox;
 
             // The handler is attached before the initial check, so the default value written below
             // passes through the same clamping.
@@ -94,14 +90,14 @@ namespace CalleNia
                 }
             }
 
-            incrementButton = GetTemplateChild(IncrementButton) as RepeatButton;
+            incrementButton = GetTemplateChild(IncrementButtonPartName) as RepeatButton;
 
             if (incrementButton != null && textBox != null)
             {
                 incrementButton.Click += IncrementButton_Click;
             }
 
-            decrementButton = GetTemplateChild(DecrementButton) as RepeatButton;
+            decrementButton = GetTemplateChild(DecrementButtonPartName) as RepeatButton;
 
             if (decrementButton != null && textBox != null)
             {
