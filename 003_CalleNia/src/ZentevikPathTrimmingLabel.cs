@@ -33,7 +33,7 @@ namespace CalleNia
             {
                 // This can run before layout, while ActualWidth is still 0, so the content is
                 // recomputed on Loaded and on each size change.
-                Content = GetFormattedText(ActualWidth);
+                Content = GetTrimmedPath(ActualWidth);
             }
             base.OnPropertyChanged(e);
         }
@@ -42,13 +42,13 @@ namespace CalleNia
         {
             SizeChanged += OnSizeChanged;
 
-            Content = GetFormattedText(ActualWidth);
+            Content = GetTrimmedPath(ActualWidth);
         }
         private void OnSizeChanged(object sender, SizeChangedEventArgs e)
         {
-            Content = GetFormattedText(ActualWidth);
+            Content = GetTrimmedPath(ActualWidth);
         }
-        private string GetFormattedText(double width)
+        private string GetTrimmedPath(double width)
         {
             if (width < 0)
             {
@@ -72,7 +72,7 @@ namespace CalleNia
             }
 
             bool fits = false;
-            bool hasReplace = false;
+            bool needsTrimming = false;
 
             while (fits == false)
             {
@@ -92,7 +92,7 @@ namespace CalleNia
                     break;
                 }
 
-                hasReplace = true;
+                needsTrimming = true;
 
                 if (string.IsNullOrEmpty(directoryName))
                 {
@@ -112,7 +112,7 @@ namespace CalleNia
             }
             // Text that fit on the first measurement, or a path not on disk with no parts to trim,
             // is returned as the original path, not the rebuilt one.
-            if (!hasReplace || string.IsNullOrEmpty(directoryName + fileName))
+            if (!needsTrimming || string.IsNullOrEmpty(directoryName + fileName))
             {
                 return FilePath;
             }
