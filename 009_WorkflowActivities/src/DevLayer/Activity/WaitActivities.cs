@@ -28,14 +28,14 @@ namespace DevLayer.Activity
                 return new SuccessPurpose();
             }
 
-            return PurposeOf(AskUser(_step, _message, Done));
+            return PurposeOf(AskUser(_step, _message, DoneByItself));
         }
 
         /// <summary>
         /// Whether the step is done without the person's answer: the discovery of devices is, as
         /// soon as the communication manager finds one.
         /// </summary>
-        private Func<bool> Done => _step == Step.DiscoverDevices ? () => Handler.FindDevices().Count > 0 : (Func<bool>)null;
+        private Func<bool> DoneByItself => _step == Step.DiscoverDevices ? () => Handler.FindDevices().Count > 0 : (Func<bool>)null;
     }
 
     /// <summary>
