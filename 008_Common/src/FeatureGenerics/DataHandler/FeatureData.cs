@@ -58,7 +58,7 @@ namespace FeatureGenerics.DataHandler
                 dataSet.ReadXml(reader, XmlReadMode.ReadSchema);
                 var extension = (string)dataSet.ExtendedProperties[FEATURE_ID_EXTENSION];
                 var data = new FeatureData(dataSet.DataSetName,
-                    string.IsNullOrEmpty(extension) ? (int?)null : int.Parse(extension),
+                    string.IsNullOrEmpty(extension) ? null : int.Parse(extension),
                     int.Parse((string)dataSet.ExtendedProperties[FEATURE_VERSION]));
                 foreach (var table in dataSet.Tables.Cast<DataTable>().ToList())
                 {

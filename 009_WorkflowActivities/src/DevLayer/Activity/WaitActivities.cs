@@ -35,7 +35,7 @@ namespace DevLayer.Activity
         /// Whether the step is done without the person's answer: the discovery of devices is, as
         /// soon as the communication manager finds one.
         /// </summary>
-        private Func<bool> DoneByItself => _step == Step.DiscoverDevices ? () => Handler.FindDevices().Count > 0 : (Func<bool>)null;
+        private Func<bool> DoneByItself => _step == Step.DiscoverDevices ? () => Handler.FindDevices().Count > 0 : null;
     }
 
     /// <summary>

@@ -65,7 +65,7 @@ namespace WorkflowActivities.Workflow
             Storage.BatchProgress++;
             Storage.FirstTimeOrBatchCanceled = false;
             Log("{0} device(s) of the batch done.", Storage.BatchProgress);
-            return Storage.BatchSize > 0 && Storage.BatchProgress >= Storage.BatchSize ? (IMessagePurpose)new BatchSuccessPurpose() : new SuccessPurpose();
+            return Storage.BatchSize > 0 && Storage.BatchProgress >= Storage.BatchSize ? new BatchSuccessPurpose() : new SuccessPurpose();
         }
     }
 
