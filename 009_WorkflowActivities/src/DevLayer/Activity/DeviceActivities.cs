@@ -253,7 +253,7 @@ namespace DevLayer.Activity
         {
             if (Storage.WorkflowConfiguration.DaliFactoryNew)
             {
-                foreach (var node in Storage.DeviceNode == null ? Handler.FindDevices() : new[] { Storage.DeviceNode }.ToList())
+                foreach (var node in Storage.DeviceNode == null ? Handler.FindDevices() : new[] { Storage.DeviceNode })
                 {
                     Handler.SetShortAddress(node, NetworkNode.NoShortAddress);
                     Log("The device at short address {0} is factory new.", node.ShortAddress);
