@@ -45,7 +45,7 @@ internal class ActivityLog
 			// After clipping, one extra entry leads the list, so it can hold up to 101 entries.
 			if (_clipped)
 			{
-				traces.Add(Strings.GeneralMessage3);
+				traces.Add(Strings.TraceClippedNotice);
 			}
 
 			traces.AddRange(_activityTrace);
@@ -71,29 +71,29 @@ internal class ActivityLog
 		switch (result)
 		{
 			case ActivityResult.Success:
-				message = Strings.GeneralMessage5;
+				message = Strings.SuccessResultText;
 				break;
 
 			case ActivityResult.Failure:
-				message = Strings.GeneralMessage4;
+				message = Strings.FailureResultText;
 				break;
 
 			case ActivityResult.Cancel:
-				message = Strings.GeneralMessage6;
+				message = Strings.CancelResultText;
 				break;
 
 			// Unknown, Retry, Skip and Terminated all share this message.
 			default:
-				message = Strings.GeneralMessage7;
+				message = Strings.OtherResultText;
 				break;
 		}
 
-		Trace(String.Format(Strings.GeneralMessage1, Now(), activityId, message));
+		Trace(String.Format(Strings.TraceResultEntry, Now(), activityId, message));
 	}
 
 	public void LogActivity(IActivity activity, string activityId)
 	{
-		Trace(String.Format(Strings.GeneralMessage2, Now(), activityId));
+		Trace(String.Format(Strings.TraceStartEntry, Now(), activityId));
 	}
 
 	void Trace(string message)

@@ -29,7 +29,7 @@ namespace ActivitiesExecutor
 
             LogOnActivityStart(
                 loggingPurpose,
-                string.Format(Strings.GeneralMessage8, CurrentActivity.Name, _currentActivityMetaData.ActivityId, loggingPurpose),
+                string.Format(Strings.ActivityEndedMessage, CurrentActivity.Name, _currentActivityMetaData.ActivityId, loggingPurpose),
                 LoggableEventArgs.Levels.Informational);
         }
     }

@@ -25,7 +25,7 @@ namespace ActivitiesExecutor
             // A null machine fails here with a NullReferenceException. A missing start activity is
             // rejected, because the start activity becomes the first current activity.
             if (machineToExecute.StartActivity == null) {
-                throw new ArgumentException(Strings.GeneralMessage16);
+                throw new ArgumentException(Strings.NoStartActivityMessage);
             }
 
             _stateMachine = machineToExecute;
@@ -46,7 +46,7 @@ namespace ActivitiesExecutor
 
             LogOnActivityStart(
                 LoggingPurpose.ActivityStarted,
-                string.Format(Strings.GeneralMessage15, CurrentActivity.Name, _currentActivityMetaData.ActivityId),
+                string.Format(Strings.ActivityStartedMessage, CurrentActivity.Name, _currentActivityMetaData.ActivityId),
                 LoggableEventArgs.Levels.Informational
                 );
 
@@ -139,7 +139,7 @@ namespace ActivitiesExecutor
 
                 default:
                     throw new InvalidOperationException(
-                        string.Format(Strings.GeneralMessage19, activityState.Purpose));
+                        string.Format(Strings.UnknownPurposeMessage, activityState.Purpose));
             }
         }
 
@@ -309,7 +309,7 @@ namespace ActivitiesExecutor
                 case LoggingPurpose.ActivityEndedWithRetry: _activityTraceBuilder.LogResult(CurrentActivity, ActivityLog.ActivityResult.Retry, _currentActivityMetaData.ActivityId); break;
                 case LoggingPurpose.ActivityTerminated: _activityTraceBuilder.LogResult(CurrentActivity, ActivityLog.ActivityResult.Terminated, _currentActivityMetaData.ActivityId); break;
 
-                default: throw new ArgumentException(Strings.GeneralMessage17);
+                default: throw new ArgumentException(Strings.UnknownLoggingPurposeMessage);
             }
         }
 

@@ -47,49 +47,49 @@ namespace ActivitiesExecutor {
             }
         }
         
-        internal static string GeneralMessage1 {
+        internal static string TraceResultEntry {
             get {
                 return ResourceLoader.GetString("DayOfWeekIsEmptyDefaultWillBeUsed", resourceCulture);
             }
         }
         
-        internal static string GeneralMessage2 {
+        internal static string TraceStartEntry {
             get {
                 return ResourceLoader.GetString("ParameterConsiderInProgressTimeSpanInvalidSetting", resourceCulture);
             }
         }
         
-        internal static string GeneralMessage3 {
+        internal static string TraceClippedNotice {
             get {
                 return ResourceLoader.GetString("ParameterTimespanParsingFailed", resourceCulture);
             }
         }
         
-        internal static string GeneralMessage4 {
+        internal static string FailureResultText {
             get {
                 return ResourceLoader.GetString("ConsiderInProgressTimeSpanInvalidValue", resourceCulture);
             }
         }
         
-        internal static string GeneralMessage5 {
+        internal static string SuccessResultText {
             get {
                 return ResourceLoader.GetString("CronScheduleExpressionMissing", resourceCulture);
             }
         }
         
-        internal static string GeneralMessage6 {
+        internal static string CancelResultText {
             get {
                 return ResourceLoader.GetString("NoMatchingEnumFoundDefaultParameterWillBeUsed", resourceCulture);
             }
         }
         
-        internal static string GeneralMessage7 {
+        internal static string OtherResultText {
             get {
                 return ResourceLoader.GetString("CronVersionDoesNotMatchdueDate", resourceCulture);
             }
         }
         
-        internal static string GeneralMessage8 {
+        internal static string ActivityEndedMessage {
             get {
                 return ResourceLoader.GetString("CronExecutionScheduleStarted", resourceCulture);
             }
@@ -131,19 +131,19 @@ namespace ActivitiesExecutor {
             }
         }
         
-        internal static string GeneralMessage15 {
+        internal static string ActivityStartedMessage {
             get {
                 return ResourceLoader.GetString("ButtonActivityAssignedToUnreliablePlayer", resourceCulture);
             }
         }
         
-        internal static string GeneralMessage16 {
+        internal static string NoStartActivityMessage {
             get {
                 return ResourceLoader.GetString("ButtonActivityAssignedToWrongPlayer", resourceCulture);
             }
         }
         
-        internal static string GeneralMessage17 {
+        internal static string UnknownLoggingPurposeMessage {
             get {
                 return ResourceLoader.GetString("NewAcknowledgeTaskNotStarted", resourceCulture);
             }
@@ -179,7 +179,7 @@ namespace ActivitiesExecutor {
             }
         }
         
-        internal static string GeneralMessage19 {
+        internal static string UnknownPurposeMessage {
             get {
                 return ResourceLoader.GetString("InvalidFileName", resourceCulture);
             }
