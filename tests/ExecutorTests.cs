@@ -55,7 +55,7 @@ namespace Tests
         {
             var done = new ManualResetEventSlim();
             var reason = ExecutionDone.None;
-            executor.Done += (s, e) => { reason = e.ExectionDoneReason; done.Set(); };
+            executor.Done += (s, e) => { reason = e.ExecutionDoneReason; done.Set(); };
             executor.Start();
             whileRunning?.Invoke();
             Assert.True(done.Wait(TimeSpan.FromSeconds(10)), "the executor did not finish");

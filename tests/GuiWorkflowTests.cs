@@ -84,7 +84,7 @@ namespace Tests
                     }
                 }
             };
-            executor.Done += (sender, e) => { reason = e.ExectionDoneReason; done.Set(); };
+            executor.Done += (sender, e) => { reason = e.ExecutionDoneReason; done.Set(); };
             executor.Start();
             Assert.True(done.Wait(TimeSpan.FromSeconds(20)), "the workflow did not end");
             return reason;

@@ -109,9 +109,9 @@ namespace MultiOneWorkflowGUI
             _executor = new WorkflowExecutor(stateMachine);
             _executor.Done += (s, args) =>
             {
-                if (args.ExectionDoneReason != ExecutionDone.ShutdownByClient)
+                if (args.ExecutionDoneReason != ExecutionDone.ShutdownByClient)
                 {
-                    Dispatcher.BeginInvoke(new Action(() => RunWorkflow(args.ExectionDoneReason)));
+                    Dispatcher.BeginInvoke(new Action(() => RunWorkflow(args.ExecutionDoneReason)));
                 }
             };
             _executor.Start();

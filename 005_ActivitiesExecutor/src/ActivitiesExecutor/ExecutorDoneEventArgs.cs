@@ -12,9 +12,9 @@ namespace ActivitiesExecutor
         /// </summary>
         public ExecutorDoneEventArgs(ExecutionDone reason)
         {
-            ExectionDoneReason = reason;
+            ExecutionDoneReason = reason;
         }
 
-        public ExecutionDone ExectionDoneReason { get; private set; }
+        public ExecutionDone ExecutionDoneReason { get; private set; }
     }
 }
