@@ -27,7 +27,7 @@ namespace ActivitiesExecutor
                 }
             }
 
-            LogOnActivityStart(
+            LogAndTrace(
                 loggingPurpose,
                 string.Format(Strings.ActivityEndedMessage, CurrentActivity.Name, _currentActivityMetaData.ActivityId, loggingPurpose),
                 LoggableEventArgs.Levels.Informational);

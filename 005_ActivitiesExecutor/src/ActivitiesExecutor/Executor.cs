@@ -41,10 +41,10 @@ namespace ActivitiesExecutor
         {
             // Subscribe before the thread starts so a Done raised early by the activity still
             // reaches OnDone.
-            var tobeExecutedActivity = CurrentActivity;
-            HookActivityEvent(tobeExecutedActivity);
+            var activityToRun = CurrentActivity;
+            HookActivityEvents(activityToRun);
 
-            LogOnActivityStart(
+            LogAndTrace(
                 LoggingPurpose.ActivityStarted,
                 string.Format(Strings.ActivityStartedMessage, CurrentActivity.Name, _currentActivityMetaData.ActivityId),
                 LoggableEventArgs.Levels.Informational
@@ -52,7 +52,7 @@ namespace ActivitiesExecutor
 
             // Each activity gets a fresh thread. The next activity is started from OnDone, on
             // whichever thread raised Done.
-            var executionThread = new Thread(() => StartActivityExecution(tobeExecutedActivity)) {
+            var executionThread = new Thread(() => StartActivityExecution(activityToRun)) {
                 Name = CurrentActivity.Name,
                 CurrentCulture = _stateMachine.CurrentCultureInfo ?? System.Globalization.CultureInfo.InvariantCulture,
                 CurrentUICulture = _stateMachine.CurrentCultureInfo ?? System.Globalization.CultureInfo.InvariantCulture
@@ -195,7 +195,7 @@ namespace ActivitiesExecutor
             activity.Done -= OnDone;
             activity.LoggableEvent -= OnLoggableEvent;
         }
-        private void HookActivityEvent(IActivity activity)
+        private void HookActivityEvents(IActivity activity)
         {
             activity.Done += OnDone;
             activity.LoggableEvent += OnLoggableEvent;
@@ -294,7 +294,7 @@ namespace ActivitiesExecutor
         /// The loggable event is raised before the purpose is checked. An unknown purpose still
         /// emits the message, then throws.
         /// </summary>
-        private void LogOnActivityStart(LoggingPurpose loggingPurpose, string message, LoggableEventArgs.Levels level)
+        private void LogAndTrace(LoggingPurpose loggingPurpose, string message, LoggableEventArgs.Levels level)
         {
             InvokeLoggableEvent(message, level);
 
