@@ -201,12 +201,12 @@ namespace WorkflowDataHandler
             // error.
             if (_settings.Count > 0)
             {
-                StringBuilder extandedStrings = new StringBuilder(string.Empty);
+                StringBuilder unknownFields = new StringBuilder(string.Empty);
 
                 foreach (var keyValue in _settings)
-                    extandedStrings.Append(string.Format("{0}: {1}{2}", keyValue.Key, keyValue.Value, Environment.NewLine));
+                    unknownFields.Append(string.Format("{0}: {1}{2}", keyValue.Key, keyValue.Value, Environment.NewLine));
 
-                throw new ArgumentException(string.Format(WorkflowStrings.WorkflowFileParser_TooManyFieldsInFile, extandedStrings));
+                throw new ArgumentException(string.Format(WorkflowStrings.WorkflowFileParser_TooManyFieldsInFile, unknownFields));
             }
         }
     }

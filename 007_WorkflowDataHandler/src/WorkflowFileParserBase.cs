@@ -26,11 +26,11 @@ namespace WorkflowDataHandler
         {
             // The defaults must be reset before parsing, so that an option missing from the file
             // never keeps a value from an earlier call.
-            SetMandatoryFieldsandList();
+            ResetFields();
             Parse(fileLocation, commType);
         }
 
-        private void SetMandatoryFieldsandList()
+        private void ResetFields()
         {
             // Nothing shown here sets this to true. It is only reset on each parse.
             AllMandatoryFieldsProvided = false;
