@@ -26,7 +26,7 @@ namespace WorkflowDataHandler
 
 			// A new document is created on every call, so nothing carries over from an earlier
 			// export.
-			CreateFile();
+			CreateDocument();
 			CreateXmlStructure(serializedFeatureItemDatas);
 			// This also writes the file; it runs after the structure is built, so the saved
 			// document is complete.
@@ -40,7 +40,7 @@ namespace WorkflowDataHandler
 		public XmlNodeList Export(List<FeatureGenerics.ViewModel.SerializedFeatureItemData> serializedFeatureItemDatas)
 		{
 			//Create the root element and add it to the document
-			CreateFile();
+			CreateDocument();
 			XmlElement root = _savefile.CreateElement("Root");
 			_savefile.AppendChild(root);
 
@@ -70,7 +70,7 @@ namespace WorkflowDataHandler
 		/// <summary>
 		/// Creates a new Xml file
 		/// </summary>
-		private void CreateFile()
+		private void CreateDocument()
 		{
 			_savefile = new XmlDocument();
 		}
@@ -95,8 +95,8 @@ namespace WorkflowDataHandler
 				foreach (var serializedSubItemData in serializedFeatureItemData.ItemValues)
 				{
 					//Build the child-child elements
-					var data2 = _savefile.CreateElement(GetXmlValidElementName(serializedSubItemData.ItemName));
-					name.AppendChild(CreateCustomXmlElements(_savefile, data2, serializedSubItemData));
+					var subItemElement = _savefile.CreateElement(GetXmlValidElementName(serializedSubItemData.ItemName));
+					name.AppendChild(CreateCustomXmlElements(_savefile, subItemElement, serializedSubItemData));
 				}
 			}
 		}
@@ -181,14 +181,14 @@ namespace WorkflowDataHandler
 			string[] words = name.Split(' ');
 			for (int i = 0; i < words.Length; i++)
 			{
-				string closedClassNamePart = words[i];
+				string namePart = words[i];
 				// This checks the first character of the whole name, not of each word, so a name
 				// starting with a digit keeps every word's case unchanged.
 				if (!String.IsNullOrEmpty(name) && 
 				    !Char.IsDigit(name[0])) 
-					closedClassNamePart = Utility.String.ToUpperFirstLetter(closedClassNamePart);
+					namePart = Utility.String.ToUpperFirstLetter(namePart);
 
-				stringBuilder.Append(closedClassNamePart);
+				stringBuilder.Append(namePart);
 			}
 
 			return stringBuilder.ToString();
