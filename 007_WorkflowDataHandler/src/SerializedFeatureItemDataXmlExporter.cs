@@ -30,7 +30,7 @@ namespace WorkflowDataHandler
 			CreateXmlStructure(serializedFeatureItemDatas);
 			// This also writes the file; it runs after the structure is built, so the saved
 			// document is complete.
-			CreateDirectory(exportFilePath);
+			SaveDocument(exportFilePath);
 		}
 
 		/// <summary>
@@ -141,7 +141,7 @@ namespace WorkflowDataHandler
 		/// Creates the directory if path not exists and saves the document to the file.
 		/// </summary>
 		/// <param name="exportFilePath">The export file path.</param>
-		private void CreateDirectory(string exportFilePath)
+		private void SaveDocument(string exportFilePath)
 		{
 			string tempExportFilePath = exportFilePath;
 			// Appends ".xml" when the path has no extension, so "out/settings" is saved as
