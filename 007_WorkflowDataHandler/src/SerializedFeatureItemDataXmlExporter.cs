@@ -147,7 +147,7 @@ namespace WorkflowDataHandler
 			// Appends ".xml" when the path has no extension, so "out/settings" is saved as
 			// "out/settings.xml"; a name with any extension, such as "settings.txt", is kept
 			// unchanged.
-			while (String.IsNullOrEmpty(Path.GetExtension(tempExportFilePath)))
+			if (String.IsNullOrEmpty(Path.GetExtension(tempExportFilePath)))
 			{
 				tempExportFilePath = tempExportFilePath + ".xml";
 			}
