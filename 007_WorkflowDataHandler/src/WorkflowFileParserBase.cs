@@ -32,7 +32,7 @@ namespace WorkflowDataHandler
 
         private void ResetFields()
         {
-            // Nothing shown here sets this to true. It is only reset on each parse.
+            // The parser never sets this to true; it is only reset on each parse.
             AllMandatoryFieldsProvided = false;
 
             WriteAndVerify = false;
