@@ -1,6 +1,3 @@
-using System;
-using System.Management;
-
 namespace PrinterModule
 {
 	/// <summary>
