@@ -152,7 +152,7 @@ namespace PrinterModule
             {
                 code = (PrintExitCode)PrinterConfig.GetNumber(13);
             }
-            if ((int)pq.QueueStatus == 0)
+            if (pq.QueueStatus == PrintQueueStatus.None)
             {
                 code = (PrintExitCode)PrinterConfig.GetNumber(1);
             }
