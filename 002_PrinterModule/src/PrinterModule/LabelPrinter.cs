@@ -23,7 +23,7 @@ namespace PrinterModule
         private Bitmap _labelBitmap;
                 
         /// <summary>Event emitted when a document is completed processing by the printer driver.</summary>
-        public event EventHandler<PrinterEventArgs>? PrintCommandIssued;
+        public event EventHandler<PrinterEventArgs> PrintCommandIssued;
 
         // Horizontal
         internal virtual int OffsetX => 40;
@@ -138,7 +138,7 @@ namespace PrinterModule
                             new PrinterEventArgs(PrintExitCode.Win32Error, null, string.Empty));
                     }
 
-                    return null!;
+                    return null;
                 }
         }
 
