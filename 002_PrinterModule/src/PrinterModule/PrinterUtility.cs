@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Drawing.Printing;
 using System.Linq;
@@ -83,13 +82,13 @@ namespace PrinterModule
         /// <summary>
         /// Builds a new list on each call, so callers get a snapshot and can change it freely.
         /// </summary>
-        public static List<string> AllInstalledPrinters() => PrinterSettings.InstalledPrinters.Cast<String>().ToList();
+        public static List<string> AllInstalledPrinters() => PrinterSettings.InstalledPrinters.Cast<string>().ToList();
 
         /// <summary>
         /// 返回默认打印机
         /// </summary>
         /// <returns>默认打印机的名称</returns>
-        public static String DefaultPrinterName()
+        public static string DefaultPrinterName()
         {
             // A new PrinterSettings starts out on the system default printer.
             var s = new PrinterSettings();
