@@ -91,8 +91,7 @@ namespace PrinterModule
         public static string DefaultPrinterName()
         {
             // A new PrinterSettings starts out on the system default printer.
-            var s = new PrinterSettings();
-            return s.PrinterName;
+            return new PrinterSettings().PrinterName;
         }
 
         /// <summary>
