@@ -61,10 +61,10 @@ namespace PrinterModule
                     PrintController = new StandardPrintController() // avoids the print progress dialog
                 })
                 {
-                    print.PrintPage += new PrintPageEventHandler(PrintPage);
+                    print.PrintPage += PrintPage;
                     // Print() runs synchronously here, so PrintCommandIssued can be raised before
                     // Print returns, once from the queue check.
-                    print.EndPrint += new PrintEventHandler(PrintCompleted);
+                    print.EndPrint += PrintCompleted;
                     print.Print();
                 }
             }
