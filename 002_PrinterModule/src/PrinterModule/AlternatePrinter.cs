@@ -5,7 +5,7 @@ namespace PrinterModule
         internal AlternatePrinter(string printerName) : base(printerName)
         {
             // 设置横向模式
-            this.ActiveSettings.DefaultPageSettings.Landscape = ValueTable.kw(1) != 0;
+            ActiveSettings.DefaultPageSettings.Landscape = ValueTable.kw(1) != 0;
         }
 
         internal override int OffsetX
