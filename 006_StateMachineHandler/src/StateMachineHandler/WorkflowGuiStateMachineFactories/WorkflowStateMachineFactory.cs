@@ -24,7 +24,7 @@ namespace StateMachineHandler.WorkflowGuiStateMachineFactories
 
             if(commType == CommType.OnlyHex)
             {
-                _currentStateMachineFactory = new WorkflowStateMachineFactory2();
+                _currentStateMachineFactory = new PrepareOnlyStateMachineFactory();
                 return;
             }
 

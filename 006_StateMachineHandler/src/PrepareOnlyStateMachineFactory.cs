@@ -10,7 +10,7 @@ using WorkflowActivities.Storage;
 /// Two-step workflow: PrepareSystem always runs first and every outcome ends at Stop, which is also
 /// the final and shutdown activity.
 /// </summary>
-internal class WorkflowStateMachineFactory2 : IAbstractStateMachineFactory
+internal class PrepareOnlyStateMachineFactory : IAbstractStateMachineFactory
 {
 	private const string PREPARE_SYSTEM = "PrepareSystem";
 
