@@ -55,7 +55,7 @@ namespace StateMachineHandler {
         /// Reads the FILE_READING_GENERIC_ERROR entry in ResourceCulture; returns null if the entry
         /// is missing.
         /// </summary>
-        internal static string ResourceText {
+        internal static string FileReadingGenericError {
             get {
                 return StringResourceManager.GetString("FILE_READING_GENERIC_ERROR", resourceCulture);
             }

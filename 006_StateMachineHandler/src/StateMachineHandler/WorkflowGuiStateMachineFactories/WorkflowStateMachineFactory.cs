@@ -53,7 +53,7 @@ namespace StateMachineHandler.WorkflowGuiStateMachineFactories
                 // Any other link type is rejected at construction, so the delegating methods never
                 // see a null factory.
                 default:
-                    throw new ArgumentOutOfRangeException(nameof(commType), Strings.ResourceText);
+                    throw new ArgumentOutOfRangeException(nameof(commType), Strings.FileReadingGenericError);
             }
         }
 
