@@ -6,5 +6,5 @@ internal partial class ProductionStateMachineFactory
     /// The label takes the specific data the person enters for each device when the data log
     /// takes it.
     /// </summary>
-    protected static bool IsLanguageGroupSelected(WorkflowStorage workflowStorage) => workflowStorage.DataLoggingSpecificData;
+    protected static bool SpecificLabelDataRequired(WorkflowStorage workflowStorage) => workflowStorage.DataLoggingSpecificData;
 }

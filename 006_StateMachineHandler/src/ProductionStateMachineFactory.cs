@@ -321,7 +321,7 @@ internal partial class ProductionStateMachineFactory : IAbstractStateMachineFact
     /// </summary>
     public virtual void ModifyStateMachine(StateMachine stateMachine, WorkflowStorage workflowStorage, bool waitForUserInput)
     {
-        if (IsLanguageGroupSelected(workflowStorage))
+        if (SpecificLabelDataRequired(workflowStorage))
         {
             // Inject new state AddSpecificLabelData into the state machine
             stateMachine.AddTransition(ADD_SPECIFIC_LABEL_DATA, new Transition(new AddSpecificLabelDataActivity(workflowStorage, waitForUserInput))
@@ -336,7 +336,7 @@ internal partial class ProductionStateMachineFactory : IAbstractStateMachineFact
         else if (workflowStorage.ConfigurationMode != DeviceConfigurationMode.Batch)
         {
             // This sets the same target that GetStateMachine already uses. In batch mode without a
-            // language group, the default route is left unchanged.
+            // step for specific label data, the default route is left unchanged.
             stateMachine.ModifyTransition(READ_FEATURE_DATA, TransitionType.OnSuccess, RESET_ACCESS_LEVEL);
         }
 
