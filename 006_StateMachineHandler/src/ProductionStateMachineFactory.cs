@@ -104,7 +104,7 @@ internal partial class ProductionStateMachineFactory : IAbstractStateMachineFact
             OnFailure = STOP,
             OnRetry = WAIT_FOR_DEVICE_PRESENT
         });
-        stateMachine.AddTransition(IDENTIFY_DEVICE, new Transition(new IdentifyDeviceActivity(workflowStorage, waitForUserInput, ignoreWarnings, (ApplicationProfile) TargetApplicationProfile.Profile))
+        stateMachine.AddTransition(IDENTIFY_DEVICE, new Transition(new IdentifyDeviceActivity(workflowStorage, waitForUserInput, ignoreWarnings, TargetApplicationProfile.Profile))
         {
             OnSuccess = GET_DEVICE_PROPERTIES,
             OnFailure = STOP,

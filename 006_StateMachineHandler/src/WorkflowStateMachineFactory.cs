@@ -118,7 +118,7 @@ partial class WorkflowStateMachineFactory : IAbstractStateMachineFactory
             OnFailure = STOP
         });
 
-        stateMachine.AddTransition(IDENTIFY_DEVICE, new Transition(new IdentifyDeviceActivity(workflowStorage, waitForUserInput, ignoreWarnings, (ApplicationProfile)workflowStorage.Profile))
+        stateMachine.AddTransition(IDENTIFY_DEVICE, new Transition(new IdentifyDeviceActivity(workflowStorage, waitForUserInput, ignoreWarnings, workflowStorage.Profile))
         {
             // After identification the device properties are read first, then compared with the
             // previous device, then matched against the file, then converted.
