@@ -99,11 +99,9 @@ internal class ScheduleStateMachineFactory : IAbstractStateMachineFactory
     {
         if (workflowStorage.WorkflowConfiguration.DaliFactoryNew)
         {
-            const string daliFactoryNew = DALI_FACTORY_NEW;
-
             // DaliFactoryNew rejoins at LoadSchedule, so when the flag is set it replaces
             // Traceability in the sequence rather than running in addition.
-            stateMachine.AddTransition(daliFactoryNew, new Transition(
+            stateMachine.AddTransition(DALI_FACTORY_NEW, new Transition(
                 new DaliFactoryNewActivity(workflowStorage, waitForUserInput))
             {
                 OnSuccess = LOAD_SCHEDULE,
@@ -111,7 +109,7 @@ internal class ScheduleStateMachineFactory : IAbstractStateMachineFactory
             });
 
             // Only this relink inserts the step; without it the added transition is never reached.
-            stateMachine.ModifyTransition(INITIALIZE_COMMUNICATION, TransitionType.OnSuccess, daliFactoryNew);
+            stateMachine.ModifyTransition(INITIALIZE_COMMUNICATION, TransitionType.OnSuccess, DALI_FACTORY_NEW);
         }
     }
 }
