@@ -21,18 +21,18 @@ internal class PrepareOnlyStateMachineFactory : IAbstractStateMachineFactory
 		StateMachine stateMachine = new StateMachine();
 		// Success and failure both lead to Stop, so a failed preparation still ends the workflow
 		// normally.
-		stateMachine.AddTransition("PrepareSystem", new Transition(new PrepareSystemActivity(workflowStorage, waitForUserInput))
+		stateMachine.AddTransition(PREPARE_SYSTEM, new Transition(new PrepareSystemActivity(workflowStorage, waitForUserInput))
 		{
-			OnSuccess = "Stop",
-			OnFailure = "Stop"
+			OnSuccess = STOP,
+			OnFailure = STOP
 		});
-		stateMachine.AddTransition("Stop", new Transition(new StopActivity(workflowStorage, waitForUserInput)));
-		stateMachine.StartActivityId = "PrepareSystem";
+		stateMachine.AddTransition(STOP, new Transition(new StopActivity(workflowStorage, waitForUserInput)));
+		stateMachine.StartActivityId = PREPARE_SYSTEM;
 		stateMachine.FinalActivitiesIds = new List<string>
 		{
-			"Stop"
+			STOP
 		};
-		stateMachine.ShutdownActivityId = "Stop";
+		stateMachine.ShutdownActivityId = STOP;
 		return stateMachine;
 	}
 

@@ -64,7 +64,7 @@ partial class WorkflowStateMachineFactory : IAbstractStateMachineFactory
     /// Derived factories can override this to send every cancel to a different state.
     /// DATA_LOGGING_ON_CANCEL also ends at this state after logging.
     /// </summary>
-    protected virtual String CancelActivityId => "Stop";
+    protected virtual String CancelActivityId => STOP;
 
     #region IAbstractStateMachineFactory Members
     /// <summary>
