@@ -1,7 +1,7 @@
 using System;
 
 // The values behind these lookups are not in the repository. They are declared with the called
-// signatures only, and throw naming the id (README).
+// signatures only, and throw naming the id.
 
 internal static class ResourceStrings
 {
