@@ -59,7 +59,7 @@ class Dali209Handler : LightingFeatureScript
         RecordCoolestValue(Bank);
 
         Bank = Convert.ToUInt16(message.Data[2] << 8 | message.Data[3]);
-        SceneStep(Bank);
+        RecordWarmestValue(Bank);
 
         Bank = Convert.ToUInt16(message.Data[4] << 8 | message.Data[5]);
         RecordFeatureData(Bank, FeatureSet.Dali209.PowerOnCCTDali209);
@@ -68,52 +68,52 @@ class Dali209Handler : LightingFeatureScript
         RecordFeatureData(Bank, FeatureSet.Dali209.SystemFailureCCT);
 
         Bank = Convert.ToUInt16(message.Data[8] << 8 | message.Data[9]);
-        SceneStep(Bank, FeatureSet.Dali209.Scene0Dali209);
+        RecordSceneValue(Bank, FeatureSet.Dali209.Scene0Dali209);
 
         Bank = Convert.ToUInt16(message.Data[10] << 8 | message.Data[11]);
-        SceneStep(Bank, FeatureSet.Dali209.Scene1Dali209);
+        RecordSceneValue(Bank, FeatureSet.Dali209.Scene1Dali209);
 
         Bank = Convert.ToUInt16(message.Data[12] << 8 | message.Data[13]);
-        SceneStep(Bank, FeatureSet.Dali209.Scene2Dali209);
+        RecordSceneValue(Bank, FeatureSet.Dali209.Scene2Dali209);
 
         Bank = Convert.ToUInt16(message.Data[14] << 8 | message.Data[15]);
-        SceneStep(Bank, FeatureSet.Dali209.Scene3Dali209);
+        RecordSceneValue(Bank, FeatureSet.Dali209.Scene3Dali209);
 
         Bank = Convert.ToUInt16(message.Data[16] << 8 | message.Data[17]);
-        SceneStep(Bank, FeatureSet.Dali209.Scene4Dali209);
+        RecordSceneValue(Bank, FeatureSet.Dali209.Scene4Dali209);
 
         Bank = Convert.ToUInt16(message.Data[18] << 8 | message.Data[19]);
-        SceneStep(Bank, FeatureSet.Dali209.Scene5Dali209);
+        RecordSceneValue(Bank, FeatureSet.Dali209.Scene5Dali209);
 
         Bank = Convert.ToUInt16(message.Data[20] << 8 | message.Data[21]);
-        SceneStep(Bank, FeatureSet.Dali209.Scene6Dali209);
+        RecordSceneValue(Bank, FeatureSet.Dali209.Scene6Dali209);
 
         Bank = Convert.ToUInt16(message.Data[22] << 8 | message.Data[23]);
-        SceneStep(Bank, FeatureSet.Dali209.Scene7Dali209);
+        RecordSceneValue(Bank, FeatureSet.Dali209.Scene7Dali209);
 
         Bank = Convert.ToUInt16(message.Data[24] << 8 | message.Data[25]);
-        SceneStep(Bank, FeatureSet.Dali209.Scene8Dali209);
+        RecordSceneValue(Bank, FeatureSet.Dali209.Scene8Dali209);
 
         Bank = Convert.ToUInt16(message.Data[26] << 8 | message.Data[27]);
-        SceneStep(Bank, FeatureSet.Dali209.Scene9Dali209);
+        RecordSceneValue(Bank, FeatureSet.Dali209.Scene9Dali209);
 
         Bank = Convert.ToUInt16(message.Data[28] << 8 | message.Data[29]);
-        SceneStep(Bank, FeatureSet.Dali209.Scene10Dali209);
+        RecordSceneValue(Bank, FeatureSet.Dali209.Scene10Dali209);
 
         Bank = Convert.ToUInt16(message.Data[30] << 8 | message.Data[31]);
-        SceneStep(Bank, FeatureSet.Dali209.Scene11Dali209);
+        RecordSceneValue(Bank, FeatureSet.Dali209.Scene11Dali209);
 
         Bank = Convert.ToUInt16(message.Data[32] << 8 | message.Data[33]);
-        SceneStep(Bank, FeatureSet.Dali209.Scene12Dali209);
+        RecordSceneValue(Bank, FeatureSet.Dali209.Scene12Dali209);
 
         Bank = Convert.ToUInt16(message.Data[34] << 8 | message.Data[35]);
-        SceneStep(Bank, FeatureSet.Dali209.Scene13Dali209);
+        RecordSceneValue(Bank, FeatureSet.Dali209.Scene13Dali209);
 
         Bank = Convert.ToUInt16(message.Data[36] << 8 | message.Data[37]);
-        SceneStep(Bank, FeatureSet.Dali209.Scene14Dali209);
+        RecordSceneValue(Bank, FeatureSet.Dali209.Scene14Dali209);
 
         Bank = Convert.ToUInt16(message.Data[38] << 8 | message.Data[39]);
-        SceneStep(Bank, FeatureSet.Dali209.Scene15Dali209);
+        RecordSceneValue(Bank, FeatureSet.Dali209.Scene15Dali209);
 
         // The step count is a single byte, stored without the pair combining.
         FeatureData[FeatureSet.Dali209.CCTStep].Rows.Add(message.Data[40]);
@@ -126,10 +126,7 @@ class Dali209Handler : LightingFeatureScript
         FeatureData[FeatureSet.Dali209.CCTCoolest].Rows.Add(var);
     }
 
-    /// <summary>
-    /// This overload always writes to CCTWarmest, whatever its name suggests.
-    /// </summary>
-    protected void SceneStep(ushort data)
+    protected void RecordWarmestValue(ushort data)
     {
         int var = data;
         FeatureData[FeatureSet.Dali209.CCTWarmest].Rows.Add(var);
@@ -141,7 +138,7 @@ class Dali209Handler : LightingFeatureScript
         FeatureData[featureProperty].Rows.Add(var);
     }
 
-    protected void SceneStep(ushort data, string featureProperty)
+    protected void RecordSceneValue(ushort data, string featureProperty)
     {
         int var = data;
         FeatureData[featureProperty].Rows.Add(var);
