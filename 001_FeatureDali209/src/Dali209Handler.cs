@@ -33,8 +33,8 @@ class Dali209Handler : LightingFeatureScript
     protected override void ApplyNode(NetworkNode node)
     {
         // Reads NUMBER_OF_BYTES bytes starting at FIRST_ADDRESS, and the reply is handled by
-        // complete.
-        ReadMemoryBank(FEATURE_MB, FIRST_ADDRESS, NUMBER_OF_BYTES, complete, node);
+        // HandleValuesReply.
+        ReadMemoryBank(FEATURE_MB, FIRST_ADDRESS, NUMBER_OF_BYTES, HandleValuesReply, node);
     }
 
     protected override void ApplyNodeValues(byte[] values, NetworkNode node)
@@ -51,7 +51,7 @@ class Dali209Handler : LightingFeatureScript
     /// give 0x1068 = 4200. Every call adds one row to its feature table, so a table gains one row
     /// per reply.
     /// </summary>
-    void complete(CommunicationMessage message)
+    void HandleValuesReply(CommunicationMessage message)
     {
         ushort Bank;
 
