@@ -128,10 +128,10 @@ internal abstract class LightingFeatureScript : FeatureScript{
         {
             // The same Values name is queued for both reads and writes, so both cover the same
             // set of settings.
-            string arrayForQueue = Utility.FeatureSet.Dali209.Values;
+            string valuesFeatureName = Utility.FeatureSet.Dali209.Values;
             // The delegate captures node and runs later, when the queued read is executed, not
             // during this call.
-            base.QueueAction(delegate { ApplyNode(node); }, arrayForQueue, CommLayerInterface.ReadWriteStatus.Read, node);
+            base.QueueAction(delegate { ApplyNode(node); }, valuesFeatureName, CommLayerInterface.ReadWriteStatus.Read, node);
         }
     }
     /// <summary>
@@ -139,10 +139,10 @@ internal abstract class LightingFeatureScript : FeatureScript{
     /// validation has to happen before this is called.
     /// </summary>
     internal void QueueNodeValues(byte[] values, NetworkNode node){
-        {   string arrayForQueue = Utility.FeatureSet.Dali209.Values;
+        {   string valuesFeatureName = Utility.FeatureSet.Dali209.Values;
             // values is captured by reference, so changing the array before the queued write runs
             // changes what is written.
-            base.QueueAction(delegate { ApplyNodeValues(values, node); }, arrayForQueue, CommLayerInterface.ReadWriteStatus.Write, node);
+            base.QueueAction(delegate { ApplyNodeValues(values, node); }, valuesFeatureName, CommLayerInterface.ReadWriteStatus.Write, node);
         }
     }
 }
