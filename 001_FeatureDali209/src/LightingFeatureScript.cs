@@ -125,24 +125,21 @@ internal abstract class LightingFeatureScript : FeatureScript{
         base.FeatureData[Utility.FeatureSet.Dali209.SystemFailureCCT].Clear();
         // The Scene2 table is only cleared here, after all the other tables are empty.
         value.Clear();
-        {
-            // The same Values name is queued for both reads and writes, so both cover the same
-            // set of settings.
-            string valuesFeatureName = Utility.FeatureSet.Dali209.Values;
-            // The delegate captures node and runs later, when the queued read is executed, not
-            // during this call.
-            base.QueueAction(delegate { ApplyNode(node); }, valuesFeatureName, CommLayerInterface.ReadWriteStatus.Read, node);
-        }
+        // The same Values name is queued for both reads and writes, so both cover the same
+        // set of settings.
+        string valuesFeatureName = Utility.FeatureSet.Dali209.Values;
+        // The delegate captures node and runs later, when the queued read is executed, not
+        // during this call.
+        base.QueueAction(delegate { ApplyNode(node); }, valuesFeatureName, CommLayerInterface.ReadWriteStatus.Read, node);
     }
     /// <summary>
     /// Queues a write of the given values to the node. Nothing is cleared or checked here, so
     /// validation has to happen before this is called.
     /// </summary>
     internal void QueueNodeValues(byte[] values, NetworkNode node){
-        {   string valuesFeatureName = Utility.FeatureSet.Dali209.Values;
-            // values is captured by reference, so changing the array before the queued write runs
-            // changes what is written.
-            base.QueueAction(delegate { ApplyNodeValues(values, node); }, valuesFeatureName, CommLayerInterface.ReadWriteStatus.Write, node);
-        }
+        string valuesFeatureName = Utility.FeatureSet.Dali209.Values;
+        // values is captured by reference, so changing the array before the queued write runs
+        // changes what is written.
+        base.QueueAction(delegate { ApplyNodeValues(values, node); }, valuesFeatureName, CommLayerInterface.ReadWriteStatus.Write, node);
     }
 }
