@@ -27,21 +27,21 @@ namespace FeatureDali209
         {
             // Each table and its only column share the setting's name, so a row added with one
             // value lands in that column.
-            var PowerOnCCTDali209Data = new DataTable(FeatureSet.Dali209.CCTCoolest);
-            PowerOnCCTDali209Data.Columns.Add(FeatureSet.Dali209.CCTCoolest, typeof(int));
-            this.FeatureData.Add(FeatureSet.Dali209.CCTCoolest, PowerOnCCTDali209Data);
+            var CCTCoolestData = new DataTable(FeatureSet.Dali209.CCTCoolest);
+            CCTCoolestData.Columns.Add(FeatureSet.Dali209.CCTCoolest, typeof(int));
+            this.FeatureData.Add(FeatureSet.Dali209.CCTCoolest, CCTCoolestData);
 
             var CCTWarmestData = new DataTable(FeatureSet.Dali209.CCTWarmest);
             CCTWarmestData.Columns.Add(FeatureSet.Dali209.CCTWarmest, typeof(int));
             this.FeatureData.Add(FeatureSet.Dali209.CCTWarmest, CCTWarmestData);
 
-            var PowerOnCCTDali209Data1 = new DataTable(FeatureSet.Dali209.PowerOnCCTDali209);
-            PowerOnCCTDali209Data1.Columns.Add(FeatureSet.Dali209.PowerOnCCTDali209, typeof(int));
-            this.FeatureData.Add(FeatureSet.Dali209.PowerOnCCTDali209, PowerOnCCTDali209Data1);
+            var PowerOnCCTData = new DataTable(FeatureSet.Dali209.PowerOnCCTDali209);
+            PowerOnCCTData.Columns.Add(FeatureSet.Dali209.PowerOnCCTDali209, typeof(int));
+            this.FeatureData.Add(FeatureSet.Dali209.PowerOnCCTDali209, PowerOnCCTData);
 
-            var SystemFailureCCTData1 = new DataTable(FeatureSet.Dali209.SystemFailureCCT);
-            SystemFailureCCTData1.Columns.Add(FeatureSet.Dali209.SystemFailureCCT, typeof(int));
-            this.FeatureData.Add(FeatureSet.Dali209.SystemFailureCCT, SystemFailureCCTData1);
+            var SystemFailureCCTData = new DataTable(FeatureSet.Dali209.SystemFailureCCT);
+            SystemFailureCCTData.Columns.Add(FeatureSet.Dali209.SystemFailureCCT, typeof(int));
+            this.FeatureData.Add(FeatureSet.Dali209.SystemFailureCCT, SystemFailureCCTData);
 
             var Scene0Data = new DataTable(FeatureSet.Dali209.Scene0Dali209);
             Scene0Data.Columns.Add(FeatureSet.Dali209.Scene0Dali209, typeof(int));
@@ -110,9 +110,9 @@ namespace FeatureDali209
 
             // The step value is stored as a whole byte, unlike the other settings which are two
             // bytes each.
-            var CCTSpeedDali209Data = new DataTable(FeatureSet.Dali209.CCTStep);
-            CCTSpeedDali209Data.Columns.Add(FeatureSet.Dali209.CCTStep, typeof(int));
-            this.FeatureData.Add(FeatureSet.Dali209.CCTStep, CCTSpeedDali209Data);
+            var CCTStepData = new DataTable(FeatureSet.Dali209.CCTStep);
+            CCTStepData.Columns.Add(FeatureSet.Dali209.CCTStep, typeof(int));
+            this.FeatureData.Add(FeatureSet.Dali209.CCTStep, CCTStepData);
         }
 
         /// <summary>
