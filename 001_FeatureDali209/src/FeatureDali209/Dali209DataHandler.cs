@@ -388,16 +388,16 @@ namespace FeatureDali209
                 #endregion Produce data item
 
                 // Produce data item for System Failure CCT
-                #region Produce data item SystemFailurCCT
-                DataTable systemFailurCCTDataTable = new DataTable(FeatureSet.Dali209.SystemFailureCCT);
-                systemFailurCCTDataTable.Columns.Add(FeatureSet.Dali209.SystemFailureCCT, typeof(int));
-                systemFailurCCTDataTable.Rows.Add(ViewModel.SystemFailureCCT.Value);
-                FeatureItemData systemFailurCCTItemData = new FeatureItemData()
+                #region Produce data item SystemFailureCCT
+                DataTable systemFailureCCTDataTable = new DataTable(FeatureSet.Dali209.SystemFailureCCT);
+                systemFailureCCTDataTable.Columns.Add(FeatureSet.Dali209.SystemFailureCCT, typeof(int));
+                systemFailureCCTDataTable.Rows.Add(ViewModel.SystemFailureCCT.Value);
+                FeatureItemData systemFailureCCTItemData = new FeatureItemData()
                 {
                     ItemName = FeatureSet.Dali209.SystemFailureCCT,
-                    FeatureData = systemFailurCCTDataTable
+                    FeatureData = systemFailureCCTDataTable
                 };
-                data.ItemData.Add(systemFailurCCTItemData.ItemName, systemFailurCCTItemData);
+                data.ItemData.Add(systemFailureCCTItemData.ItemName, systemFailureCCTItemData);
                 #endregion Produce data item
 
                 // Produce data item for CCT Coolest
@@ -413,17 +413,17 @@ namespace FeatureDali209
                 data.ItemData.Add(cctCoolestItemData.ItemName, cctCoolestItemData);
                 #endregion Produce data item
 
-                // Produce data item for CCT Warmiest
-                #region Produce data item for CCT Warmiest
-                DataTable cctWarmiestDataTable = new DataTable(FeatureSet.Dali209.CCTWarmest);
-                cctWarmiestDataTable.Columns.Add(FeatureSet.Dali209.CCTWarmest, typeof(int));
-                cctWarmiestDataTable.Rows.Add(ViewModel.CCTWarmest.Value);
-                FeatureItemData cctWarmiestItemData = new FeatureItemData()
+                // Produce data item for CCT Warmest
+                #region Produce data item for CCT Warmest
+                DataTable cctWarmestDataTable = new DataTable(FeatureSet.Dali209.CCTWarmest);
+                cctWarmestDataTable.Columns.Add(FeatureSet.Dali209.CCTWarmest, typeof(int));
+                cctWarmestDataTable.Rows.Add(ViewModel.CCTWarmest.Value);
+                FeatureItemData cctWarmestItemData = new FeatureItemData()
                 {
                     ItemName = FeatureSet.Dali209.CCTWarmest,
-                    FeatureData = cctWarmiestDataTable
+                    FeatureData = cctWarmestDataTable
                 };
-                data.ItemData.Add(cctWarmiestItemData.ItemName, cctWarmiestItemData);
+                data.ItemData.Add(cctWarmestItemData.ItemName, cctWarmestItemData);
                 #endregion
 
                 // Produce data item for CCT Step
