@@ -163,107 +163,107 @@ namespace FeatureDali209
             {
                 {
                     Dali209.CCTCoolest,
-                    new Parameter<int>(Dali209.CCTCoolest, Strings.LocalizedMessage01,  false,
+                    new Parameter<int>(Dali209.CCTCoolest, Strings.CCTCoolestLabel,  false,
                         ushort.MaxValue, false)
                 },
                 {
                     Dali209.CCTWarmest,
-                    new Parameter<int>(Dali209.CCTWarmest, Strings.LocalizedMessage03, false,
+                    new Parameter<int>(Dali209.CCTWarmest, Strings.CCTWarmestLabel, false,
                         ushort.MaxValue, false)
                 },
                 {
                     Dali209.PowerOnCCTDali209,
-                    new Parameter<int>(Dali209.PowerOnCCTDali209, Strings.LocalizedMessage09, false,
+                    new Parameter<int>(Dali209.PowerOnCCTDali209, Strings.PowerOnCCTLabel, false,
                         ushort.MaxValue, false)
                 },
                 {
                     Dali209.SystemFailureCCT,
-                    new Parameter<int>(Dali209.SystemFailureCCT, Strings.LocalizedMessage26, false,
+                    new Parameter<int>(Dali209.SystemFailureCCT, Strings.SystemFailureCCTLabel, false,
                         ushort.MaxValue, false)
                 },
                 {
                     Dali209.Scene0Dali209,
-                    new Parameter<int>(Dali209.Scene0Dali209, Strings.LocalizedMessage10, false,
+                    new Parameter<int>(Dali209.Scene0Dali209, Strings.Scene0Label, false,
                         ushort.MaxValue, false)
                 },
                 {
                     Dali209.Scene1Dali209,
-                    new Parameter<int>(Dali209.Scene1Dali209, Strings.LocalizedMessage11, false,
+                    new Parameter<int>(Dali209.Scene1Dali209, Strings.Scene1Label, false,
                         ushort.MaxValue, false)
                 },
                 {
                     Dali209.Scene2Dali209,
-                    new Parameter<int>(Dali209.Scene2Dali209, Strings.LocalizedMessage18, false,
+                    new Parameter<int>(Dali209.Scene2Dali209, Strings.Scene2Label, false,
                         ushort.MaxValue, false)
                 },
                 {
                     Dali209.Scene3Dali209,
-                    new Parameter<int>(Dali209.Scene3Dali209, Strings.LocalizedMessage19, false,
+                    new Parameter<int>(Dali209.Scene3Dali209, Strings.Scene3Label, false,
                         ushort.MaxValue, false)
                 },
                 {
                     Dali209.Scene4Dali209,
-                    new Parameter<int>(Dali209.Scene4Dali209, Strings.LocalizedMessage20, false,
+                    new Parameter<int>(Dali209.Scene4Dali209, Strings.Scene4Label, false,
                         ushort.MaxValue, false)
                 },
                 {
                     Dali209.Scene5Dali209,
-                    new Parameter<int>(Dali209.Scene5Dali209, Strings.LocalizedMessage21, false,
+                    new Parameter<int>(Dali209.Scene5Dali209, Strings.Scene5Label, false,
                         ushort.MaxValue, false)
                 },
                 {
                     Dali209.Scene6Dali209,
-                    new Parameter<int>(Dali209.Scene6Dali209, Strings.LocalizedMessage22, false,
+                    new Parameter<int>(Dali209.Scene6Dali209, Strings.Scene6Label, false,
                         ushort.MaxValue, false)
                 },
                 {
                     Dali209.Scene7Dali209,
-                    new Parameter<int>(Dali209.Scene7Dali209, Strings.LocalizedMessage23, false,
+                    new Parameter<int>(Dali209.Scene7Dali209, Strings.Scene7Label, false,
                         ushort.MaxValue, false)
                 },
                 {
                     Dali209.Scene8Dali209,
-                    new Parameter<int>(Dali209.Scene8Dali209, Strings.LocalizedMessage24, false,
+                    new Parameter<int>(Dali209.Scene8Dali209, Strings.Scene8Label, false,
                         ushort.MaxValue, false)
                 },
                 {
                     Dali209.Scene9Dali209,
-                    new Parameter<int>(Dali209.Scene9Dali209, Strings.LocalizedMessage25, false,
+                    new Parameter<int>(Dali209.Scene9Dali209, Strings.Scene9Label, false,
                         ushort.MaxValue, false)
                 },
                 {
                     Dali209.Scene10Dali209,
-                    new Parameter<int>(Dali209.Scene10Dali209, Strings.LocalizedMessage12, false,
+                    new Parameter<int>(Dali209.Scene10Dali209, Strings.Scene10Label, false,
                         ushort.MaxValue, false)
                 },
                 {
                     Dali209.Scene11Dali209,
-                    new Parameter<int>(Dali209.Scene11Dali209, Strings.LocalizedMessage13, false,
+                    new Parameter<int>(Dali209.Scene11Dali209, Strings.Scene11Label, false,
                         ushort.MaxValue, false)
                 },
                 {
                     Dali209.Scene12Dali209,
-                    new Parameter<int>(Dali209.Scene12Dali209, Strings.LocalizedMessage14, false,
+                    new Parameter<int>(Dali209.Scene12Dali209, Strings.Scene12Label, false,
                         ushort.MaxValue, false)
                 },
                 {
                     Dali209.Scene13Dali209,
-                    new Parameter<int>(Dali209.Scene13Dali209, Strings.LocalizedMessage15, false,
+                    new Parameter<int>(Dali209.Scene13Dali209, Strings.Scene13Label, false,
                         ushort.MaxValue, false)
                 },
                 {
                     Dali209.Scene14Dali209,
-                    new Parameter<int>(Dali209.Scene14Dali209, Strings.LocalizedMessage16, false,
+                    new Parameter<int>(Dali209.Scene14Dali209, Strings.Scene14Label, false,
                         ushort.MaxValue, false)
                 },
                 {
                     Dali209.Scene15Dali209,
-                    new Parameter<int>(Dali209.Scene15Dali209, Strings.LocalizedMessage17, false,
+                    new Parameter<int>(Dali209.Scene15Dali209, Strings.Scene15Label, false,
                         ushort.MaxValue, false)
                 },                      
                 { 
                     Dali209.CCTStep,
-                    new Parameter<int>(Dali209.CCTStep, Strings.LocalizedMessage02, true,
+                    new Parameter<int>(Dali209.CCTStep, Strings.CCTStepLabel, true,
                         ushort.MaxValue, false)                  
                 },
                  

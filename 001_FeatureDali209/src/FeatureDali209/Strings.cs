@@ -18,26 +18,26 @@ namespace FeatureDali209
         private static string Get(string name) => ResourceManager.GetString(name, Culture);
 
         internal static string DataModelDifferentType => Get(nameof(DataModelDifferentType));
-        internal static string LocalizedMessage01 => Get(nameof(LocalizedMessage01));
-        internal static string LocalizedMessage02 => Get(nameof(LocalizedMessage02));
-        internal static string LocalizedMessage03 => Get(nameof(LocalizedMessage03));
-        internal static string LocalizedMessage09 => Get(nameof(LocalizedMessage09));
-        internal static string LocalizedMessage10 => Get(nameof(LocalizedMessage10));
-        internal static string LocalizedMessage11 => Get(nameof(LocalizedMessage11));
-        internal static string LocalizedMessage12 => Get(nameof(LocalizedMessage12));
-        internal static string LocalizedMessage13 => Get(nameof(LocalizedMessage13));
-        internal static string LocalizedMessage14 => Get(nameof(LocalizedMessage14));
-        internal static string LocalizedMessage15 => Get(nameof(LocalizedMessage15));
-        internal static string LocalizedMessage16 => Get(nameof(LocalizedMessage16));
-        internal static string LocalizedMessage17 => Get(nameof(LocalizedMessage17));
-        internal static string LocalizedMessage18 => Get(nameof(LocalizedMessage18));
-        internal static string LocalizedMessage19 => Get(nameof(LocalizedMessage19));
-        internal static string LocalizedMessage20 => Get(nameof(LocalizedMessage20));
-        internal static string LocalizedMessage21 => Get(nameof(LocalizedMessage21));
-        internal static string LocalizedMessage22 => Get(nameof(LocalizedMessage22));
-        internal static string LocalizedMessage23 => Get(nameof(LocalizedMessage23));
-        internal static string LocalizedMessage24 => Get(nameof(LocalizedMessage24));
-        internal static string LocalizedMessage25 => Get(nameof(LocalizedMessage25));
-        internal static string LocalizedMessage26 => Get(nameof(LocalizedMessage26));
+        internal static string CCTCoolestLabel => Get(nameof(CCTCoolestLabel));
+        internal static string CCTStepLabel => Get(nameof(CCTStepLabel));
+        internal static string CCTWarmestLabel => Get(nameof(CCTWarmestLabel));
+        internal static string PowerOnCCTLabel => Get(nameof(PowerOnCCTLabel));
+        internal static string Scene0Label => Get(nameof(Scene0Label));
+        internal static string Scene1Label => Get(nameof(Scene1Label));
+        internal static string Scene10Label => Get(nameof(Scene10Label));
+        internal static string Scene11Label => Get(nameof(Scene11Label));
+        internal static string Scene12Label => Get(nameof(Scene12Label));
+        internal static string Scene13Label => Get(nameof(Scene13Label));
+        internal static string Scene14Label => Get(nameof(Scene14Label));
+        internal static string Scene15Label => Get(nameof(Scene15Label));
+        internal static string Scene2Label => Get(nameof(Scene2Label));
+        internal static string Scene3Label => Get(nameof(Scene3Label));
+        internal static string Scene4Label => Get(nameof(Scene4Label));
+        internal static string Scene5Label => Get(nameof(Scene5Label));
+        internal static string Scene6Label => Get(nameof(Scene6Label));
+        internal static string Scene7Label => Get(nameof(Scene7Label));
+        internal static string Scene8Label => Get(nameof(Scene8Label));
+        internal static string Scene9Label => Get(nameof(Scene9Label));
+        internal static string SystemFailureCCTLabel => Get(nameof(SystemFailureCCTLabel));
     }
 }
