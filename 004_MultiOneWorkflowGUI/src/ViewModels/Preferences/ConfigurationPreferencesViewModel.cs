@@ -49,7 +49,7 @@ namespace MultiOneWorkflowGUI.ViewModels.Preferences
             {
                 get
                 {
-                    return new RelayCommand(parameter => this.ChangeWorkflowConfigFileLoction());
+                    return new RelayCommand(parameter => this.ChangeWorkflowConfigFileLocation());
                 }
             }
 
@@ -192,7 +192,7 @@ namespace MultiOneWorkflowGUI.ViewModels.Preferences
 
             #region Private Methods
 
-            private void ChangeWorkflowConfigFileLoction()
+            private void ChangeWorkflowConfigFileLocation()
             {
                 using (var openFileDialog = new OpenFileDialog())
                 {

@@ -35,7 +35,7 @@ namespace MultiOneWorkflowGUI.ViewModels.Preferences
         {
             get
             {
-                return new RelayCommand(parameter => this.ChangeSupportedDevicesFileLoction());
+                return new RelayCommand(parameter => this.ChangeSupportedDevicesFileLocation());
             }
         }
 
@@ -81,7 +81,7 @@ namespace MultiOneWorkflowGUI.ViewModels.Preferences
 
         #region Private Methods
 
-        private void ChangeSupportedDevicesFileLoction()
+        private void ChangeSupportedDevicesFileLocation()
         {
             using (var openFileDialog = new OpenFileDialog())
             {
