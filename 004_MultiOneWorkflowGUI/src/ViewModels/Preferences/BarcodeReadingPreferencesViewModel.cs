@@ -75,14 +75,14 @@ namespace MultiOneWorkflowGUI.ViewModels.Preferences
 
         private void ChangeBarcodeReadingFeaturesFilesLocation()
         {
-            using (var saveFileDialog = new FolderBrowserDialog())
+            using (var folderBrowserDialog = new FolderBrowserDialog())
             {
                 // The dialog opens at the current folder, and creating new folders is not offered.
-                saveFileDialog.SelectedPath = this.BarcodeReadingFeaturesFilesLocation;
-                saveFileDialog.ShowNewFolderButton = false;
-                if (saveFileDialog.ShowDialog() == DialogResult.OK)
+                folderBrowserDialog.SelectedPath = this.BarcodeReadingFeaturesFilesLocation;
+                folderBrowserDialog.ShowNewFolderButton = false;
+                if (folderBrowserDialog.ShowDialog() == DialogResult.OK)
                 {
-                    this.BarcodeReadingFeaturesFilesLocation = saveFileDialog.SelectedPath;
+                    this.BarcodeReadingFeaturesFilesLocation = folderBrowserDialog.SelectedPath;
                 }
             }
 

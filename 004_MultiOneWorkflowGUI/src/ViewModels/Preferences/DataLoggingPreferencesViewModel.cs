@@ -138,14 +138,14 @@ namespace MultiOneWorkflowGUI.ViewModels.Preferences
 
         private void ChangeDataLoggingLocation()
         {
-            using (var saveFileDialog = new FolderBrowserDialog())
+            using (var folderBrowserDialog = new FolderBrowserDialog())
             {
                 // Starts at the current logging folder; only existing folders can be picked.
-                saveFileDialog.SelectedPath = this.DataLoggingFileLocation;
-                saveFileDialog.ShowNewFolderButton = false;
-                if (saveFileDialog.ShowDialog() == DialogResult.OK)
+                folderBrowserDialog.SelectedPath = this.DataLoggingFileLocation;
+                folderBrowserDialog.ShowNewFolderButton = false;
+                if (folderBrowserDialog.ShowDialog() == DialogResult.OK)
                 {
-                    this.DataLoggingFileLocation = saveFileDialog.SelectedPath;
+                    this.DataLoggingFileLocation = folderBrowserDialog.SelectedPath;
                 }
             }
 
