@@ -274,23 +274,23 @@ namespace MultiOneWorkflowGUI.ViewModels
                     {
                         // Each child is an interface; its nested entries supply the port names,
                         // numbered by index.
-                        foreach (ItemValue itemsInCategory in item.Items)
+                        foreach (ItemValue interfaceItem in item.Items)
                         {
                             List<Port> ports = new List<Port>();
-                            if (itemsInCategory.Items != null)
+                            if (interfaceItem.Items != null)
                             {
-                                foreach (ItemValue interfaceValue in itemsInCategory.Items)
+                                foreach (ItemValue portsItem in interfaceItem.Items)
                                 {
                                     // The port id restarts at 0 for each entry, so ids are
                                     // positions, not unique keys.
-                                    for (int portId = 0; portId < interfaceValue.Items.Length; portId++)
+                                    for (int portId = 0; portId < portsItem.Items.Length; portId++)
                                     {
-                                        ports.Add(new Port(interfaceValue.Items[portId].Name, portId));
+                                        ports.Add(new Port(portsItem.Items[portId].Name, portId));
                                     }
                                 }
                             }
 
-                            foundInterfaces.Add(new ConnectionInterface(itemsInCategory.Name, ports));
+                            foundInterfaces.Add(new ConnectionInterface(interfaceItem.Name, ports));
                         }
                     }
                 }
