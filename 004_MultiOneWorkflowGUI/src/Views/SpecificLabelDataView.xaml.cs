@@ -64,10 +64,10 @@ namespace MultiOneWorkflowGUI.Views
         /// </summary>
         private void MoveToNextUIElement(KeyEventArgs e)
         {
-            FocusNavigationDirection _direction = FocusNavigationDirection.Next;
-            TraversalRequest _request = new TraversalRequest(_direction);
-            UIElement _elementWithFocus = System.Windows.Input.Keyboard.FocusedElement as UIElement;
-            if (_elementWithFocus != null && _elementWithFocus.MoveFocus(_request))
+            FocusNavigationDirection direction = FocusNavigationDirection.Next;
+            TraversalRequest traversalRequest = new TraversalRequest(direction);
+            UIElement elementWithFocus = System.Windows.Input.Keyboard.FocusedElement as UIElement;
+            if (elementWithFocus != null && elementWithFocus.MoveFocus(traversalRequest))
                 e.Handled = true;
         }
     }
