@@ -22,7 +22,7 @@ namespace MultiOneWorkflowGUI.Properties
         public static string gettingStartedFile => ResourceManager.GetString(nameof(gettingStartedFile), Culture);
 
         /// <summary>
-        /// The connection status icons; the images are not in the repository, so both are blank.
+        /// The connection status icons, both blank 16 x 16 bitmaps.
         /// </summary>
         public static System.Drawing.Bitmap connectionOk => new System.Drawing.Bitmap(16, 16);
 
