@@ -52,7 +52,7 @@ namespace MultiOneWorkflowGUI.ViewModels
 
     #endregion
 
-    #region Conctructor
+    #region Constructor
 
     /// <summary>
     /// Subscribes to storage events here; UnhookEvents removes them again on shutdown or restart.

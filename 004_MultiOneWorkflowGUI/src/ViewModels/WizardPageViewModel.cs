@@ -21,7 +21,7 @@ namespace MultiOneWorkflowGUI.ViewModels
 {
     /// <summary>
     /// Used for implementing MVVM Pattern. Wizard Page View Model should extend this class.
-    /// This View Model corresponds to all Wizard Pages regardless of there type
+    /// This View Model corresponds to all Wizard Pages regardless of their type
     /// </summary>
     internal class WizardPageViewModel : ViewModel
     {

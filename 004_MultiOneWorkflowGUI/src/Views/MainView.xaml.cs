@@ -88,7 +88,7 @@ namespace MultiOneWorkflowGUI.Views
             // UpdateBarCodeModeSubscription fires again.
             if (MainViewModel.ProcessBarCodeScannerTextInput(textCompositionEventArgs.Text))
             {
-                //tempoarryly unsubscribe to textinput events as the dialog will take place
+                //temporarily unsubscribe to textinput events as the dialog will take place
                 HandleBarCodeFeatureSelectionMode(false);
             }
         }

@@ -124,7 +124,7 @@ namespace MultiOneWorkflowGUI.ViewModels.Preferences
             }
 
             /// <summary>
-            /// Gets the dictionary for the ComboBox showing the different confiuration modes
+            /// Gets the dictionary for the ComboBox showing the different configuration modes
             /// </summary>
             public Dictionary<string, DeviceConfigurationMode> ConfigurationModes
             {
