@@ -98,8 +98,8 @@ namespace MultiOneWorkflowGUI.ViewModels
         public ICommand CloseCommand => new RelayCommand(parameter => InvokeRequestClose());
 
         /// <summary>
-        /// Gets the command for the button for opening the open file window.
-        /// Opens the open file window.
+        /// Gets the command for the button for opening the log file.
+        /// Opens the log file.
         /// </summary>
         public ICommand OpenLogCommand => new RelayCommand(parameter => OpenLogFile());
 
