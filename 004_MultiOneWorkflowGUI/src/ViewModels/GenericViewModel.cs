@@ -173,8 +173,7 @@ namespace MultiOneWorkflowGUI.ViewModels
 
         private void ShowOpenFileWindow()
         {
-            ShowOpenFileWindowCommand command = new ShowOpenFileWindowCommand();
-            command.Execute(Storage, _ioService);
+            new ShowOpenFileWindowCommand().Execute(Storage, _ioService);
         }
 
         /// <summary>

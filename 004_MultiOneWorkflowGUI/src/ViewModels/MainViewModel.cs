@@ -295,9 +295,7 @@ namespace MultiOneWorkflowGUI.ViewModels
     /// </summary>
     internal Boolean ProcessBarCodeScannerTextInput(string text)
     {
-      string substring = text;
-
-      switch (substring)
+      switch (text)
       {
         case "\r":
           if (BarCodeScanned != null)
@@ -309,7 +307,7 @@ namespace MultiOneWorkflowGUI.ViewModels
           return true;
 
         default:
-          _scanResult += substring;
+          _scanResult += text;
           break;
       }
 

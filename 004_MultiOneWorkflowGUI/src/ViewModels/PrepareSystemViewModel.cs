@@ -15,10 +15,7 @@ namespace MultiOneWorkflowGUI.ViewModels
         {
             if (storage.CurrentStep == Step.PrepareSystem)
             {
-                var protocolSelectionService = new Services.ProtocolSelectionService();
-
-                protocolSelectionService.SetSelectedProtocol(storage);
-
+                new Services.ProtocolSelectionService().SetSelectedProtocol(storage);
             }           
         }
         #endregion

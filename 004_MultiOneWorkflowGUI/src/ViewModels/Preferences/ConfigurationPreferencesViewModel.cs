@@ -132,13 +132,12 @@ namespace MultiOneWorkflowGUI.ViewModels.Preferences
                 {
                     // Built fresh on every read; keys are localized labels and values the modes
                     // the combo binds to.
-                    Dictionary<string, DeviceConfigurationMode> configurationModes = new Dictionary<string, DeviceConfigurationMode>()
+                    return new Dictionary<string, DeviceConfigurationMode>()
                 {
                     { WorkflowStrings.PreferencesViewModel_ConfigurationMode_Unlimited, DeviceConfigurationMode.Unlimited },
                     { WorkflowStrings.PreferencesViewModel_ConfigurationMode_BatchSize, DeviceConfigurationMode.Batch },
                     { WorkflowStrings.PreferencesViewModel_ConfigurationMode_SingleShot, DeviceConfigurationMode.SingleShot }
                 };
-                    return configurationModes;
                 }
             }
             #region Public Methods

@@ -105,7 +105,7 @@ namespace MultiOneWorkflowGUI.ViewModels.Preferences
             {
                 // A new dictionary on every read; the keys must be distinct localized labels or
                 // construction throws.
-                Dictionary<string, DataLoggingFileGenerationFrequency> dataLoggingFileGenerationFrequency = new Dictionary<string, DataLoggingFileGenerationFrequency>()
+                return new Dictionary<string, DataLoggingFileGenerationFrequency>()
                 {
                     { WorkflowStrings.PreferencesViewModel_FileGenerationFrequency_PerDevice, DataLoggingFileGenerationFrequency.PerDevice },
                     { WorkflowStrings.PreferencesViewModel_FileGenerationFrequency_PerBatch, DataLoggingFileGenerationFrequency.PerBatch },
@@ -113,7 +113,6 @@ namespace MultiOneWorkflowGUI.ViewModels.Preferences
                     { WorkflowStrings.PreferencesViewModel_FileGenerationFrequency_PerWeek, DataLoggingFileGenerationFrequency.PerWeek },
                     { WorkflowStrings.PreferencesViewModel_FileGenerationFrequency_PerMonth, DataLoggingFileGenerationFrequency.PerMonth }
                 };
-                return dataLoggingFileGenerationFrequency;
             }
         }
 
