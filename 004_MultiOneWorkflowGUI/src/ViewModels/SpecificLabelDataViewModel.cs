@@ -9,17 +9,11 @@ namespace MultiOneWorkflowGUI.ViewModels
     public class SpecificLabelDataViewModel : GenericViewModel
     {
         /// <summary>
-        /// Both values are read from and written to storage directly, so nothing is held here.
-        /// </summary>
-        private readonly WorkflowStorage _storage;
-
-        /// <summary>
         /// A neutral type plays no sound and hides the feedback area.
         /// </summary>
         public SpecificLabelDataViewModel(WorkflowStorage storage)
             : base(storage, ViewFeedbackType.Neutral, string.Empty, System.Windows.Visibility.Hidden)
         {
-            _storage = storage;
         }
 
         /// <summary>
@@ -28,8 +22,8 @@ namespace MultiOneWorkflowGUI.ViewModels
         public string Value1
         {
             // Writes go straight to storage, so later workflow steps see them at once.
-            get => _storage.SpecificLabelDataValue1;
-            set => _storage.SpecificLabelDataValue1 = value;
+            get => Storage.SpecificLabelDataValue1;
+            set => Storage.SpecificLabelDataValue1 = value;
         }
 
         /// <summary>
@@ -37,8 +31,8 @@ namespace MultiOneWorkflowGUI.ViewModels
         /// </summary>
         public string Value2
         {
-            get => _storage.SpecificLabelDataValue2;
-            set => _storage.SpecificLabelDataValue2 = value;
+            get => Storage.SpecificLabelDataValue2;
+            set => Storage.SpecificLabelDataValue2 = value;
         }
     }
 }

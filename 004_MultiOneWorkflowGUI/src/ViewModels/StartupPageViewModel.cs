@@ -16,15 +16,12 @@ namespace MultiOneWorkflowGUI.ViewModels
   {
     #region Fields
     private readonly IFileSystemService _ioService;
-    private readonly WorkflowStorage _workflowStorage;
     #endregion
 
     #region Constructors
     public StartupPageViewModel(WorkflowStorage storage, IFileSystemService ioService) : base(storage)
     {
       _ioService = ioService;
-      _workflowStorage = storage;
-
     }
 
     #endregion
@@ -41,7 +38,7 @@ namespace MultiOneWorkflowGUI.ViewModels
       {
         String returnValue = String.Format(WorkflowStrings.StartupPageViewModel_UsingCheckDeviceModel,
           Storage.WorkflowConfiguration.CheckDeviceModel ? WorkflowStrings.StartupPageViewModel_Yes : WorkflowStrings.StartupPageViewModel_No);
-        if (_workflowStorage.CommunicationType == CommType.CommTypeDali)
+        if (Storage.CommunicationType == CommType.CommTypeDali)
         {
           returnValue += Environment.NewLine;
           returnValue += String.Format(WorkflowStrings.StartupPageViewModel_UsingWriteAndVerify,
@@ -75,7 +72,7 @@ namespace MultiOneWorkflowGUI.ViewModels
     {
       get
       {
-        if (_workflowStorage.FeatureFileSelectionMode == FeatureFileSelectionMode.ManualSelection)
+        if (Storage.FeatureFileSelectionMode == FeatureFileSelectionMode.ManualSelection)
         {
           return Visibility.Visible;
         }
@@ -91,7 +88,7 @@ namespace MultiOneWorkflowGUI.ViewModels
     {
       get
       {
-        if (_workflowStorage.FeatureFileSelectionMode != FeatureFileSelectionMode.BarcodeReading)
+        if (Storage.FeatureFileSelectionMode != FeatureFileSelectionMode.BarcodeReading)
         {
           return Visibility.Hidden;
         }
@@ -107,7 +104,7 @@ namespace MultiOneWorkflowGUI.ViewModels
     {
       get
       {
-        if (_workflowStorage.FeatureFileSelectionMode == FeatureFileSelectionMode.ManualSelection)
+        if (Storage.FeatureFileSelectionMode == FeatureFileSelectionMode.ManualSelection)
         {
           return new RelayCommand(parameter =>
           {
