@@ -167,8 +167,6 @@ namespace MultiOneWorkflowGUI.ViewModels.Preferences
                     this.Storage.WorkflowConfiguration.DaliFactoryNew = this.DaliFactoryNew;
                 }
 
-                #region values for Newly added Advanced tab page items
-
                 // Persisted settings always get every value, whatever the local-preferences
                 // choice.
                 WorkflowSettingsManager.Settings.CheckUniqueId = this.CheckUniqueId;
@@ -184,7 +182,6 @@ namespace MultiOneWorkflowGUI.ViewModels.Preferences
                 WorkflowSettingsManager.Settings.DaliCheckDevicePresent = this.DaliCheckDevicePresent;
                 WorkflowSettingsManager.Settings.DaliCommissionAll = this.DaliCommissionAll;
                 WorkflowSettingsManager.Settings.DaliFactoryNew = this.DaliFactoryNew;
-                #endregion
             }
 
             #endregion
