@@ -11,9 +11,8 @@ namespace MultiOneWorkflowGUI.Views.Preferences
     public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
     {
       // A null or non-bool value throws on this cast.
-      bool visibilityflag = (bool)value;
       // False gives Collapsed, not Hidden, so the element frees its layout space.
-      if (visibilityflag == true)
+      if ((bool)value)
         return Visibility.Visible;
       else
         return Visibility.Collapsed;
