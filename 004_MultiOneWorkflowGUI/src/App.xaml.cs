@@ -90,7 +90,7 @@ namespace MultiOneWorkflowGUI
         }
 
         /// <summary>
-        /// The licence stand-in refuses every operation (README).
+        /// Whether the licence lets the person write with the workflow feature.
         /// </summary>
         private static bool LicenceAllowsWorkflow() =>
             new PrivilegesAdapter().OperationAllowedOnFeature(Feature.Workflow, FeatureOperation.Write);
