@@ -53,8 +53,7 @@ namespace MultiOneWorkflowGUI.ViewModels
         internal Dispatcher CreatorDispatcher { get; private set; }
 
         /// <summary>
-        /// A protected variable that contains a WorkflowStorage object with information about framerate and drillcycle
-        /// eventually required by an activity that has to deal with barcodes.
+        /// The workflow storage the view model reads and writes, shared with the activities.
         /// </summary>
         protected WorkflowStorage Storage { get; set; }
 
