@@ -53,67 +53,67 @@ class Dali209Handler : LightingFeatureScript
     /// </summary>
     void HandleValuesReply(CommunicationMessage message)
     {
-        ushort Bank;
+        ushort value;
 
-        Bank = Convert.ToUInt16(message.Data[0] << 8 | message.Data[1]);
-        RecordCoolestValue(Bank);
+        value = Convert.ToUInt16(message.Data[0] << 8 | message.Data[1]);
+        RecordCoolestValue(value);
 
-        Bank = Convert.ToUInt16(message.Data[2] << 8 | message.Data[3]);
-        RecordWarmestValue(Bank);
+        value = Convert.ToUInt16(message.Data[2] << 8 | message.Data[3]);
+        RecordWarmestValue(value);
 
-        Bank = Convert.ToUInt16(message.Data[4] << 8 | message.Data[5]);
-        RecordFeatureData(Bank, FeatureSet.Dali209.PowerOnCCTDali209);
+        value = Convert.ToUInt16(message.Data[4] << 8 | message.Data[5]);
+        RecordFeatureData(value, FeatureSet.Dali209.PowerOnCCTDali209);
 
-        Bank = Convert.ToUInt16(message.Data[6] << 8 | message.Data[7]);
-        RecordFeatureData(Bank, FeatureSet.Dali209.SystemFailureCCT);
+        value = Convert.ToUInt16(message.Data[6] << 8 | message.Data[7]);
+        RecordFeatureData(value, FeatureSet.Dali209.SystemFailureCCT);
 
-        Bank = Convert.ToUInt16(message.Data[8] << 8 | message.Data[9]);
-        RecordSceneValue(Bank, FeatureSet.Dali209.Scene0Dali209);
+        value = Convert.ToUInt16(message.Data[8] << 8 | message.Data[9]);
+        RecordSceneValue(value, FeatureSet.Dali209.Scene0Dali209);
 
-        Bank = Convert.ToUInt16(message.Data[10] << 8 | message.Data[11]);
-        RecordSceneValue(Bank, FeatureSet.Dali209.Scene1Dali209);
+        value = Convert.ToUInt16(message.Data[10] << 8 | message.Data[11]);
+        RecordSceneValue(value, FeatureSet.Dali209.Scene1Dali209);
 
-        Bank = Convert.ToUInt16(message.Data[12] << 8 | message.Data[13]);
-        RecordSceneValue(Bank, FeatureSet.Dali209.Scene2Dali209);
+        value = Convert.ToUInt16(message.Data[12] << 8 | message.Data[13]);
+        RecordSceneValue(value, FeatureSet.Dali209.Scene2Dali209);
 
-        Bank = Convert.ToUInt16(message.Data[14] << 8 | message.Data[15]);
-        RecordSceneValue(Bank, FeatureSet.Dali209.Scene3Dali209);
+        value = Convert.ToUInt16(message.Data[14] << 8 | message.Data[15]);
+        RecordSceneValue(value, FeatureSet.Dali209.Scene3Dali209);
 
-        Bank = Convert.ToUInt16(message.Data[16] << 8 | message.Data[17]);
-        RecordSceneValue(Bank, FeatureSet.Dali209.Scene4Dali209);
+        value = Convert.ToUInt16(message.Data[16] << 8 | message.Data[17]);
+        RecordSceneValue(value, FeatureSet.Dali209.Scene4Dali209);
 
-        Bank = Convert.ToUInt16(message.Data[18] << 8 | message.Data[19]);
-        RecordSceneValue(Bank, FeatureSet.Dali209.Scene5Dali209);
+        value = Convert.ToUInt16(message.Data[18] << 8 | message.Data[19]);
+        RecordSceneValue(value, FeatureSet.Dali209.Scene5Dali209);
 
-        Bank = Convert.ToUInt16(message.Data[20] << 8 | message.Data[21]);
-        RecordSceneValue(Bank, FeatureSet.Dali209.Scene6Dali209);
+        value = Convert.ToUInt16(message.Data[20] << 8 | message.Data[21]);
+        RecordSceneValue(value, FeatureSet.Dali209.Scene6Dali209);
 
-        Bank = Convert.ToUInt16(message.Data[22] << 8 | message.Data[23]);
-        RecordSceneValue(Bank, FeatureSet.Dali209.Scene7Dali209);
+        value = Convert.ToUInt16(message.Data[22] << 8 | message.Data[23]);
+        RecordSceneValue(value, FeatureSet.Dali209.Scene7Dali209);
 
-        Bank = Convert.ToUInt16(message.Data[24] << 8 | message.Data[25]);
-        RecordSceneValue(Bank, FeatureSet.Dali209.Scene8Dali209);
+        value = Convert.ToUInt16(message.Data[24] << 8 | message.Data[25]);
+        RecordSceneValue(value, FeatureSet.Dali209.Scene8Dali209);
 
-        Bank = Convert.ToUInt16(message.Data[26] << 8 | message.Data[27]);
-        RecordSceneValue(Bank, FeatureSet.Dali209.Scene9Dali209);
+        value = Convert.ToUInt16(message.Data[26] << 8 | message.Data[27]);
+        RecordSceneValue(value, FeatureSet.Dali209.Scene9Dali209);
 
-        Bank = Convert.ToUInt16(message.Data[28] << 8 | message.Data[29]);
-        RecordSceneValue(Bank, FeatureSet.Dali209.Scene10Dali209);
+        value = Convert.ToUInt16(message.Data[28] << 8 | message.Data[29]);
+        RecordSceneValue(value, FeatureSet.Dali209.Scene10Dali209);
 
-        Bank = Convert.ToUInt16(message.Data[30] << 8 | message.Data[31]);
-        RecordSceneValue(Bank, FeatureSet.Dali209.Scene11Dali209);
+        value = Convert.ToUInt16(message.Data[30] << 8 | message.Data[31]);
+        RecordSceneValue(value, FeatureSet.Dali209.Scene11Dali209);
 
-        Bank = Convert.ToUInt16(message.Data[32] << 8 | message.Data[33]);
-        RecordSceneValue(Bank, FeatureSet.Dali209.Scene12Dali209);
+        value = Convert.ToUInt16(message.Data[32] << 8 | message.Data[33]);
+        RecordSceneValue(value, FeatureSet.Dali209.Scene12Dali209);
 
-        Bank = Convert.ToUInt16(message.Data[34] << 8 | message.Data[35]);
-        RecordSceneValue(Bank, FeatureSet.Dali209.Scene13Dali209);
+        value = Convert.ToUInt16(message.Data[34] << 8 | message.Data[35]);
+        RecordSceneValue(value, FeatureSet.Dali209.Scene13Dali209);
 
-        Bank = Convert.ToUInt16(message.Data[36] << 8 | message.Data[37]);
-        RecordSceneValue(Bank, FeatureSet.Dali209.Scene14Dali209);
+        value = Convert.ToUInt16(message.Data[36] << 8 | message.Data[37]);
+        RecordSceneValue(value, FeatureSet.Dali209.Scene14Dali209);
 
-        Bank = Convert.ToUInt16(message.Data[38] << 8 | message.Data[39]);
-        RecordSceneValue(Bank, FeatureSet.Dali209.Scene15Dali209);
+        value = Convert.ToUInt16(message.Data[38] << 8 | message.Data[39]);
+        RecordSceneValue(value, FeatureSet.Dali209.Scene15Dali209);
 
         // The step count is a single byte, stored without the pair combining.
         FeatureData[FeatureSet.Dali209.CCTStep].Rows.Add(message.Data[40]);
