@@ -109,14 +109,14 @@ namespace FeatureDali209
 
         public string SceneStatusMessage()
         {
-            var containsScene = this.Parameters
+            var modifiedScenes = this.Parameters
                 .Where(keyValuePair => keyValuePair.Value.Name.Contains("Scene"))
                 .Where(keyValuePair => keyValuePair.Value.Status == ParameterStatus.Modified);
 
             // Each modified scene's message is preceded by a newline, so a non-empty result starts
             // with one. With two modified scenes, A and B, the result is NewLine + A + NewLine +
             // B. With none, it is string.Empty.
-            return containsScene.Aggregate(
+            return modifiedScenes.Aggregate(
                 string.Empty, (current, keyValuePair) => current + Environment.NewLine + keyValuePair.Value.StatusMessage);
         }
 
